@@ -1,0 +1,7 @@
+public class CommonResetContentPosition : HutongGames.PlayMaker.FsmStateAction {
+	public override void OnEnter() {
+		base.OnEnter();
+
+		base.Finish();
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+
+public class DontDestroy : MonoBehaviour
+{
+	private void Awake()
+	{
+		DontDestroyOnLoad(this);
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Adds nothing; all behaviour comes from MainCreateScreen.
+/// </summary>
+public class InGameCreateScreen : MainCreateScreen
+{
+}

@@ -1,0 +1,6 @@
+public class SettingsShowStarSafe : ActionBase {
+    public override void OnEnter() {
+        base.OnEnter();
+        Finish();
+    }
+}

@@ -3,24 +3,8 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Text;
 using HutongGames.PlayMaker;
-using com.melsalin.slotz;
-using com.melsalin.fishmahjongslotz;
-using com.melsalin.basesdk;
-using com.melsalin.basesdk.um;
-using com.melsalin.basesdk.command;
-using com.melsalin.gamepaymentsdk;
 
 #region AWS
-using Amazon;
-using Amazon.CognitoIdentity;
-using Amazon.CognitoSync;
-using Amazon.CognitoSync.SyncManager;
-using Amazon.DynamoDBv2;
-using Amazon.DynamoDBv2.DocumentModel;
-using Amazon.DynamoDBv2.Model;
-using Amazon.Runtime;
-using Amazon.S3;
-using Amazon.S3.Model;
 #endregion
 
 public class AWSDoubleDown : AWSActionBase

@@ -1,4 +1,3 @@
-using DG.Tweening;
 using HutongGames.PlayMaker;
 using System.Collections.Generic;
 using UnityEngine;

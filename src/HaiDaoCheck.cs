@@ -1,5 +1,3 @@
-using DG.Tweening;
-using IxmerexTools.ParticleControllers;
 using HutongGames.PlayMaker;
 using UnityEngine;
 

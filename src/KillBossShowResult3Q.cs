@@ -1,4 +1,3 @@
-using DG.Tweening;
 using HutongGames.PlayMaker;
 using UnityEngine;
 

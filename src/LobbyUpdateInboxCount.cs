@@ -1,7 +1,6 @@
 using UnityEngine;
 using AppLauncher;
 using HutongGames.PlayMaker;
-using AppLauncher.Data;
 
 public class LobbyUpdateInboxCount : ActionBase {
 

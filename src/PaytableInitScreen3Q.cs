@@ -1,6 +1,5 @@
 using UnityEngine;
 using HutongGames.PlayMaker;
-using DG.Tweening;
 
 [ActionCategory("Paytable3QActions")]
 public class PaytableInitScreen3Q : ActionBase

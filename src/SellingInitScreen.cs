@@ -13,7 +13,7 @@ public class SellingInitScreen : ActionBase {
         IList data = JSON.JsonDecode(PlayerPrefs.GetString("agentList")) as IList;
         for (int i = 0; i < data.Count; i++) {
             IDictionary item = data[i] as IDictionary;
-            GameObject obj = Instantiate(DailyPrefab) as GameObject;
+            GameObject obj = UnityEngine.Object.Instantiate(DailyPrefab) as GameObject;
             obj.transform.SetParent(DailyParent, false);
             obj.transform.FindChild("Label - Daily").GetComponent<UILabel>().text = item["name"].ToString();
             if (item.Contains("username")) {

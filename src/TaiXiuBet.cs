@@ -1,4 +1,3 @@
-using MiniJSON;
 using HutongGames.PlayMaker;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 
-using PlayFab.ClientModels;
 using HutongGames.PlayMaker;
 using System;
 

@@ -93,7 +93,8 @@ public class GameState
 	}
 
 	/// <summary>
-	/// Reads a time of the server: "/Date(milliseconds[+zone])/" or a plain date and time.
+	/// Reads a time of the server: "/Date(milliseconds[+zone])/" or a plain date and time, both as
+	/// local time (Kind Local), so that times of either form compare and subtract alike.
 	/// </summary>
 	public static DateTime GetTime(string value)
 	{
@@ -103,6 +104,6 @@ public class GameState
 			if (zone > 0) ms = ms.Substring(0, zone);
 			return DateTimeOffset.FromUnixTimeMilliseconds(long.Parse(ms)).LocalDateTime;
 		}
-		return DateTime.Parse(value, CultureInfo.InvariantCulture);
+		return DateTime.Parse(value, CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal);
 	}
 }

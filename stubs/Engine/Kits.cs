@@ -107,8 +107,8 @@ namespace Facebook.Unity
 	{
 		static readonly DateTime Epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
-		/// <summary>Whole seconds since 1970-01-01 (Unix time).</summary>
-		public static long TotalSeconds(DateTime dateTime) { return (long)(dateTime - Epoch).TotalSeconds; }
+		/// <summary>Whole seconds since 1970-01-01 UTC (Unix time); a local or unspecified time counts as local.</summary>
+		public static long TotalSeconds(DateTime dateTime) { return (long)(dateTime.ToUniversalTime() - Epoch).TotalSeconds; }
 	}
 }
 

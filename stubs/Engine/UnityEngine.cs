@@ -104,14 +104,14 @@ namespace UnityEngine
         public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
         public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
 
+        /// <summary>Searches this object (active or not) and then, depth first, its children that are active themselves.</summary>
         public T GetComponentInChildren<T>()
         {
-            if (!activeInHierarchy) return default(T);
             var mine = GetComponent<T>();
             if (mine != null) return mine;
             foreach (var child in transform.children)
             {
-                var found = child.gameObject.GetComponentInChildren<T>();
+                var found = child.gameObject.activeSelf ? child.gameObject.GetComponentInChildren<T>() : default(T);
                 if (found != null) return found;
             }
             return default(T);

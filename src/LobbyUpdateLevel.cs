@@ -20,7 +20,7 @@ public class LobbyUpdateLevel : ActionBase
     public override void OnEnter()
     {
 		base.OnEnter();
-
+		DoUpdateScreen();
 		Finish();
 	}
 	

@@ -55,6 +55,7 @@ namespace HutongGames.PlayMaker.Actions
 				PlayerPrefs.SetInt ("haveEvent", 0);
 				Fsm.Event (isError);
 				Finish ();
+				return;
 			}
 			else {
 				// The whole JSON string is compared, so a change to either "pic" or "link" forces
@@ -224,6 +225,7 @@ namespace HutongGames.PlayMaker.Actions
 				if(listEvents.Count == 0){
 					Fsm.Event(isError);
 					Finish();
+					return;
 				}
 				else{
 					// Any change in the list JSON re-downloads every banner, because cached files

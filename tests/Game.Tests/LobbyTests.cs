@@ -65,4 +65,64 @@ public class LobbyTests : Host
         RunAction(new WSLogInstall());
         Assert.Equal(new Install(State.serviceId, "cp01", AndroidDevice.androidId, AndroidDevice.imei, "1"), Server.State.Installs.Last());
     }
+
+    static WWWEvent Ad() => new WWWEvent { storeTexture = new FsmTexture(), errorString = new FsmString(), progress = new FsmFloat(), isDone = Ev("DONE"), isError = Ev("ERROR") };
+
+    [Fact]
+    public void StartUpAdIsDownloadedCachedAndShown()
+    {
+        PlayerPrefs.SetString("startUpAds", Server.State.StartUpAds);
+        var background = Widget<UITexture>("Background");
+        var fsm = Fsm().Fsm;
+        fsm.AddState("Load", Ad()).AddTransition("DONE", "Show");
+        fsm.AddState("Show", new EventInitScreen { Background = background, isDone = Ev("SHOWN"), isFail = Ev("FAIL") });
+        Player.RunUntil(() => fsm.ReceivedEvents.Contains("SHOWN"), 60);
+        Assert.Equal("http://www.gameservice.example:8998/Content/images/ads.png", WWW.requested.Last());
+        Assert.Equal((1, "http://www.gameservice.example:8998/event"), (PlayerPrefs.GetInt("haveEvent"), PlayerPrefs.GetString("urlAdsLink")));
+        Assert.Same(State.AdsTextures, background.mainTexture);
+        Assert.Equal(Server.BlankPng, File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "Ads.png")));
+
+        RunAction(Ad());
+        Assert.StartsWith("file://", WWW.requested.Last());
+        Assert.Equal(1, PlayerPrefs.GetInt("haveEvent"));
+
+        PlayerPrefs.SetString("startUpAds", "{\"pic\":\"\",\"link\":\"http://other\"}");
+        int requests = WWW.requested.Count;
+        var run = RunAction(Ad());
+        Assert.Equal((0, "http://www.gameservice.example:8998/event"), (PlayerPrefs.GetInt("haveEvent"), PlayerPrefs.GetString("urlAdsLink")));
+        Assert.Equal(requests, WWW.requested.Count);
+        Assert.Contains("ERROR", run.ReceivedEvents);
+    }
+
+    [Fact]
+    public void LobbyBannersAreBuiltFromTheList()
+    {
+        State.enableIAP = true;
+        PlayerPrefs.SetString("lobbyEvents", Server.State.LobbyEvents);
+        var prefab = Obj("Banner");
+        foreach (var label in new[] { "Label - code", "Label - url", "Label - title" }) Widget<UILabel>(label, prefab);
+        Widget<UITexture>("Sprite", prefab);
+        var parent = Obj("Banners");
+        WWWLobbyEvent Banners() => new WWWLobbyEvent
+        {
+            TextureReview = new Texture2D(), tableEvent = parent.AddComponent<UITable>(), eventPrefab = prefab, eventParent = parent.transform,
+            storeTexture = new FsmTexture(), errorString = new FsmString(), progress = new FsmFloat(), isDone = Ev("DONE"), isError = Ev("ERROR"),
+        };
+        string Text(int i, string label) => parent.transform.GetChild(i).Find(label).GetComponent<UILabel>().text;
+
+        Assert.Contains("DONE", RunAction(Banners()).ReceivedEvents);
+        Assert.Equal(2, parent.transform.childCount);
+        Assert.Equal(("I", "http://www.gameservice.example:8998/event/0", "Nạp thẻ nhận thưởng"), (Text(0, "Label - code"), Text(0, "Label - url"), Text(0, "Label - title")));
+        Assert.Equal(("", "Đua top tuần"), (Text(1, "Label - code"), Text(1, "Label - title")));
+        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Event1.png")));
+        Assert.Equal(Server.State.LobbyEvents, PlayerPrefs.GetString("lobbyEventsLocal"));
+
+        PlayerPrefs.SetString("lobbyEvents", "[]");
+        Assert.Contains("ERROR", RunAction(Banners()).ReceivedEvents);
+        Assert.Equal(2, parent.transform.childCount);
+
+        State.enableIAP = false;
+        Assert.Contains("DONE", RunAction(Banners()).ReceivedEvents);
+        Assert.Equal("Vương Quốc May Mắn", Text(2, "Label - title"));
+    }
 }

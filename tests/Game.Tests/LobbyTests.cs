@@ -125,4 +125,114 @@ public class LobbyTests : Host
         Assert.Contains("DONE", RunAction(Banners()).ReceivedEvents);
         Assert.Equal("Vương Quốc May Mắn", Text(2, "Label - title"));
     }
+
+    static UILabelIncrement Counter(string name, GameObject parent = null)
+    {
+        var label = Widget<UILabel>(name, parent);
+        return label.gameObject.AddComponent<UILabelIncrement>();
+    }
+
+    [Fact]
+    public void LobbyHeaderShowsTheLoggedInPlayer()
+    {
+        var account = LogIn();
+        State.userInfo.displayName = "Demo";
+        State.enableIAP = false;
+        var chip = Obj("Chip");
+        var money = Counter("MoneyAmount Label", chip);
+        var chips = Counter("Chips");
+        var update = new LobbyUpdateScreen { accountName = Widget<UILabel>("Account").gameObject, login = Obj("Login"), register = Obj("Register"), chip = chip, trade = Obj("Trade"), charge = Obj("Charge") };
+        RunAction(update);
+        RunAction(new LobbyUpdateChipsText(), chips.gameObject);
+        Player.Run(100);
+        Assert.Equal("Demo", update.accountName.Value.GetComponent<UILabel>().text);
+        Assert.Equal(GameState.FormatLong(account.Chips), money.GetComponent<UILabel>().text);
+        Assert.Equal(GameState.FormatLong(account.Chips), chips.GetComponent<UILabel>().text);
+        Assert.False(update.trade.Value.activeSelf || update.login.Value.activeSelf || update.register.Value.activeSelf);
+        Assert.True(chip.activeSelf);
+    }
+
+    [Fact]
+    public void LobbyJackpotsComeFromTheGameInfo()
+    {
+        var room = Counter("Jackpot 15 lines");
+        room.GetComponent<UILabel>().text = "0";
+        RunAction(new LobbyInitJackpotText(), room.gameObject);
+        Assert.Equal("", room.GetComponent<UILabel>().text);
+        var fsm = Fsm(owner: room.gameObject).Fsm;
+        fsm.AddState("Info", new WSGetGameInfo { successTarget = new FsmEventTarget(), successEvent = Ev("GOT") }).AddTransition("GOT", "Show");
+        fsm.AddState("Show", new LobbyUpdateJackpotText { roomId = 11 });
+        Player.Run(100);
+        Assert.Equal(GameState.FormatLong(Server.State.Jackpots[301]), room.GetComponent<UILabel>().text);
+        Assert.Equal(Server.State.Jackpots[101], State.roomInfo[4].jackpot);
+        Assert.Equal(("Demo 2", 9_500_000), (State.roomInfo[5].nameWinjackpot, State.roomInfo[5].chipWinjackpot));
+        Assert.Equal("", State.roomInfo[4].nameWinjackpot);
+    }
+
+    [Fact]
+    public void ChoosingARoomAsksForLoginAndQuittingAsksToConfirm()
+    {
+        var caller = Fsm("Caller");
+        var fsm = RunAction(new LobbyBeforeJoinRoom { callbackFsm = caller.gameObject, loggedInEvent = Ev("JOIN") });
+        Assert.Equal(("XÁC NHẬN", "Bạn chưa đăng nhập vào game. Đăng nhập bây giờ?", 2), (Box.Title, Box.Text, Box.Buttons));
+        Assert.Same(caller.Fsm, Box.Callback);
+        Assert.DoesNotContain("JOIN", fsm.ReceivedEvents);
+
+        LogIn();
+        Assert.Contains("JOIN", RunAction(new LobbyBeforeJoinRoom { callbackFsm = caller.gameObject, loggedInEvent = Ev("JOIN") }).ReceivedEvents);
+        State.enableIAP = false;
+        RunAction(new LobbyChooseRoom { roomId = 11 });
+        Assert.Equal((11, 100000000L), (State.roomId, State.userInfo.chips));
+
+        RunAction(new LobbyConfirmQuit { callbackFsm = caller.gameObject });
+        Assert.Equal(("XÁC NHẬN", "Bạn có chắc chắn muốn thoát khỏi game không?"), (Box.Title, Box.Text));
+    }
+
+    [Fact]
+    public void BalanceComesFromTheServerOrTheFreeRoom()
+    {
+        var account = LogIn();
+        State.roomId = 11;
+        State.userInfo.chips = 0;
+        var fsm = RunAction(new WSGetUserInfo { successTarget = new FsmEventTarget(), successEvent = Ev("OK") });
+        Assert.Equal((account.Chips, account.Coins), (State.userInfo.chips, State.userInfo.coins));
+        Assert.Contains("OK", fsm.ReceivedEvents);
+
+        State.roomId = 0;
+        PlayerPrefs.SetInt("free/chips", 777);
+        RunAction(new WSGetUserInfo { successTarget = new FsmEventTarget(), successEvent = Ev("OK") });
+        Assert.Equal((777L, 0L), (State.userInfo.chips, State.userInfo.coins));
+    }
+
+    [Fact]
+    public void LevelShowsInTheLobbyAndOpensTheLevelUpScreen()
+    {
+        var account = LogIn();
+        var level = Server.State.LevelOf(account);
+        (level.Value, level.Lines, level.Reward) = (3, 1200, "Thưởng 50.000 Sao");
+        var main = Obj("Main");
+        var screens = Fsm(owner: main).Fsm;
+        screens.AddState("Idle");
+        screens.AddState("Create", new MainCreateScreen()).AddTransition("FINISHED", "Idle");
+        screens.AddGlobalTransition("MACHINE / Create Screen", "Create");
+        var levelObject = Obj("Level");
+        var bar = Widget<UISprite>("Bar");
+        var text = Widget<UILabel>("Level Text");
+        var fsm = Fsm().Fsm;
+        fsm.AddState("Get", new WSGetUserLevel { successTarget = new FsmEventTarget(), successEvent = Ev("OK") }).AddTransition("OK", "Show");
+        fsm.AddState("Show", new LobbyUpdateLevel { levelObject = levelObject, levelText = text.gameObject, levelProgress = bar.gameObject, maxProgressValue = 246 });
+        Player.Run(3);
+        Assert.Equal("Cấp 3", text.text);
+        Assert.True(levelObject.activeSelf);
+        Assert.Equal(1200 * 246 / 3000, bar.width);
+        Assert.Equal("", level.Reward);
+        Assert.Equal("InGame - LevelUp(Clone)", MainCreateScreen.screenStack.Peek().name);
+
+        var texts = new[] { Widget<UILabel>("New Level"), Widget<UILabel>("Reward") };
+        RunAction(new IngameInitLevelUpScreen { levelText = texts[0].gameObject, rewardText = texts[1].gameObject });
+        Assert.Equal(("3", "Thưởng 50.000 Sao", ""), (texts[0].text, texts[1].text, State.userInfo.reward));
+        var tip = Widget<UILabel>("Tooltip");
+        RunAction(new CommonUpdateLevelTooltip { tooltipText = tip.gameObject, tooltipRect = bar.gameObject });
+        Assert.Equal(("1.200 / 3.000", tip.width + 15), (tip.text, bar.width));
+    }
 }

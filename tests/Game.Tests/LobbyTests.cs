@@ -235,4 +235,95 @@ public class LobbyTests : Host
         RunAction(new CommonUpdateLevelTooltip { tooltipText = tip.gameObject, tooltipRect = bar.gameObject });
         Assert.Equal(("1.200 / 3.000", tip.width + 15), (tip.text, bar.width));
     }
+
+    /// <summary>A new account of the server, logged in.</summary>
+    static Account NewPlayer(string name, params InboxMessage[] inbox)
+    {
+        Server.State.Create(name, "123456", null, null, "Người chơi " + name, true).Acc1Chips = 5000;
+        Server.State.Inbox[name] = inbox.ToList();
+        return LogIn(name);
+    }
+
+    [Fact]
+    public void UnreadCountShowsOnTheBadges()
+    {
+        NewPlayer("unread", new InboxMessage("A", DateTime.Now, "a"), new InboxMessage("B", DateTime.Now, "b"));
+        var indicator = Widget<UILabel>("Indicator");
+        var settingsCount = Widget<UILabel>("Settings Count");
+        var badge = Obj("Badge");
+        var badgeText = Widget<UILabel>("Count", badge);
+        var badges = Fsm("Badges").Fsm;
+        badges.AddState("Idle");
+        badges.AddState("Update", new CommonUpdateIndicator { indicator = indicator.gameObject }, new SettingsUpdateNewMessages { newMessageLabel = settingsCount.gameObject },
+            new LobbyUpdateInboxCount { inboxIndicatorObj = badge });
+        badges.AddGlobalTransition("NEW", "Update");
+        var check = RunAction(new WSCheckNewUserMessages { NewMessageEvent = Ev("NEW") });
+
+        Assert.Equal(2, WSCheckNewUserMessages.newMessages);
+        Assert.DoesNotContain("NEW", check.ReceivedEvents);
+        Assert.Equal("Update", badges.ActiveStateName);
+        Assert.True(indicator.gameObject.activeSelf && badge.activeSelf);
+        Assert.Equal(("2", "2"), (settingsCount.text, badgeText.text));
+    }
+
+    [Fact]
+    public void InboxListsTheMessages()
+    {
+        var inbox = Obj("Inbox");
+        var table = Widget<UITable>("Table", inbox);
+        var none = Widget<UILabel>("No Message", inbox);
+        var item = Obj("Item");
+        foreach (var label in new[] { "Title", "Date", "Message" }) Widget<UILabel>(label, item);
+        Fsm Read() => RunAction(new WSGetUserMessages
+        {
+            messageTable = table.gameObject, messageItemPrefab = item, noMessageLabel = none.gameObject, scrollView = inbox.AddComponent<UIScrollView>(),
+            successEvent = Ev("OK"), failEvent = Ev("FAIL"),
+        }, inbox);
+
+        var account = NewPlayer("reader", new InboxMessage("Chào mừng", new DateTime(2016, 5, 1, 9, 30, 0), "Chào bạn!"));
+        Assert.Contains("OK", Read().ReceivedEvents);
+        var row = table.transform.GetChild(0);
+        Assert.Equal(("Chào mừng", "01-05-2016 09:30", "Chào bạn!"),
+            (row.Find("Title").GetComponent<UILabel>().text, row.Find("Date").GetComponent<UILabel>().text, row.Find("Message").GetComponent<UILabel>().text));
+        Assert.True(table.gameObject.activeSelf && !none.gameObject.activeSelf);
+        Assert.All(Server.State.InboxOf(account), m => Assert.True(m.Read));
+
+        NewPlayer("empty");
+        Assert.Contains("OK", Read().ReceivedEvents);
+        Assert.True(none.gameObject.activeSelf && !table.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void ChatFeedAppendsNewLinesAndKeepsFifty()
+    {
+        var account = NewPlayer("chatter");
+        var content = Obj("Chat");
+        content.AddComponent<UIScrollView>();
+        var text = Widget<UILabel>("Content Text", content);
+        var bar = Widget<UIScrollBar>("Scroll Bar");
+        var fsm = Fsm().Fsm;
+        fsm.AddState("Get", new WSGetChat { chatContent = content, scrollBar = bar }).AddTransition("FINISHED", "Wait");
+        fsm.AddState("Wait").AddTransition("POLL", "Get");
+        Server.State.AddChat(account, "[FF0000]xin chào[-]");
+        Player.Run(2);
+        Assert.EndsWith("[96FFFF]Người chơi chatter[-]: xin chào\r\n", text.text);
+        Assert.Equal(1f, bar.value);
+
+        for (int i = 0; i < 60; i++) Server.State.AddChat(account, "dòng " + i);
+        fsm.Event("POLL");
+        Player.Run(2);
+        var lines = text.text.Split("\r\n", StringSplitOptions.RemoveEmptyEntries);
+        Assert.Equal(50, lines.Length);
+        Assert.Equal("[96FFFF]Người chơi chatter[-]: dòng 59", lines.Last());
+    }
+
+    [Fact]
+    public void LeaderboardShowsTheRichestInColour()
+    {
+        var board = Widget<UILabel>("Leaderboard");
+        RunAction(new WSGetLeaderboard { leaderboardContent = board.gameObject, errorFsm = Fsm("Error").gameObject });
+        var top = Server.State.Accounts.Values.MaxBy(a => a.Chips);
+        Assert.StartsWith($"1. [F87C08FF]{top.DisplayName}[-] {GameState.FormatLong(top.Chips)}\r\n", board.text);
+        Assert.DoesNotContain("<b>", board.text);
+    }
 }

@@ -326,4 +326,99 @@ public class LobbyTests : Host
         Assert.StartsWith($"1. [F87C08FF]{top.DisplayName}[-] {GameState.FormatLong(top.Chips)}\r\n", board.text);
         Assert.DoesNotContain("<b>", board.text);
     }
+
+    static GameObject Item(string name, float y = 0, float x = 0)
+    {
+        var label = Widget<UILabel>(name);
+        label.gameObject.AddComponent<UIButton>();
+        label.transform.localPosition = new Vector3(x, y, 0);
+        return label.gameObject;
+    }
+
+    [Fact]
+    public void SettingsMenuFollowsLoginRoomSoundAndIAP()
+    {
+        var on = new Color(0, 1, 0);
+        var off = new Color(1, 0, 0);
+        var items = new[] { "Account", "Login", "Transfers", "Exchange", "Trades", "Inbox", "Sell", "Chat" }.ToDictionary(n => n, n => Item(n));
+        var indicator = Item("Indicator");
+        var sound = Widget<UISprite>("Sound");
+        PlayerPrefs.SetInt("settings/sound", 0);
+        FsmStateAction Init(int variant) => variant switch
+        {
+            0 => new SettingsInitScreen { accountName = items["Account"], login = items["Login"], transferHistory = items["Transfers"], exchangeCoin = items["Exchange"], tradeHistory = items["Trades"], inbox = items["Inbox"], inboxIndicator = indicator, sellCoin = items["Sell"], soundIcon = sound.gameObject, chat = items["Chat"] },
+            12 => new SettingsInitScreen12 { accountName = items["Account"], login = items["Login"], transferHistory = items["Transfers"], exchangeCoin = items["Exchange"], tradeHistory = items["Trades"], sellCoin = items["Sell"], soundIcon = sound.gameObject, colorEnable = on, colorDisable = off },
+            _ => new SettingsInitScreen3Q { accountName = items["Account"], login = items["Login"], transferHistory = items["Transfers"], exchangeCoin = items["Exchange"], tradeHistory = items["Trades"], inbox = items["Inbox"], inboxIndicator = indicator, sellCoin = items["Sell"], soundIcon = sound.gameObject, chat = items["Chat"], colorEnable = on, colorDisable = off },
+        };
+        string Text(string n) => items[n].GetComponent<UILabel>().text;
+        bool Enabled(string n) => items[n].GetComponent<UIButton>().isEnabled;
+
+        RunAction(Init(0));
+        Assert.Equal(("TÀI KHOẢN", "Đăng nhập", "sound-off"), (Text("Account"), Text("Login"), sound.spriteName));
+        Assert.False(Enabled("Transfers") || Enabled("Inbox") || Enabled("Sell") || items["Chat"].activeSelf || indicator.activeSelf);
+        Assert.Equal(new Color(0.7f, 0.7f, 0.7f), items["Trades"].GetComponent<UILabel>().color);
+
+        LogIn();
+        State.userInfo.displayName = "Demo";
+        State.roomId = 11;
+        WSCheckNewUserMessages.newMessages = 120;
+        RunAction(Init(3));
+        Assert.Equal(("Demo", "Đăng xuất", "99*"), (Text("Account"), Text("Login"), indicator.GetComponent<UILabel>().text));
+        Assert.True(Enabled("Exchange") && Enabled("Inbox") && items["Chat"].activeSelf && indicator.activeSelf);
+        Assert.Equal(on, items["Sell"].GetComponent<UILabel>().color);
+        State.isLoggedIn = false;
+        RunAction(Init(12));
+        Assert.Equal((off, false), (items["Transfers"].GetComponent<UILabel>().color, Enabled("Transfers")));
+        RunAction(new SettingsShowStarSafe());
+
+        State.enableIAP = true;
+        var (trade, below1, below2) = (Item("Trade", 0), Item("Help", -50), Item("About", -100));
+        RunAction(new SettingsHideMenu { itemToHide = trade, belowObjects = new FsmGameObject[] { below1, below2 } });
+        Assert.True(trade.activeSelf);
+        RunAction(new SettingsHideMenuAndroid { itemToHide = trade, belowObjects = new FsmGameObject[] { below1, below2 } });
+        Assert.False(trade.activeSelf);
+        Assert.Equal((0f, -50f), (below1.transform.position.y, below2.transform.position.y));
+        State.enableIAP = false;
+        var (charge, right) = (Item("Charge", 0, 0), Item("Gift", 0, 80));
+        RunAction(new SettingsHideMenuHorizontal { itemToHide = charge, belowObjects = new FsmGameObject[] { right } });
+        Assert.Equal((false, 0f), (charge.activeSelf, right.transform.position.x));
+        var (menu, dict) = (Item("Menu"), Item("Dict", 30, 40));
+        RunAction(new SettingsFixPosition { itemToSet = menu, itemDict = dict, itemDictAndroid = Item("DictAndroid"), itemCharge = charge });
+        Assert.Equal((new Vector3(40, 30, 0), new Vector3(0, 10, 0)), (menu.transform.position, charge.transform.localPosition));
+    }
+
+    [Fact]
+    public void SoundToggles()
+    {
+        var icon = Widget<UISprite>("Sound");
+        RunAction(new SettingsToggleSound { soundIcon = icon.gameObject });
+        Assert.Equal(("sound-off", 0f, 0), (icon.spriteName, AudioListener.volume, PlayerPrefs.GetInt("settings/sound")));
+        RunAction(new SettingsToggleSound { soundIcon = icon.gameObject });
+        Assert.Equal(("sound-on", 1f, 1), (icon.spriteName, AudioListener.volume, PlayerPrefs.GetInt("settings/sound")));
+    }
+
+    [Fact]
+    public void LogoutAsksFirstThenEndsTheSession()
+    {
+        LogIn();
+        string token = State.userInfo.token;
+        PlayerPrefs.SetString("password", "123456");
+        var fsm = Fsm().Fsm;
+        fsm.AddState("Button", new SettingsLoginLogout { leaveRoomEvent = Ev("LEAVE"), refreshLobbyEvent = Ev("REFRESH"), isConfirmed = new FsmBool() })
+            .AddTransition("FINISHED", "Asked").AddTransition("REFRESH", "Lobby").AddTransition("LEAVE", "Lobby");
+        fsm.AddState("Asked").AddTransition("MESSAGEBOX / Accept", "Button");
+        fsm.AddState("Lobby");
+        Player.Run(1);
+        Assert.Equal(("Asked", "Bạn có chắc chắn muốn đăng xuất không?"), (fsm.ActiveStateName, Box.Text));
+        Assert.True(Server.State.Sessions.ContainsKey(token));
+
+        Box.Callback.Event("MESSAGEBOX / Accept");
+        Assert.Equal(("Lobby", false, 0, ""), (fsm.ActiveStateName, State.isLoggedIn, PlayerPrefs.GetInt("settings/autoLogin"), PlayerPrefs.GetString("password")));
+        Assert.Contains("REFRESH", fsm.ReceivedEvents);
+        Assert.False(Server.State.Sessions.ContainsKey(token));
+
+        State.roomId = 11;
+        Assert.Contains("LEAVE", RunAction(new SettingsLoginLogout { leaveRoomEvent = Ev("LEAVE"), refreshLobbyEvent = Ev("REFRESH"), isConfirmed = new FsmBool() }).ReceivedEvents);
+        Assert.Equal(1, PlayerPrefs.GetInt("settings/autoLogin"));
+    }
 }

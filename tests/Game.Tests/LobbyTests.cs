@@ -421,4 +421,98 @@ public class LobbyTests : Host
         Assert.Contains("LEAVE", RunAction(new SettingsLoginLogout { leaveRoomEvent = Ev("LEAVE"), refreshLobbyEvent = Ev("REFRESH"), isConfirmed = new FsmBool() }).ReceivedEvents);
         Assert.Equal(1, PlayerPrefs.GetInt("settings/autoLogin"));
     }
+
+    static string[] Events(FsmStateAction action) => RunAction(action).ReceivedEvents.Where(e => e != "FINISHED" && e != "MESSAGEBOX / Show").ToArray();
+
+    [Fact]
+    public void RoutingFollowsTheStateAndTheEventLinksOpen()
+    {
+        Assert.Equal(new[] { "NO" }, Events(new SLKCheckLogin { IsTrue = Ev("YES"), IsFalse = Ev("NO") }));
+        LogIn();
+        Assert.Equal(new[] { "YES" }, Events(new SLKCheckLogin { IsTrue = Ev("YES"), IsFalse = Ev("NO") }));
+        State.enableIAP = true;
+        Assert.Equal(new[] { "YES" }, Events(new SLKCheckEnableIAP { IsTrue = Ev("YES"), IsFalse = Ev("NO") }));
+        Assert.Equal(new[] { "NO" }, Events(new AWSCheckEnable { IsTrue = Ev("YES"), IsFalse = Ev("NO") }));
+
+        RunAction(Settings(Fsm("Caller")));
+        RunAction(Ad());
+        var anchor = Obj("Anchor", Obj("Camera-gui", Obj("VQS")));
+        RunAction(new SLKCheckHaveEvent { eventScreen = Obj("Event Screen") });
+        Assert.Equal("Event Screen(Clone)", anchor.transform.GetChild(0).name);
+        RunAction(new SLKOpenUrlEvent());
+        Assert.Equal("http://www.gameservice.example:8998/event", Application.openedUrls.Last());
+        RunAction(new SLKOpenUrlUpdate());
+        Assert.Equal("http://www.gameservice.example:8998/download", Application.openedUrls.Last());
+    }
+
+    [Fact]
+    public void LinksOpenInTheBrowserOrTheWebView()
+    {
+        RunAction(new ApplicationOpenUrl { url = "http://example.com/a", WebWindowTitle = "A" });
+        Assert.Equal("http://example.com/a", Application.openedUrls.Last());
+        RunAction(new ApplicationOpenUrlOnWebView { url = "http://example.com/b", code = "W" });
+        Assert.Equal("http://example.com/b", Application.openedUrls.Last());
+        RunAction(new ApplicationOpenUrlOnWebView { url = "http://example.com/c", code = "I" });
+        Assert.Equal(("http://example.com/c", 1152, 648), (PopupWebView.LastUrl, PopupWebView.LastWidth, PopupWebView.LastHeight));
+
+        PlayerPrefs.SetString("vqsResources", "http://www.gameservice.example:8998/Content/config.txt");
+        RunAction(new SDKLoadConfig { storeTexture = new FsmTexture(), errorString = new FsmString(), progress = new FsmFloat() });
+        RunAction(new ApplicationOpenUrlHelpOnWebView());
+        Assert.Equal("http://www.gameservice.example:8998/Content/help.html", PopupWebView.LastUrl);
+    }
+
+    [Fact]
+    public void CompanionAppOpensOnTheScreenOrIsLaunched()
+    {
+        var account = LogIn();
+        var u = State.userInfo;
+        AndroidDevice.installedApps.Add("vn.seltarex.vqmmplus");
+        try { RunAction(new ApplicationOpenApp { sOpen = ScreenOpen.Charging }); }
+        finally { AndroidDevice.installedApps.Remove("vn.seltarex.vqmmplus"); }
+        Assert.Equal($"android.intent.action.VIEW vqmmplusapp://?token={u.token}&screen=Charging&username=demo&phone=&accessid={u.accessId}&displayname=&userid={account.UserId}"
+            + $"&email=&chips={u.chips}&coins=0&acc1chips=0&acc2chips=0 vn.seltarex.vqmmplus", AndroidDevice.started.Last());
+
+        int started = AndroidDevice.started.Count;
+        RunAction(new ApplicationOpenApp { sOpen = ScreenOpen.Home });
+        Assert.Equal("LaunchApp:vn.seltarex.vqmmplus", AppLauncher.AndroidAppLauncher.LastLaunch);
+        Assert.Equal(started, AndroidDevice.started.Count);
+    }
+
+    [Fact]
+    public void RefusalsGoToTheFailEventsAndABox()
+    {
+        State.gameVersion = 0;
+        Assert.Equal(new[] { "DONE" }, Events(Settings(Fsm("Caller"))));
+        Assert.Equal((null, ""), (Box.Text, PlayerPrefs.GetString("vqsResources")));
+
+        LogIn();
+        State.roomId = 11;
+        State.userInfo.token = "expired";
+        PlayerPrefs.SetInt("settings/autoLogin", 1);
+        var errorFsm = Fsm("Error");
+        Assert.Equal(new[] { "FAIL" }, Events(new WSGetUserInfo { errorFsm = errorFsm.gameObject, requireLoginIfError = true,
+            successTarget = new FsmEventTarget(), successEvent = Ev("OK"), failTarget = new FsmEventTarget(), failEvent = Ev("FAIL") }));
+        Assert.Equal((false, 0), (State.isLoggedIn, PlayerPrefs.GetInt("settings/autoLogin")));
+        Assert.Equal(("Phiên đăng nhập không hợp lệ, bạn hãy đăng nhập lại", errorFsm.Fsm), (Box.Text, Box.Callback));
+        Assert.Equal(new[] { "FAIL" }, Events(new WSGetUserLevel { successTarget = new FsmEventTarget(), successEvent = Ev("OK"), failTarget = new FsmEventTarget(), failEvent = Ev("FAIL") }));
+
+        Box.Clear();
+        var inbox = Obj("Inbox");
+        var table = Widget<UITable>("Table", inbox);
+        Assert.Equal(new[] { "FAIL" }, Events(new WSGetUserMessages { messageTable = table.gameObject, messageItemPrefab = Obj("Item"), noMessageLabel = Obj("None"),
+            scrollView = inbox.AddComponent<UIScrollView>(), successEvent = Ev("OK"), failEvent = Ev("FAIL") }));
+        Assert.Equal("Phiên đăng nhập không hợp lệ, bạn hãy đăng nhập lại", Box.Text);
+    }
+
+    [Fact]
+    public void ChatIsLockedBelowAHundredChips()
+    {
+        State.userInfo.chips = 99;
+        var input = Obj("Chat Input");
+        input.AddComponent<UIInput>();
+        var notice = Widget<UILabel>("Chat Text", input);
+        var send = Obj("Send").AddComponent<UIButton>();
+        RunAction(new IngameChatInit { chatInput = input, sendButton = send.gameObject });
+        Assert.Equal(("Bạn không có đủ sao", false, false), (notice.text, input.GetComponent<UIInput>().enabled, send.isEnabled));
+    }
 }

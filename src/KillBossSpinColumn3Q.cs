@@ -110,6 +110,7 @@ public class KillBossSpinInit3Q : KillBossActionBase
         // spinId starts at -1 because KillBossUpdateSpinId3Q raises it before each spin, so the
         // first spin uses entry 0.
         spinId      = -1;
+        dataIdx = 0; remainingTimes = 10; currentHp = liveObjs.Count; totalWinChip = 0;
         spriteSlots = new List<string>(); // Storing data for effect spin
 
 

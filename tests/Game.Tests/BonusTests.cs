@@ -105,4 +105,130 @@ public class BonusTests : Host
         Assert.False(GolddiggingActionBase.isRunning);
         Assert.Null(State.spinResult.bonusGameInfo);
     }
+
+    [Fact]
+    public void PeachPickingRoundPaysEveryPickAndTakesNoExtraPick()
+    {
+        Round(1, 100, 1, Digs);
+        var times = Widget<UILabel>("Times");
+        var mult = Widget<UILabel>("Multiplier");
+        var text = Widget<UILabel>("Text");
+        RunAction(new HaiDaoInitScreen { times = times.gameObject, multiplier = mult.gameObject });
+        RunAction(new HaiDaoInitTextValue { textValue = text.gameObject, colorTint = Color.white, colorEffect = Color.black });
+        Assert.Equal(("10", "X1"), (times.text, mult.text));
+        Assert.Equal((false, -198f, Color.white, Color.black), (text.gameObject.activeSelf, text.transform.localPosition.y, text.color, text.effectColor));
+
+        var peaches = Enumerable.Range(0, 12).Select(i =>
+        {
+            var peach = Obj("Peach " + i);
+            peach.AddComponent<BoxCollider>();
+            var fsm = Fsm(owner: peach);
+            fsm.Fsm.AddState("Idle").AddTransition("CLICK", "Check");
+            fsm.Fsm.AddState("Check", new HaiDaoCheck { digEvent = Ev("DIG") }).AddTransition("DIG", "Show").AddTransition(FINISHED, "Idle");
+            fsm.Fsm.AddState("Show", new HaiDaoShow
+            {
+                valueText = Widget<UILabel>("value", peach).gameObject.AddComponent<UILabelIncrement>(), webserviceEvent = Ev("WS"), digEffectEvent = Ev("EFFECT"),
+                valueEffectEvent = Ev("VALUE"), resultEvent = Ev("RESULT"), backToInitEvent = Ev("BACK"), updateMoneyEvent = Ev("MONEY"),
+            }).AddTransition("WS", "Show").AddTransition("EFFECT", "Show").AddTransition("VALUE", "Show").AddTransition("RESULT", "End").AddTransition("BACK", "Idle");
+            fsm.Fsm.AddState("End");
+            return fsm;
+        }).ToArray();
+        Player.Run(1);
+        foreach (var p in peaches.Take(11)) p.Fsm.Event("CLICK");
+
+        Assert.Equal("+1", peaches[1].transform.Find("value").GetComponent<UILabel>().text);
+        Assert.All(peaches.Take(11), p => Assert.False(p.GetComponent<BoxCollider>().enabled));
+        Assert.Equal(new[] { "Idle", "End" }, new[] { peaches[9], peaches[10] }.Select(p => p.Fsm.ActiveStateName));
+        Assert.Equal(("0", "X2"), (times.text, mult.text));
+        Assert.Equal(9800, State.userInfo.chipsBonus); // 400, then 1500 and 8 × 400 at X2
+        Assert.Equal(9800, PlayerPrefs.GetInt("free/chips"));
+
+        peaches[11].Fsm.Event("CLICK");
+        Assert.True(peaches[11].Fsm.ActiveStateName == "Idle" && peaches[11].GetComponent<BoxCollider>().enabled);
+    }
+
+    [Fact]
+    public void FireworksRoundPaysEachShotUntilAFailedOne()
+    {
+        Round(11, 100, 2, 10, 20, 0);
+        var panel = Obj("Panel", Obj("Camera-score", Obj("VQS")));
+        var centre = Enumerable.Range(1, 5).Select(n => Widget<UILabel>("Label - Value " + n, panel).gameObject).ToArray();
+        foreach (var c in centre) { c.AddComponent<UILabelIncrement>(); c.AddComponent<Animator>(); }
+        RunAction(new BanPhaoHoaInitScreen12());
+
+        var result = Widget<UILabel>("Result");
+        var shots = Enumerable.Range(0, 5).Select(i =>
+        {
+            var shot = Obj("Phao " + i);
+            shot.AddComponent<BoxCollider>();
+            var fsm = Fsm(owner: shot);
+            fsm.Fsm.AddState("Idle").AddTransition("CLICK", "Check");
+            fsm.Fsm.AddState("Check", new BanPhaoHoaCheck { digEvent = Ev("DIG") }).AddTransition("DIG", "Show").AddTransition(FINISHED, "Idle");
+            fsm.Fsm.AddState("Show", new BanPhaoHoaShow
+            {
+                Type = (BanPhaoHoaShow.TypePhao)i, valueText = Widget<UILabel>("value", shot).gameObject.AddComponent<UILabelIncrement>(),
+                failEffectEvent = Ev("FAIL"), shootEffectEvent = Ev("SHOOT"), valueEffectEvent = Ev("VALUE"), resultEvent = Ev("RESULT"), doneEvent = Ev("DONE"), updateMoneyEvent = Ev("MONEY"),
+            }).AddTransition("FAIL", "Show").AddTransition("SHOOT", "Show").AddTransition("VALUE", "Show").AddTransition("DONE", "Idle").AddTransition("RESULT", "Result");
+            fsm.Fsm.AddState("Result", new BanPhaoUpdateResult { resultText = result.gameObject });
+            return fsm;
+        }).ToArray();
+        Player.Run(1);
+        foreach (var s in shots.Take(3)) s.Fsm.Event("CLICK");
+
+        Assert.Equal(new[] { "show Value", "show Value", null }, centre.Take(3).Select(c => c.GetComponent<Animator>().state));
+        Assert.Equal(new[] { "SHOOT", "SHOOT", "FAIL" }, shots.Take(3).Select(s => s.Fsm.ReceivedEvents[3]));
+        Assert.Equal("Result", shots[2].Fsm.ActiveStateName);
+        Assert.Equal("6.000", result.text); // (10 + 20) × bet 100 × X2
+        Assert.Equal(6000, State.userInfo.chipsBonus);
+        Assert.Equal(6000, PlayerPrefs.GetInt("free/chips"));
+
+        shots[3].Fsm.Event("CLICK");
+        Assert.Equal(6000, State.userInfo.chipsBonus);
+    }
+
+    class BossRound : KillBossActionBase
+    {
+        public static void Stale(List<GameObject> hearts) => (liveObjs, dataIdx, remainingTimes, currentHp, totalWinChip) = (hearts, 5, 0, -3, 999);
+    }
+
+    [Fact]
+    public void KillTheBossRoundSpinsEveryStepAndTakesTheBossHp()
+    {
+        Round(4, 100, 1, 4, 4, 4, 4, 4, 4, 4, 1, 2, 10, 2, 15, 2, 20);
+        var hearts = Enumerable.Range(0, 20).Select(i => Widget<UISprite>("heart " + i).gameObject).ToList();
+        BossRound.Stale(hearts); // what an earlier round left
+        var heartsFsm = Fsm("Hearts");
+        heartsFsm.Fsm.AddState("Idle");
+        heartsFsm.Fsm.AddState("Sub", new KillBossSubBossHP3Q()).AddTransition(FINISHED, "Idle");
+        heartsFsm.Fsm.AddGlobalTransition("SUB HP", "Sub");
+
+        var boss = Fsm("Boss");
+        var icon = Widget<UISprite>("icon1", boss.gameObject);
+        Widget<UISprite>("icon2", boss.gameObject);
+        UILabel times = Widget<UILabel>("Times"), mult = Widget<UILabel>("Multiplier"), spins = Widget<UILabel>("Spins"), win = Widget<UILabel>("Win"), hp = Widget<UILabel>("HP"), result = Widget<UILabel>("Result");
+        var prizes = Enumerable.Range(1, 4).Select(i => Widget<UILabel>("Prize " + i).gameObject.AddComponent<UILabelIncrement>()).ToArray();
+        boss.Fsm.AddState("Init", new KillBossSpinInit3Q()).AddTransition("START", "Spin"); // the init never finishes: a tap starts
+        boss.Fsm.AddState("Spin", new KillBossUpdateSpinId3Q { lbSpinCount = spins }, new KillBossSpinColumn3Q { time = 0.05f, ColId = 2, stopEvent = Ev("STOP") }).AddTransition("STOP", "Show");
+        boss.Fsm.AddState("Show", new KillBossShowResult3Q
+        {
+            times = times.gameObject, multiplier = mult.gameObject, lbPrize1 = prizes[0], lbPrize2 = prizes[1], lbPrize3 = prizes[2], lbPrize4 = prizes[3], lbWinChip = win, lbSubHP = hp,
+            finishEvent = Ev("END"), continueEvent = Ev("NEXT"), updateMoneyEvent = Ev("MONEY"), attackBossEvent = Ev("ATTACK"), addMultiEvent = Ev("ADD X"), winchipEvent = Ev("WIN"),
+            subHPTarget = To(heartsFsm), subHPEvent = Ev("SUB HP"), tenEffectEvent = Ev("TEN"), thuongEffectEvent = Ev("THUONG"), daoEffectEvent = Ev("DAO"), randomEffectEvent = Ev("RANDOM"),
+        }).AddTransition("NEXT", "Spin").AddTransition("END", "Result");
+        boss.Fsm.AddState("Result", new KillBossUpdateResult3Q { resultText = result.gameObject });
+        Player.Run(1);
+        boss.Fsm.Event("START");
+        Player.RunUntil(() => boss.Fsm.ActiveStateName == "Result", 600);
+
+        Assert.Equal("Result", boss.Fsm.ActiveStateName);
+        Assert.Equal(11, boss.Fsm.ReceivedEvents.Count(e => e == "STOP"));
+        Assert.Equal((10, 1, 7, 1, 1, 1), (boss.Fsm.ReceivedEvents.Count(e => e == "ATTACK"), boss.Fsm.ReceivedEvents.Count(e => e == "ADD X"),
+            boss.Fsm.ReceivedEvents.Count(e => e == "RANDOM"), boss.Fsm.ReceivedEvents.Count(e => e == "DAO"), boss.Fsm.ReceivedEvents.Count(e => e == "TEN"), boss.Fsm.ReceivedEvents.Count(e => e == "THUONG")));
+        Assert.Equal(("2", "0", "0", "X2", "+4.000", "-4"), (icon.spriteName, spins.text, times.text, mult.text, win.text, hp.text));
+        Assert.Equal(new long[] { 4000, 3000, 2000, 800 }, prizes.Select(p => p.value));
+        Assert.Equal("11.800", result.text); // 7 × 400, then 2000 + 3000 + 4000 at X2
+        Assert.Equal(11800, State.userInfo.chipsBonus);
+        // 7 + 2 + 3 + 4 of 20 HP taken: 4 hearts are left
+        Assert.Equal(Enumerable.Range(0, 20).Select(i => i < 4 ? null : "heartless"), hearts.Select(h => h.GetComponent<UISprite>().spriteName));
+    }
 }

@@ -34,10 +34,10 @@ public class AWSPlayBonusGameAuto : AWSActionBase
         {
              int bet = gameState.roomInfo[GameState.ConvertRoomIdToWS(gameState.roomId)].bet;
             int count = 0;
-            int chips = 0;
 
             for (int i = 0; i < gameState.spinResult.bonusGameInfo.data.Count; i++)
             {
+                int chips = 0;
 
                 var item = gameState.spinResult.bonusGameInfo.data[i];
                 switch (int.Parse(item.ToString()))

@@ -135,10 +135,10 @@ public class WSPlayBonusGameAuto : WSBase
 			// Each entry of data is a code: 1 raises the multiplier, 4 pays 4x bet, and 2 is
 			// followed by a second entry (10, 15 or 20) naming its own multiple.
 			int bet = gameState.roomInfo[GameState.ConvertRoomIdToWS(gameState.roomId)].bet;
-			int num = 0;
 			int num2 = 0;
 			for (int i = 0; i < gameState.spinResult.bonusGameInfo.data.Count; i++)
 			{
+				int num = 0;
 				switch (int.Parse(gameState.spinResult.bonusGameInfo.data[i].ToString()))
 				{
 				case 1:
@@ -166,8 +166,6 @@ public class WSPlayBonusGameAuto : WSBase
 					num = bet * 4 * gameState.spinResult.bonusGameInfo.multiplier;
 					break;
 				}
-				// num is not reset between entries, so a 1 code or any unmatched code adds the
-				// previous payout again.
 				num2 += num;
 			}
 			valueText.text = GameState.FormatLong(num2);

@@ -231,4 +231,51 @@ public class BonusTests : Host
         // 7 + 2 + 3 + 4 of 20 HP taken: 4 hearts are left
         Assert.Equal(Enumerable.Range(0, 20).Select(i => i < 4 ? null : "heartless"), hearts.Select(h => h.GetComponent<UISprite>().spriteName));
     }
+
+    static Fsm AutoPay(FsmStateAction pay, UILabel lbTime, UILabel lbMultiplier = null)
+    {
+        var fsm = Fsm("Auto").Fsm;
+        fsm.AddState("Idle", new SLKCheckAutoSpinIdle { timeWait = 0.1f, lbMultiplier = lbMultiplier, lbTime = lbTime, IsTrue = Ev("GO"), IsFalse = Ev("NO") }).AddTransition("GO", "Pay");
+        fsm.AddState("Pay", pay).AddTransition("PAID", "Paid");
+        fsm.AddState("Paid");
+        Player.RunUntil(() => fsm.ActiveStateName == "Paid", 120);
+        return fsm;
+    }
+
+    static AWSPlayBonusGameAuto AwsPay(UILabel value, GameObject error) =>
+        new AWSPlayBonusGameAuto { valueText = value, successEvent = Ev("PAID"), errorFsm = error, updateMoneyEvent = Ev("MONEY") };
+
+    [Fact]
+    public void AutoBonusOnAwsPaysThePredictedWinAndInFreePlayTheRound()
+    {
+        long chips = LogIn().Chips;
+        Round(7, 100, 3, 4);
+        State.spinResult.preditBonusWinChips = 5000;
+        UILabel lbMult = Widget<UILabel>("Mult"), lbTime = Widget<UILabel>("Time"), value = Widget<UILabel>("Value");
+        var error = Fsm("Error").gameObject;
+        var fsm = AutoPay(AwsPay(value, error), lbTime, lbMult);
+        Assert.Equal(("Bắt đầu với điểm tích lũy X3", "15"), (lbMult.text, lbTime.text));
+        Assert.Equal(("5.000", chips + 5000, chips + 5000), (value.text, State.userInfo.chips, Server.State.Find("demo").Chips));
+        Assert.Contains("MONEY", fsm.ReceivedEvents);
+
+        Round(0, 100, 1, 4, 1, 4);
+        State.userInfo.chips = 1000;
+        AutoPay(AwsPay(value, error), lbTime);
+        Assert.Equal(("1.200", 2200L, 2200L, 2200), (value.text, State.userInfo.chips, State.userInfo.chipsBonus, PlayerPrefs.GetInt("free/chips"))); // 4 × bet, then 4 × bet at X2
+    }
+
+    [Fact]
+    public void BonusPayoutRefusedReportsTheErrorAndShowsTheMessage()
+    {
+        long chips = LogIn().Chips;
+        Round(7, 100, 1, 4);
+        State.userInfo.accountName = "nobody";
+        var error = Fsm("Error");
+        var fsm = RunAction(AwsPay(Widget<UILabel>("Value"), error.gameObject));
+        var e = DeltaDNAManager.events.Last();
+        Assert.Equal(new object[] { "error", 201, 0, "User not found", DeltaDNAManager.ErrorAction.BONUSGAME }, new[] { e.name, e.values["roomId"], e.values["code"], e.values["message"], e.values["action"] });
+        Assert.Contains("MESSAGEBOX / Show", error.Fsm.ReceivedEvents);
+        Assert.DoesNotContain("PAID", fsm.ReceivedEvents);
+        Assert.Equal(chips, State.userInfo.chips);
+    }
 }

@@ -49,6 +49,7 @@ public class LoadAssetsTQS : MonoBehaviour
         var request = AssetBundleManager.Initialize();
         if (request != null)
             yield return StartCoroutine(request);
+        yield return StartCoroutine(CoLoadTQS());
     }
 
     protected IEnumerator InstantiateGameObjectAsync(string assetBundleName)

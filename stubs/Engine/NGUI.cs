@@ -247,6 +247,15 @@ public abstract class UIItemSlot : MonoBehaviour
 {
 	protected abstract InvGameItem observedItem { get; }
 	protected abstract InvGameItem Replace(InvGameItem item);
+
+	/// <summary>The item picked up and not yet put down (one for all slots).</summary>
+	static InvGameItem mDraggedItem;
+
+	/// <summary>A click swaps the held item with the slot's; a slot that refuses it gives it back.</summary>
+	protected void OnClick()
+	{
+		if (mDraggedItem != null || observedItem != null) mDraggedItem = Replace(mDraggedItem);
+	}
 }
 
 public class UIItemStorage : MonoBehaviour

@@ -118,6 +118,7 @@ namespace UnityEngine
         internal static readonly List<AsyncOperation> pending = new List<AsyncOperation>();
         readonly int frames;
         int elapsed;
+        internal Action onDone;
         public bool allowSceneActivation { get; set; } = true;
         public bool isDone { get; set; }
         public float progress { get; set; }
@@ -140,6 +141,7 @@ namespace UnityEngine
                 progress = 1f;
                 isDone = true;
                 pending.Remove(this);
+                onDone?.Invoke();
             }
         }
     }
@@ -185,7 +187,7 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             loaded.Add(sceneName);
-            return new AsyncOperation(10);
+            return new AsyncOperation(10) { onDone = Player.UnloadScene };
         }
     }
 }

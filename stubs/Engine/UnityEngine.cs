@@ -29,7 +29,12 @@ namespace UnityEngine
             Player.destroyQueue.Add(obj);
         }
 
-        public static void DontDestroyOnLoad(Object obj) { }
+        /// <summary>Keeps the object (a component keeps its game object) when a scene is loaded.</summary>
+        public static void DontDestroyOnLoad(Object obj)
+        {
+            var go = obj as GameObject ?? (obj as Component)?.gameObject;
+            if (go != null) go.kept = true;
+        }
 
         public static Object[] FindObjectsOfType(Type type)
         {
@@ -60,7 +65,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool isAsset;
+        internal bool isAsset, kept;
         bool active = true;
         public Transform transform { get; private set; }
 
@@ -360,6 +365,7 @@ namespace UnityEngine
             roots.Clear();
             coroutines.Clear();
             destroyQueue.Clear();
+            AsyncOperation.pending.Clear();
         }
 
         static void Message(MonoBehaviour mb, string name)
@@ -391,6 +397,12 @@ namespace UnityEngine
             foreach (var obj in destroyQueue.ToList()) Kill(obj);
             destroyQueue.Clear();
             Input.EndFrame();
+        }
+
+        /// <summary>A loaded scene replaces the old one: every root object not kept by DontDestroyOnLoad goes.</summary>
+        internal static void UnloadScene()
+        {
+            foreach (var go in roots.Where(g => !g.kept).ToList()) Object.Destroy(go);
         }
 
         static void Kill(Object obj)

@@ -29,14 +29,14 @@ public class EngineScriptTests : Host
         Assert.Single(scene.ReceivedEvents, "INTRO / LoadLevel");
 
         var intro = Obj("Movie").AddComponent<IntroPlay>();
+        intro.gameLoading = Obj("Game Loading");
         Player.Run(1);
         Assert.Equal("VQS_Intro.mov", Handheld.movies.Last());
         Assert.True(Player.RunUntil(() => intro == null, 30));
 
-        var shown = Obj("Game");
-        var fade = shown.AddComponent<IntroShowGame>();
+        var fade = Obj("Game").AddComponent<IntroShowGame>();
         fade.logo = Widget<SpriteRenderer>("GameLogo");
-        var held = Obj("Held").AddComponent<IntroPlay>();
+        var held = Obj("Held").AddComponent<IntroPlay>(); // an intro whose load is done
         held.enabled = false;
         held.status = new AsyncOperation { isDone = true };
         Player.Run(30);
@@ -145,5 +145,154 @@ public class EngineScriptTests : Host
         var values = scaled.Take(3).Select(c => c.transform.localScale.x).Append(tx.transDot.localScale.x).Append(scaled[4].transform.localPosition.y).ToArray();
         var shown = new[] { jp.jackpotHd, jp.jackpotIPad, tx.jackpotHd, tx.jackpot169, tx.jackpotIPad }.Select(g => g.activeSelf).ToArray();
         return (root, lobby, values, fireworks, shown, sprite.transform.localScale);
+    }
+
+    [Fact]
+    public void NumbersAndFillsCountToTheirTarget()
+    {
+        var count = Widget<UILabel>("Chips").gameObject.AddComponent<UILabelIncrement>();
+        count.surfix = " chip";
+        var bar = Widget<UISprite>("Bar");
+        var fill = bar.gameObject.AddComponent<UISpriteFillIncrement>();
+        Player.Run(1);
+        count.TweenValue(1500000);
+        fill.SetValue(0.2f);
+        fill.TweenValue(0.8f);
+        Player.Run(30);
+        Assert.Equal("500.000 chip", count.label.text);
+        Assert.Equal(0.5f, bar.fillAmount, 3);
+        Player.Run(65);
+        Assert.Equal("1.500.000 chip", count.label.text);
+        Assert.Equal(0.8f, bar.fillAmount);
+
+        var item = Obj("Item");
+        item.transform.position = new Vector3(3, 4, 0);
+        var chip = Obj("Chip");
+        RunAction(new SettingChipPosition { itemDictAndroid = item, chipObj = chip });
+        Assert.Equal(new Vector3(3, 4, 0), chip.transform.position);
+    }
+
+    class Clicks : MonoBehaviour
+    {
+        public int clicks;
+        public bool? pressed;
+        void OnClick() => clicks++;
+        void OnPress(bool down) => pressed = down;
+    }
+
+    [Fact]
+    public void KeysAndSubmitReachTheScreenOnTop()
+    {
+        var lobby = Obj("Lobby");
+        var back = Obj("Back", lobby);
+        var binding = back.AddComponent<MyButtonKeyBinding>();
+        (binding.keyCode, binding.ownerScreen) = (KeyCode.Escape, lobby);
+        var clicks = back.AddComponent<Clicks>();
+        MainCreateScreen.screenStack.Push(lobby);
+        Input.Press(KeyCode.Escape, release: true);
+        Player.Run(1);
+        Assert.Equal((1, (bool?)false), (clicks.clicks, clicks.pressed));
+
+        MainCreateScreen.screenStack.Push(Obj("Dialog"));
+        Input.Press(KeyCode.Escape, release: true);
+        Player.Run(1);
+        MainCreateScreen.screenStack.Pop();
+        UICamera.inputHasFocus = true;
+        Input.Press(KeyCode.Escape, release: true);
+        Player.Run(1);
+        UICamera.inputHasFocus = false;
+        Assert.Equal(1, clicks.clicks);
+
+        var form = Fsm("Form");
+        form.Fsm.AddState("Typing").AddTransition("NGUI / ON SUBMIT", "Sent");
+        form.Fsm.AddState("Sent");
+        var input = Obj("Input");
+        input.AddComponent<SubmitInput>().fsm = form;
+        Player.Run(1);
+        input.SendMessage("OnSubmit");
+        Assert.Equal("Sent", form.Fsm.ActiveStateName);
+    }
+
+    [Fact]
+    public void InputBackgroundDimsWhileEmptyAndUnselected()
+    {
+        var field = Widget<UIInput>("Name");
+        var background = Widget<UISprite>("Background", field.gameObject);
+        field.gameObject.AddComponent<UIInputHighlight>();
+        Player.Run(1);
+        Assert.Equal(new Color(1, 1, 1, 0.5f), background.color);
+        field.value = "an";
+        Player.Run(1);
+        Assert.Equal(Color.white, background.color);
+        (field.value, field.isSelected) = ("", true);
+        Player.Run(1);
+        Assert.Equal(Color.white, background.color);
+    }
+
+    [Fact]
+    public void KitExamplesAndDebugToolsDoTheirPart()
+    {
+        for (int i = 0; i < 3; i++) Widget<UILabel>("Label " + i);
+        Obj("Tools").AddComponent<DetectLeaks>();
+        GUI.shown.Clear();
+        Player.Run(1);
+        Assert.Equal(new[] { "UILabel: 3", "DetectLeaks: 1" }, GUI.shown.Skip(2));
+
+        Obj("Launcher").AddComponent<ExampleAppLauncher>();
+        GUI.click = "Gmail";
+        Player.Run(1);
+        Assert.Equal("LaunchGmail:example@gmail.com|Demo Email|This is message body.", AndroidAppLauncher.LastLaunch);
+
+        // /dev/201 is not served yet: the request reaches the stand-in server, which answers 404.
+        var log = new StringWriter();
+        var stdout = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            Obj("Rest").AddComponent<TestRest>();
+            Player.Run(1);
+        }
+        finally { Console.SetOut(stdout); }
+        Assert.Contains("Status Code: 404", log.ToString());
+    }
+
+    [Fact]
+    public void InventoryExampleEquipsStoresAndAttaches()
+    {
+        var db = Widget<InvDatabase>("Items");
+        db.items.Add(new InvBaseItem { id = 0, name = "Sword", slot = InvBaseItem.Slot.Weapon, minItemLevel = 5, maxItemLevel = 9 });
+        db.items.Add(new InvBaseItem { id = 1, name = "Shield", slot = InvBaseItem.Slot.Shield });
+        var hero = Obj("Hero");
+        hero.AddComponent<EquipItems>().itemIDs = new[] { 0, 1, 7 };
+        Player.Run(1);
+        var gear = hero.GetComponent<InvEquipment>();
+        var sword = gear.GetItem(InvBaseItem.Slot.Weapon);
+        Assert.Equal("Sword", sword.baseItem.name);
+        Assert.InRange(sword.itemLevel, 5, 9);
+        Assert.Equal("Shield", gear.GetItem(InvBaseItem.Slot.Shield).baseItem.name);
+        Assert.Null(hero.GetComponent<EquipItems>());
+
+        var slot = Widget<UIEquipmentSlot>("Weapon Slot");
+        (slot.equipment, slot.slot) = (gear, InvBaseItem.Slot.Weapon);
+        var box = Widget<UIStorageSlot>("Box Slot");
+        (box.storage, box.slot) = (Widget<UIItemStorage>("Box"), 2);
+        slot.gameObject.SendMessage("OnClick");
+        box.gameObject.SendMessage("OnClick");
+        Assert.Null(gear.GetItem(InvBaseItem.Slot.Weapon));
+        Assert.Same(sword, box.storage.GetItem(2));
+
+        var random = Widget<EquipRandomItem>("Random");
+        var bag = random.equipment = Widget<InvEquipment>("Bag");
+        random.gameObject.SendMessage("OnClick");
+        Assert.NotNull(bag.GetItem(InvBaseItem.Slot.Weapon) ?? bag.GetItem(InvBaseItem.Slot.Shield));
+
+        var hand = Widget<InvAttachmentPoint>("Hand");
+        var axe = Obj("Axe");
+        var first = hand.Attach(axe);
+        Assert.Same(first, hand.Attach(axe));
+        hand.Attach(Obj("Mace"));
+        Player.Run(1);
+        Assert.True(first == null);
+        Assert.Equal("Mace(Clone)", hand.transform.Cast<Transform>().Single().name);
     }
 }

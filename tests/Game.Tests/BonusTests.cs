@@ -277,5 +277,44 @@ public class BonusTests : Host
         Assert.Contains("MESSAGEBOX / Show", error.Fsm.ReceivedEvents);
         Assert.DoesNotContain("PAID", fsm.ReceivedEvents);
         Assert.Equal(chips, State.userInfo.chips);
+
+        State.roomId = 1;
+        fsm = RunAction(WsPay(Widget<UILabel>("Value"), error.gameObject));
+        e = DeltaDNAManager.events.Last();
+        Assert.Equal(new object[] { 1, -2, "Bạn không có lượt chơi thưởng" }, new[] { e.values["roomId"], e.values["code"], e.values["message"] });
+        Assert.Equal(2, error.Fsm.ReceivedEvents.Count(n => n == "MESSAGEBOX / Show"));
+        Assert.DoesNotContain("PAID", fsm.ReceivedEvents);
+        Assert.Equal(chips, State.userInfo.chips);
+    }
+
+    static WSPlayBonusGameAuto WsPay(UILabel value, GameObject error) =>
+        new WSPlayBonusGameAuto { valueText = value, successEvent = Ev("PAID"), errorFsm = error, updateMoneyEvent = Ev("MONEY") };
+
+    [Fact]
+    public void AutoBonusOnTheGameServerPaysTheRoundAndShowsTheChips()
+    {
+        long chips = LogIn().Chips;
+        Round(1, 100, 1, 4, 1, 2, 20);
+        Server.State.Bonuses["demo"] = new PendingBonus(100, 1, new[] { 4, 1, 2, 20 }); // as the spin drew it
+        var value = Widget<UILabel>("Value");
+        var shown = Widget<UILabel>("Chips").gameObject.AddComponent<UILabelIncrement>();
+        var error = Fsm("Error").gameObject;
+        Fsm PayAndShow()
+        {
+            var fsm = Fsm(owner: shown.gameObject).Fsm;
+            fsm.AddState("Pay", WsPay(value, error)).AddTransition("PAID", "Show");
+            fsm.AddState("Show", new BonusGameSetBonusChip(), new BonusGameUpdateChipsText());
+            Player.RunUntil(() => fsm.ActiveStateName == "Show", 60);
+            return fsm;
+        }
+        Assert.Contains("MONEY", PayAndShow().ReceivedEvents);
+        Assert.Equal(("4.400", chips + 4400, chips + 4400), (value.text, State.userInfo.chips, Server.State.Find("demo").Chips)); // 400, then 2000 at X2
+        Assert.False(Server.State.Bonuses.ContainsKey("demo"));
+        Assert.Equal((State.userInfo.chips, State.userInfo.chips), (State.userInfo.chipsBonus, shown.value));
+
+        Round(0, 100, 1, 4, 1, 4);
+        State.userInfo.chips = 1000;
+        PayAndShow();
+        Assert.Equal(("1.200", 2200L, 2200), (value.text, shown.value, PlayerPrefs.GetInt("free/chips"))); // 4 × bet, then 4 × bet at X2
     }
 }

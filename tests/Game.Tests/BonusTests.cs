@@ -176,7 +176,7 @@ public class BonusTests : Host
         foreach (var s in shots.Take(3)) s.Fsm.Event("CLICK");
 
         Assert.Equal(new[] { "show Value", "show Value", null }, centre.Take(3).Select(c => c.GetComponent<Animator>().state));
-        Assert.Equal(new[] { "SHOOT", "SHOOT", "FAIL" }, shots.Take(3).Select(s => s.Fsm.ReceivedEvents[3]));
+        Assert.Equal(new[] { "SHOOT", "SHOOT", "FAIL" }, shots.Take(3).Select(s => s.Fsm.ReceivedEvents.First(n => n is "SHOOT" or "FAIL")));
         Assert.Equal("Result", shots[2].Fsm.ActiveStateName);
         Assert.Equal("6.000", result.text); // (10 + 20) × bet 100 × X2
         Assert.Equal(6000, State.userInfo.chipsBonus);
@@ -221,9 +221,8 @@ public class BonusTests : Host
         Player.RunUntil(() => boss.Fsm.ActiveStateName == "Result", 600);
 
         Assert.Equal("Result", boss.Fsm.ActiveStateName);
-        Assert.Equal(11, boss.Fsm.ReceivedEvents.Count(e => e == "STOP"));
-        Assert.Equal((10, 1, 7, 1, 1, 1), (boss.Fsm.ReceivedEvents.Count(e => e == "ATTACK"), boss.Fsm.ReceivedEvents.Count(e => e == "ADD X"),
-            boss.Fsm.ReceivedEvents.Count(e => e == "RANDOM"), boss.Fsm.ReceivedEvents.Count(e => e == "DAO"), boss.Fsm.ReceivedEvents.Count(e => e == "TEN"), boss.Fsm.ReceivedEvents.Count(e => e == "THUONG")));
+        int N(string e) => boss.Fsm.ReceivedEvents.Count(n => n == e);
+        Assert.Equal((11, 10, 1, 7, 1, 1, 1), (N("STOP"), N("ATTACK"), N("ADD X"), N("RANDOM"), N("DAO"), N("TEN"), N("THUONG")));
         Assert.Equal(("2", "0", "0", "X2", "+4.000", "-4"), (icon.spriteName, spins.text, times.text, mult.text, win.text, hp.text));
         Assert.Equal(new long[] { 4000, 3000, 2000, 800 }, prizes.Select(p => p.value));
         Assert.Equal("11.800", result.text); // 7 × 400, then 2000 + 3000 + 4000 at X2
@@ -308,7 +307,7 @@ public class BonusTests : Host
             return fsm;
         }
         Assert.Contains("MONEY", PayAndShow().ReceivedEvents);
-        Assert.Equal(("4.400", chips + 4400, chips + 4400), (value.text, State.userInfo.chips, Server.State.Find("demo").Chips)); // 400, then 2000 at X2
+        Assert.Equal(("4.400", chips + 4400, chips + 4400), (value.text, State.userInfo.chips, Server.State.Find("demo").Chips)); // 400, then 20 × 100 at X2
         Assert.False(Server.State.Bonuses.ContainsKey("demo"));
         Assert.Equal((State.userInfo.chips, State.userInfo.chips), (State.userInfo.chipsBonus, shown.value));
 

@@ -31,7 +31,10 @@ public class SDKLoadConfig : ActionBase
     public override void OnEnter()
     {
 		if(gameState.eachLine != null)
+		{
 			Finish();
+			return;
+		}
 
 		wwwObject = new WWW(PlayerPrefs.GetString("vqsResources"));
 	}
@@ -41,7 +44,6 @@ public class SDKLoadConfig : ActionBase
     {
 		if (wwwObject == null)
         {
-			Debug.Log(wwwObject.error);
             errorString.Value = "WWW Object is Null!";
             Finish();
 			return;
@@ -67,6 +69,7 @@ public class SDKLoadConfig : ActionBase
 			gameState.eachLine.AddRange(raw.Split("\n"[0]));
 
             Finish();
+			Fsm.Event(isDone);
 		}
 	}
 }

@@ -555,10 +555,10 @@ public class AccountTests : Host
 
         var code = Widget<UIInput>("Code");
         code.value = NewGiftCode(1_000);
-        UILabel info = Label(), error = Label();
-        RunAction(new SDKWSGiftCode { Info = info, GiftCodeInput = code, ErrorLabel = error, successEvent = Ev("OK"), failEvent = Ev("FAIL") });
-        fsm = RunAction(new SDKWSGiftCode { Info = info, GiftCodeInput = code, ErrorLabel = error, successEvent = Ev("OK"), failEvent = Ev("FAIL") });
+        Server.State.GiftCodes[code.value].UsedBy = "demo";
+        var error = Label();
+        fsm = RunAction(new SDKWSGiftCode { Info = Label(), GiftCodeInput = code, ErrorLabel = error, successEvent = Ev("OK"), failEvent = Ev("FAIL") });
         Assert.Equal(("Mã quà tặng đã được sử dụng", true), (error.text, error.gameObject.activeSelf));
-        Assert.Equal((true, 11_000L), (fsm.ReceivedEvents.Contains("FAIL"), user.Chips));
+        Assert.Equal((true, 10_000L), (fsm.ReceivedEvents.Contains("FAIL"), user.Chips));
     }
 }

@@ -110,6 +110,11 @@ public class AccountTests : Host
         Assert.Equal((user.UserId, user.Name), (State.userInfo.accountId, PlayerPrefs.GetString("username")));
         Assert.Equal(("startAnalytic", (object)user.UserId.ToString()), (Analytic.name, Analytic.values["userId"]));
 
+        user.Coins = 7;
+        fsm = RunAction(new WSLoginHK { successEvent = Ev("OK") });
+        Assert.Contains("OK", fsm.ReceivedEvents);
+        Assert.Equal((true, user.DisplayName, 1_000_000L, 7L), (State.isLoggedIn, State.userInfo.displayName, State.userInfo.chips, State.userInfo.coins));
+
         SDKWSBase.Logout(State.serviceId, token);
         Assert.Equal("", PlayerPrefs.GetString("password"));
         Assert.False(Server.State.Sessions.ContainsKey(token));

@@ -362,6 +362,7 @@ namespace UnityEngine
         /// <summary>Empties the scene (between tests).</summary>
         public static void Clear()
         {
+            foreach (var root in roots.ToList()) Kill(root);
             roots.Clear();
             coroutines.Clear();
             destroyQueue.Clear();

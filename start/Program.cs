@@ -22,9 +22,9 @@ fsm.AddState("Lobby", new LobbyInitScreen { accountName = account, login = butto
    .AddTransition(Fsm.FINISHED, "Login").AddTransition("LOGIN", "Login");
 fsm.AddState("Login", new SDKWSLogin { accountNameInput = Input("Account Input", "demo").gameObject, passwordInput = Input("Password Input", "123456").gameObject,
     errorLabel = loginError.gameObject, successEvent = new FsmEvent("LOGGED IN"), failEvent = new FsmEvent("FAILED") })
-   .AddTransition("LOGGED IN", "Balance").AddTransition("FAILED", "Idle");
-fsm.AddState("Balance", new WSGetUserInfo { successTarget = new FsmEventTarget(), successEvent = new FsmEvent("OK"), failTarget = new FsmEventTarget(), failEvent = new FsmEvent("FAILED") })
-   .AddTransition("OK", "Header").AddTransition("FAILED", "Idle");
+   .AddTransition("LOGGED IN", "Game Login").AddTransition("FAILED", "Idle");
+fsm.AddState("Game Login", new WSLoginHK { successEvent = new FsmEvent("OK") })
+   .AddTransition("OK", "Header").AddTransition(Fsm.FINISHED, "Idle");
 fsm.AddState("Header", new LobbyUpdateScreen { accountName = account, login = buttons[0], register = buttons[1], chip = chip, trade = buttons[3], charge = buttons[2] })
    .AddTransition(Fsm.FINISHED, "Jackpots");
 fsm.AddState("Jackpots", new WSGetGameInfo { successTarget = new FsmEventTarget(), successEvent = new FsmEvent("OK") })

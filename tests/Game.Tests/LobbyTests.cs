@@ -18,11 +18,7 @@ public class LobbyTests : Host
         public static void Clear() { messageTitle = messageContent = null; callbackFsm = null; }
     }
 
-    public LobbyTests()
-    {
-        _ = Server; // Host starts the server (and sets GAME_SERVER) on the first use of Server
-        Box.Clear();
-    }
+    public LobbyTests() => Box.Clear();
 
     static WSGetSettings Settings(PlayMakerFSM caller) =>
         new WSGetSettings { finishEvent = Ev("DONE"), notifyEvent = Ev("NOTIFY"), callbackFsm = caller.gameObject };
@@ -505,8 +501,18 @@ public class LobbyTests : Host
     }
 
     [Fact]
-    public void ChatIsLockedBelowAHundredChips()
+    public void ChatIsSentUnlessEmptyAndLockedBelowAHundredChips()
     {
+        var account = NewPlayer("sender");
+        var line = Obj("Line").AddComponent<UIInput>();
+        line.value = "chào cả nhà";
+        Assert.Equal(new[] { "SENT" }, Events(new WSSendChat { inputText = line.gameObject, successEvent = Ev("SENT") }));
+        var sent = Server.State.Chats.Last();
+        Assert.Equal(("", account.DisplayName, "chào cả nhà"), (line.value, sent.DisplayName, sent.Text));
+        int chats = Server.State.Chats.Count;
+        Assert.Empty(Events(new WSSendChat { inputText = line.gameObject, successEvent = Ev("SENT") }));
+        Assert.Equal(chats, Server.State.Chats.Count);
+
         State.userInfo.chips = 99;
         var input = Obj("Chat Input");
         input.AddComponent<UIInput>();

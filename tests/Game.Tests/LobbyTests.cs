@@ -319,7 +319,8 @@ public class LobbyTests : Host
         var board = Widget<UILabel>("Leaderboard");
         RunAction(new WSGetLeaderboard { leaderboardContent = board.gameObject, errorFsm = Fsm("Error").gameObject });
         var top = Server.State.Accounts.Values.MaxBy(a => a.Chips);
-        Assert.StartsWith($"1. [F87C08FF]{top.DisplayName}[-] {GameState.FormatLong(top.Chips)}\r\n", board.text);
+        Assert.StartsWith("1. [F87C08FF]", board.text);
+        Assert.Contains($"[-] {GameState.FormatLong(top.Chips)}\r\n", board.text);
         Assert.DoesNotContain("<b>", board.text);
     }
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Sets the jackpot icon from the jackpot id; an id other than 301 to 303 leaves it unchanged.
+/// Sets the jackpot icon from the jackpot id; an id other than 0 to 2 leaves it unchanged.
 /// </summary>
 public class IngameUpdateJackpotIcon : ActionBase 
 {
@@ -13,13 +13,13 @@ public class IngameUpdateJackpotIcon : ActionBase
 		base.OnEnter();
 		switch (gameState.spinResult.idJackpot)
 		{
-		case 301:
+		case 0:
 			spriteIcon.spriteName = "p";
 			break;
-		case 302:
+		case 1:
 			spriteIcon.spriteName = "l";
 			break;
-		case 303:
+		case 2:
 			spriteIcon.spriteName = "t";
 			break;
 		}

@@ -15,13 +15,10 @@ public class IngameUpdateLevel : ActionBase
     [RequiredField]
     public FsmInt maxProgressValue = 223;
 
-    /// <summary>
-    /// Only finishes; DoInitScreen is never called from this action.
-    /// </summary>
     public override void OnEnter()
     {
         base.OnEnter();
-
+        DoInitScreen();
         Finish();
     }
 

@@ -1,34 +1,322 @@
 using System.Collections;
 using HutongGames.PlayMaker;
+using HutongGames.PlayMaker.Actions;
 using UnityEngine;
+using GameServer;
 using Xunit;
+using WS = WSBase.WSType;
 
 namespace Game.Tests;
 
 public class SlotTests : Host
 {
-    [Fact]
-    public void FreePlaySpinPaysTheLinesItDraws()
+    class Box : MessageBoxBase { public static string Text => messageContent; }
+
+    /// <summary>The game's shared statics, which Host does not reset.</summary>
+    class Shared : IngameHilightBase
     {
-        State.roomId = 0;
-        State.roomInfo[0].bet = 100;
-        State.roomInfo[0].jackpot = 50000000;
-        State.userInfo.chips = 1000000;
-        State.betLines = new ArrayList { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16, 17, 18, 19, 20 };
-        UnityEngine.Random.InitState(7);
-        for (int spin = 0; spin < 200 && State.spinResult.payLines == null; spin++)
+        public static Fsm[] Cells { get => hilightSlotFsms; set => hilightSlotFsms = value; }
+        public static int Done { get => freeSpinDone; set => freeSpinDone = value; }
+        public static int Earned { get => freeSpinEarned; set => freeSpinEarned = value; }
+    }
+
+    /// <summary>An FSM that runs the action on its first frame, and again on each "AGAIN".</summary>
+    static Fsm Repeat(FsmStateAction action, GameObject owner = null)
+    {
+        var fsm = Fsm("Repeat", owner).Fsm;
+        fsm.AddState("Run", action).AddTransition(HutongGames.PlayMaker.Fsm.FINISHED, "Done");
+        fsm.AddState("Done").AddTransition("AGAIN", "Run");
+        Player.Run(1);
+        return fsm;
+    }
+
+    static Account NewPlayer(long chips = 1_000_000)
+    {
+        var account = Server.State.Create("slots" + Guid.NewGuid().ToString("N")[..8], "123456", null, null, "Slots", true);
+        account.Acc1Chips = chips;
+        return LogIn(account.Name);
+    }
+
+    static GameObject Label(string name, GameObject parent = null) => Widget<UILabel>(name, parent).gameObject;
+
+    static UILabelIncrement Counter(string name)
+    {
+        var label = Widget<UILabel>(name);
+        var counter = label.gameObject.AddComponent<UILabelIncrement>();
+        counter.label = label;
+        return counter;
+    }
+
+    static GameObject Button(string name) => Widget<UIButton>(name).gameObject;
+
+    static GameObject ErrorFsm() => Fsm("Error").gameObject;
+
+    static Fsm Join(int room, WS ws = WS.VQS) => RunAction(new WSJoinRoom { roomId = room, successEvent = Ev("JOINED"), wsType = ws });
+
+    static Fsm Spin(WS ws = WS.VQS) => RunAction(new WSSpin { errorFsm = ErrorFsm(), successEvent = Ev("SPUN"), timeOut = 15f, wsType = ws }, maxFrames: 1000);
+
+    /// <summary>Reels "1".."5" of "Slot 0".."Slot 3" (icon, bg-hilight), with an FSM on each of the 15 visible cells.</summary>
+    static GameObject Reels(out FsmGameObject[] cells)
+    {
+        var machine = Obj("Machine");
+        cells = new FsmGameObject[15];
+        for (int reel = 1; reel <= 5; reel++)
         {
-            long before = State.userInfo.chips;
-            RunAction(new WSSpin { errorFsm = Obj("Err"), successEvent = Ev("OK"), timeOut = 15f });
-            var sr = State.spinResult;
-            Assert.Equal(before - 2000 + sr.winChips, State.userInfo.chips);
-            if (sr.payLines == null) continue;
-            var line = sr.payLines[0];
-            var row = PRIZE_MAP.PRIZE_MAPS[sr.pays[line.line - 1]];
-            Assert.Equal(row[1], line.matched.Count);
-            foreach (int cell in line.matched)
-                Assert.Equal(row[0], sr.GetSlot(cell % 5, cell / 5));
+            var column = Obj(reel.ToString(), machine);
+            for (int j = 0; j <= 3; j++)
+            {
+                var slot = Widget<UISprite>("Slot " + j, column).gameObject;
+                slot.transform.localPosition = new Vector3(0, 375 - 250 * j, 0);
+                Widget<UISprite>("icon", slot);
+                if (j == 0) continue;
+                var bg = Widget<UISprite>("bg-hilight", slot).gameObject;
+                bg.AddComponent<UISpriteAnimation>();
+                bg.AddComponent<IconFrame>();
+                slot.AddComponent<PlayMakerFSM>();
+                cells[(j - 1) * 5 + reel - 1] = slot;
+            }
         }
-        Assert.NotNull(State.spinResult.payLines);
+        return machine;
+    }
+
+    [Fact]
+    public void EnteringSetsUpTheMachineAndLeavingClearsTheRoom()
+    {
+        var account = NewPlayer();
+        Assert.Contains("JOINED", Join(2).ReceivedEvents);
+        Assert.Equal((2, 1000, 20, 2), (State.roomId, State.roomInfo[2].bet, State.betLines.Count, Server.State.SlotPlayer(account).Room));
+        Assert.Equal("[1,2,3,4,5,6,7,8,9,10,11,12,13,14,15,16,17,18,19,20]", State.betLinesText);
+
+        var machine = Reels(out var cells);
+        var atlases = Enumerable.Range(0, 4).Select(i => (FsmGameObject)Widget<UIAtlas>("Atlas " + i).gameObject).ToArray();
+        var background = Widget<UITexture>("Background");
+        RunAction(new IngameInitRoom { slots = cells, roomAtlases = atlases, slotsBackground = background.gameObject }, machine);
+        Assert.Equal("2-bg", background.mainTexture.name);
+        Assert.Same(atlases[2].Value.GetComponent<UIAtlas>(), machine.transform.Find("4/Slot 2/bg-hilight").GetComponent<UISprite>().atlas);
+        Assert.Same(cells[7].Value.GetComponent<PlayMakerFSM>().Fsm, Shared.Cells[7]);
+
+        var screen = new IngameInitScreen
+        {
+            background = Obj("Bg"), freeSpinRemain = Obj("FreeSpins"), winChip = Label("Win"), chargeButton = Button("Charge"),
+            chargeButton2 = Button("Charge2"), coinIcons = new FsmGameObject[] { Widget<UISprite>("Coin").gameObject }, doubleDownTextObj = Obj("DDText"),
+            doubleDown = Widget<UIButton>("DD"), doubleDownBig = Widget<UIButton>("DDBig"),
+        };
+        screen.chargeButton.Value.AddComponent<PlayMakerFSM>();
+        BetlinesActionBase.choosedLines = new bool[20];
+        var screenFsm = Repeat(screen);
+        Assert.Equal(("0", "icon-sao", true), (screen.winChip.Value.GetComponent<UILabel>().text, screen.coinIcons[0].Value.GetComponent<UISprite>().spriteName, screen.chargeButton.Value.GetComponent<UIButton>().isEnabled));
+        Assert.False(screen.doubleDown.isEnabled || screen.doubleDownTextObj.activeSelf);
+        Assert.Null(BetlinesActionBase.choosedLines);
+
+        var rows = Obj("Rows");
+        for (int i = 1; i <= 20; i++) Obj("Row " + i, rows);
+        State.betLines = new ArrayList { 2, 5 };
+        RunAction(new IngameShowBetRows(), rows);
+        Assert.Equal(new[] { "Row 2", "Row 5" }, rows.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name));
+        var info = new IngameUpdateBetInfo { betChip = Counter("Bet").gameObject, betLines = Counter("Lines").gameObject, totalBet = Counter("Total").gameObject };
+        RunAction(info);
+        Assert.Equal(2000, info.totalBet.Value.GetComponent<UILabelIncrement>().value);
+        RunAction(new IngameInitSlot(), cells[3].Value);
+        Assert.InRange(int.Parse(cells[3].Value.transform.Find("icon").GetComponent<UISprite>().spriteName), 1, 7);
+        Assert.False(cells[3].Value.transform.Find("bg-hilight").gameObject.activeSelf);
+        var sub = Obj("Sub");
+        RunAction(new IngameInitSubscreen { initScreens = new FsmString[] { "InGame - Paylines" } }, sub);
+        Assert.Equal("InGame - Paylines(Clone)", sub.transform.GetChild(0).name);
+
+        RunAction(new WSLeaveRoom());
+        Assert.Equal((-1, 0), (State.roomId, Server.State.SlotPlayer(account).Room));
+
+        // A room the server does not have: its refusal shows and the room stays unset.
+        Join(7);
+        Assert.Equal(("Phòng không tồn tại", -1), (Box.Text, State.roomId));
+
+        // Room 0, on the device: local defaults, coins, no charging, room 2's background.
+        Join(0);
+        Assert.Equal((0, 100000000L, 10000, 15), (State.roomId, State.userInfo.chips, State.roomInfo[0].bet, State.betLines.Count));
+        screenFsm.Event("AGAIN");
+        Assert.Equal(("icon-coin", false), (screen.coinIcons[0].Value.GetComponent<UISprite>().spriteName, screen.chargeButton.Value.GetComponent<PlayMakerFSM>().enabled));
+
+        // The 15-line and TDK machines.
+        State.roomId = 8;
+        RunAction(new TDK.PlayMaker.IngameInitRoomTDK { slots = cells, roomAtlases = atlases, slotsBackground = background.gameObject }, machine);
+        Assert.Equal("tdk1", background.mainTexture.name);
+        State.userInfo.freeSpins = 2;
+        var screen12 = new IngameInitScreen12 { freeSpinRemain = Obj("FreeSpins12"), winChip = Label("Win12"), chargeButton = Button("Charge12"), doubleDownTextObj = Obj("DDText12"), doubleDown = Widget<UIButton>("DD12") };
+        screen12.freeSpinRemain.Value.SetActive(false);
+        screen12.chargeButton.Value.AddComponent<PlayMakerFSM>();
+        RunAction(screen12);
+        Assert.True(screen12.freeSpinRemain.Value.activeSelf);
+        Shared.Cells = null;
+        RunAction(new IngameInitRoom12 { slots = cells }, machine);
+        Assert.Same(cells[14].Value.GetComponent<PlayMakerFSM>().Fsm, Shared.Cells[14]);
+        RunAction(new IngameInitSlot12(), cells[0].Value);
+        Assert.InRange(int.Parse(cells[0].Value.transform.Find("icon").GetComponent<UISprite>().spriteName), 1, 12);
+    }
+
+    [Fact]
+    public void BetLinesAreChosenAndSaved()
+    {
+        State.betLines = new ArrayList { 1, 3 };
+        BetlinesActionBase.choosedLines = null;
+        Assert.Contains("DONE", RunAction(new BetlinesInitScreen { successTarget = new FsmEventTarget(), successEvent = Ev("DONE") }).ReceivedEvents);
+        var toggles = Enumerable.Range(1, 20).Select(i => Widget<UIToggle>(i.ToString())).ToArray();
+        RunAction(new BetlinesUpdateState(), toggles[2].gameObject);
+        Assert.True(toggles[2].value);
+        toggles[1].value = true;
+        RunAction(new BetlinesToggleLine(), toggles[1].gameObject);
+        RunAction(new BetlinesSaveChoice { successTarget = new FsmEventTarget(), successEvent = Ev("ONE") });
+        Assert.Equal("[1,2,3]", State.betLinesText);
+
+        RunAction(new BetlinesSelectLines { selectLines = BetlinesSelectLines.SelectLinesType.Select_Even, successTarget = new FsmEventTarget(), successEvent = Ev("DONE") });
+        RunAction(new BetlinesSaveChoice { successTarget = new FsmEventTarget(), successEvent = Ev("ONE") });
+        Assert.Equal("[2,4,6,8,10,12,14,16,18,20]", State.betLinesText);
+
+        // No line chosen: line 1 is kept and the screen is told.
+        RunAction(new BetlinesSelectLines { selectLines = BetlinesSelectLines.SelectLinesType.Select_None, successTarget = new FsmEventTarget(), successEvent = Ev("DONE") });
+        toggles[0].value = false;
+        RunAction(new BetlinesToggleLine(), toggles[0].gameObject);
+        var save = RunAction(new BetlinesSaveChoice { successTarget = new FsmEventTarget(), successEvent = Ev("ONE") });
+        Assert.Contains("ONE", save.ReceivedEvents);
+        Assert.Equal(("[1]", true), (State.betLinesText, BetlinesActionBase.choosedLines[0]));
+
+        BetlinesActionBase.choosedLines = null;
+        State.betLines = new ArrayList { 15 };
+        RunAction(new BetlinesInitScreen12 { successTarget = new FsmEventTarget(), successEvent = Ev("DONE") });
+        Assert.Equal(15, BetlinesActionBase.choosedLines.Length);
+        Assert.True(BetlinesActionBase.choosedLines[14]);
+    }
+
+    [Fact]
+    public void SpinsAreChargedAndReadOnEveryServer()
+    {
+        var account = NewPlayer();
+        Join(1);
+        var target = Fsm("Spinner");
+        target.Fsm.AddState("Idle");
+        Player.Run(1);
+        var toSpinner = new FsmEventTarget { target = FsmEventTarget.EventTarget.FSMComponent, fsmComponent = target };
+        RunAction(new IngameSpin { eventTarget = toSpinner, eventName = Ev("SPIN") });
+        Assert.Contains("SPIN", target.Fsm.ReceivedEvents);
+
+        var money = Counter("Money");
+        var free = Obj("Free");
+        Label("FreeCount Label", Obj("Offset - freespin count", free));
+        var start = new IngameStartSpin
+        {
+            moneyLabel = money, spinButton = Button("Spin"), DoubleDownText = Obj("DDText"), DoubleDownButton = Button("DD"), DoubleDownButtonBig = Button("DDBig"),
+            betLines = Button("Lines"), autoSpin = Button("Auto"), freeSpinCount = free, doubleDownAnimator = Obj("Anim").AddComponent<Animator>(),
+        };
+        Shared.Done = 0;
+        RunAction(start);
+        Assert.Equal((account.Chips - 100 * 20, false, true, "LieuHide"), (money.value, start.spinButton.Value.GetComponent<UIButton>().isEnabled, State.isSpinning, start.doubleDownAnimator.state));
+
+        long before = account.Chips;
+        Assert.Contains("SPUN", Spin().ReceivedEvents);
+        Assert.Equal((account.Chips, before - 2000 + State.spinResult.winChips), (State.userInfo.chips, account.Chips));
+        Assert.Equal((5, 3, 20), (State.spinResult.slots.Count, ((ArrayList)State.spinResult.slots[4]).Count, State.spinResult.pays.Length));
+        Assert.Equal(Server.State.SlotJackpots[1], State.roomInfo[1].jackpot);
+
+        var stop = new IngameStopSpin { spinButton = Widget<UIButton>("Spin2"), betLines = Widget<UIButton>("Lines2"), autoSpin = Widget<UIButton>("Auto2") };
+        stop.spinButton.isEnabled = false;
+        RunAction(stop);
+        Assert.True(stop.spinButton.isEnabled && !State.isSpinning);
+
+        // The other servers: each charges the stake and its reply is read in full.
+        foreach (var (room, ws, local) in new[] { (101, WS.TQ, 4), (204, WS.TDK, 10), (301, WS.THAPNHI, 11) })
+        {
+            Join(room, ws);
+            before = account.Chips - (State.userInfo.freeSpins > 0 ? 0 : (long)State.roomInfo[local].bet * State.betLines.Count);
+            Spin(ws);
+            Assert.Equal((local, account.Chips, before + State.spinResult.winChips), (State.roomId, State.userInfo.chips, account.Chips));
+        }
+        Assert.Equal((15, Server.State.SlotJackpots[303]), (State.spinResult.pays.Length, State.roomInfo[13].jackpot));
+
+        // Auto-spin on: stop sprites, first spin sent; then too few chips: only the notice.
+        var auto = Button("AutoSpin");
+        RunAction(new IngameAutoSpin { eventTarget = toSpinner, eventName = Ev("AUTO") }, auto);
+        Assert.Equal((true, "btn-stopautospin"), (State.isAutoSpin, auto.GetComponent<UIButton>().normalSprite));
+        Assert.Contains("AUTO", target.Fsm.ReceivedEvents);
+        State.userInfo.chips = 10;
+        RunAction(new IngameAutoSpin { eventTarget = toSpinner, eventName = Ev("AUTO") }, auto);
+        RunAction(new IngameSpin { eventTarget = toSpinner, eventName = Ev("SPIN2") });
+        Assert.Equal((true, "Bạn không có đủ sao để quay. Hãy nạp thêm sao để chơi game."), (State.isAutoSpin, Box.Text));
+        Assert.DoesNotContain("SPIN2", target.Fsm.ReceivedEvents);
+    }
+
+    [Fact]
+    public void SpinErrorsAndTimeoutLogOut()
+    {
+        var account = NewPlayer();
+        Join(1);
+        account.Acc1Chips = 100;
+        Spin();
+        Assert.Equal(("Bạn không có đủ sao để quay", true), (Box.Text, State.isLoggedIn));
+
+        State.userInfo.token = "expired";
+        PlayerPrefs.SetInt("settings/autoLogin", 1);
+        Spin();
+        Assert.Equal((false, 0), (State.isLoggedIn, PlayerPrefs.GetInt("settings/autoLogin")));
+        Assert.Equal(-1, DeltaDNAManager.events.Last(e => e.name == "error").values["code"]);
+
+        State.isLoggedIn = true;
+        var late = new WSSpin { errorFsm = ErrorFsm(), successEvent = Ev("SPUN"), timeOut = 15f, wsType = (WS)9 };
+        RunAction(late, maxFrames: 1000);
+        Assert.Equal(("Internet có vấn đề. Xin vui lòng đăng nhập và thử lại.", false), (Box.Text, State.isLoggedIn));
+
+        State.isLoggedIn = true;
+        RunAction(new IngameSpinError());
+        Assert.False(State.isLoggedIn);
+    }
+
+    [Fact]
+    public void FreePlaySpinsOnTheDevice()
+    {
+        Join(0);
+        State.betLines = new ArrayList { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16, 17, 18, 19, 20 };
+        foreach (var ws in new[] { WS.VQS, WS.TQ, WS.TDK })
+        {
+            long before = State.userInfo.chips - (State.userInfo.freeSpins > 0 ? 0 : 200000);
+            Assert.Contains("SPUN", Spin(ws).ReceivedEvents);
+            Assert.Equal((before + State.spinResult.winChips, 20), (State.userInfo.chips, State.spinResult.pays.Length));
+            Assert.Null(State.spinResult.payHilines);
+        }
+        State.betLines = new ArrayList { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15 };
+        Spin(WS.THAPNHI);
+        Assert.Equal((15, 4), (State.spinResult.pays.Length, PlayerPrefs.GetInt("free/spins")));
+        Assert.Equal((int)State.userInfo.chips, PlayerPrefs.GetInt("free/chips"));
+
+        // The rules: every paying line is the same symbol from the left on its cells, paid by its row;
+        // crown x5 wins the jackpot, stars give free spins, bonus symbols a 10-dig bonus round.
+        UnityEngine.Random.InitState(11);
+        bool jackpot = false, freeSpins = false, bonus = false;
+        var lines = new ArrayList(Enumerable.Range(1, 20).ToArray());
+        for (int i = 0; i < 20000 && !(jackpot && freeSpins && bonus); i++)
+        {
+            SpinFree.GetInstance().Spin(100, lines, State);
+            var sr = State.spinResult;
+            long win = 0;
+            bool hit = false;
+            foreach (var line in sr.payLines ?? new List<PayLine>())
+            {
+                var row = PRIZE_MAP.PRIZE_MAPS[sr.pays[line.line - 1]];
+                Assert.Equal(SpinFree.LINES[line.line - 1].Take(row[1]), line.matched.Cast<int>());
+                Assert.All(line.matched.Cast<int>(), cell => Assert.Equal(row[0], sr.GetSlot(cell % 5, cell / 5)));
+                win += row[3] * 100;
+                hit |= row[2] == PRIZE_TYPE.PRIZE_JACKPOT;
+            }
+            Assert.Equal((win, hit), (sr.winChips, sr.isWinJackpot));
+            jackpot |= hit;
+            freeSpins |= sr.freeSpins > 0;
+            if (sr.bonusGameInfo == null) continue;
+            bonus = true;
+            var data = sr.bonusGameInfo.data.Cast<int>().ToList();
+            int digs = 0;
+            for (int k = 0; k < data.Count; k++)
+                if (data[k] == 4) digs++;
+                else if (data[k] == 2) { digs++; Assert.Contains(data[++k], new[] { 10, 15, 20 }); }
+                else Assert.Equal(1, data[k]);
+            Assert.Equal(10, digs);
+        }
+        Assert.True(jackpot && freeSpins && bonus);
     }
 }

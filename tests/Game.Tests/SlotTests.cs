@@ -24,9 +24,9 @@ public class SlotTests : Host
     static Fsm Repeat(FsmStateAction action, GameObject owner = null)
     {
         var fsm = Fsm("Repeat", owner).Fsm;
-        fsm.AddState("Run", action).AddTransition(HutongGames.PlayMaker.Fsm.FINISHED, "Done");
+        fsm.AddState("Run", action).AddTransition(HutongGames.PlayMaker.Fsm.FINISHED, "Done").AddTransition("AGAIN", "Run");
         fsm.AddState("Done").AddTransition("AGAIN", "Run");
-        Player.Run(1);
+        Player.Run(3);
         return fsm;
     }
 
@@ -318,5 +318,235 @@ public class SlotTests : Host
             Assert.Equal(10, digs);
         }
         Assert.True(jackpot && freeSpins && bonus);
+    }
+
+    [Fact]
+    public void ReelsSpinAndLandTheResult()
+    {
+        var machine = Reels(out _);
+        State.spinResult.slots = new ArrayList { new ArrayList { 1, 1, 1 }, new ArrayList { 2, 2, 2 }, new ArrayList { 7, 3, 5 }, new ArrayList { 1, 5, 2 }, new ArrayList { 4, 4, 4 } };
+        var three = Fsm(owner: machine.transform.Find("3").gameObject).Fsm;
+        three.AddState("Spin", new IngameSpinColumn { topLimit = 625f, bottomLimit = -625f, speed = 3000f, stopEvent = Ev("STOPPED") }).AddTransition("STOPPED", "Stopped");
+        three.AddState("Stopped");
+        var four = Fsm(owner: machine.transform.Find("4").gameObject).Fsm;
+        four.AddState("Spin", new IngameSpinColumn12 { topLimit = 625f, bottomLimit = -625f, speed = 3000f, stopEvent = Ev("STOPPED") }).AddTransition("STOPPED", "Stopped");
+        four.AddState("Stopped");
+        Player.Run(60);
+        Assert.Equal(("Spin", "Spin"), (three.ActiveStateName, four.ActiveStateName));
+
+        var columnId = new FsmInt();
+        var choose = Repeat(new IngameChooseColumn { columnId = columnId, finishEvent = Ev("CHOSEN") });
+        var picks = new List<int> { columnId.Value };
+        for (int i = 0; i < 5; i++) { choose.Event("AGAIN"); picks.Add(columnId.Value); }
+        Assert.Equal(new[] { 1, 2, 3, 4, 5, 0 }, picks.Take(5).Order().Append(picks[5]));
+
+        RunAction(new IngameStopColumn { columnId = 2 });
+        Player.RunUntil(() => three.ActiveStateName == "Stopped", 600);
+        RunAction(new IngameStopColumn { columnId = 3 });
+        Player.RunUntil(() => four.ActiveStateName == "Stopped", 600);
+        string Icon(string path) => machine.transform.Find(path + "/icon").GetComponent<UISprite>().spriteName;
+        Assert.Equal(new[] { "7", "3", "5", "1", "5", "2" }, new[] { "3/Slot 1", "3/Slot 2", "3/Slot 3", "4/Slot 1", "4/Slot 2", "4/Slot 3" }.Select(Icon));
+        Assert.Equal(375f, machine.transform.Find("3/Slot 0").localPosition.y);
+        var bg = Enumerable.Range(1, 3).Select(j => machine.transform.Find("4/Slot " + j + "/bg-hilight")).ToArray();
+        Assert.Equal(new[] { "dragon_00000", "5h", "monkey_00000" }, bg.Select(t => t.GetComponent<UISprite>().spriteName));
+        Assert.Equal(new[] { true, false, true }, bg.Select(t => t.GetComponent<IconFrame>().enabled));
+    }
+
+    [Fact]
+    public void SpinResultsShowTheWinAndWhatFollows()
+    {
+        State.roomId = 1;
+        State.roomInfo[1].bet = 100;
+        State.betLines = new ArrayList(Enumerable.Range(1, 20).ToArray());
+        State.userInfo.chips = 50000;
+        State.spinResult = new SpinResult { winChips = 2500 };
+        State.isAutoSpin = false;
+        Shared.Done = 0;
+        var counter = Fsm("Counter");
+        counter.Fsm.AddState("Shown");
+        var result = new IngameUpdateSpinResult
+        {
+            winLabel = Counter("Win"), moneyLabel = Counter("Money"), jackpotLabel = Counter("Jackpot"), freeSpinCount = counter, doubleDown = Widget<UIButton>("DD"),
+            doubleDownBig = Widget<UIButton>("DDBig"), winText = Widget<UILabel>("WinText"), doubleDownTextObj = Obj("DDObj"), doubleDownText = Widget<UILabel>("DDText"),
+            doubleDownAnimator = Obj("Anim").AddComponent<Animator>(),
+        };
+        var shown = Repeat(result);
+        Assert.Equal((2500L, 50000L, "ĂN 40.000", true), (result.winLabel.value, result.moneyLabel.value, result.doubleDownText.text, result.doubleDown.isEnabled));
+        Shared.Done = 2;
+        shown.Event("AGAIN");
+        Assert.Contains("MACHINE / Hide Free Spin Counter", counter.Fsm.ReceivedEvents);
+        Assert.False(result.doubleDown.isEnabled || result.doubleDownTextObj.activeSelf);
+
+        var chips = Counter("Chips");
+        RunAction(new IngameUpdateUserChips { chips = new FsmOwnerDefault() }, chips.gameObject);
+        var jackpotWin = Counter("JackpotWin");
+        RunAction(new IngameUpdateJackpotChipsText(), jackpotWin.gameObject);
+        Assert.Equal((50000L, 2500L), (chips.value, jackpotWin.value));
+        var icon = Widget<UISprite>("JackpotIcon");
+        var letters = new List<string>();
+        var iconFsm = Repeat(new IngameUpdateJackpotIcon { spriteIcon = icon });
+        foreach (int id in new[] { 0, 1, 2 })
+        {
+            State.spinResult.idJackpot = id;
+            iconFsm.Event("AGAIN");
+            letters.Add(icon.spriteName);
+        }
+        Assert.Equal(new[] { "p", "l", "t" }, letters);
+
+        // What follows, in order: the bonus game, the free-spin screen, the free-spin summary, the next auto-spin.
+        var spinner = Fsm("Spinner");
+        spinner.Fsm.AddState("Idle");
+        var freeScreen = Obj("FreeSpinScreen");
+        freeScreen.SetActive(false);
+        var check = Repeat(new IngameCheckSpinResult { spinTarget = new FsmEventTarget { target = FsmEventTarget.EventTarget.FSMComponent, fsmComponent = spinner }, spinEvent = Ev("SPIN"), freeSpinScreen = freeScreen });
+        State.spinResult.bonusGameInfo = new BonusGameInfo("", 1, new ArrayList { 4 });
+        check.Event("AGAIN");
+        Assert.Equal(("BonusGame - Gold Digging", true), (HutongGames.PlayMaker.Fsm.EventData.StringData, GolddiggingActionBase.isRunning));
+        Assert.Contains("MACHINE / Create Sub-Screen", counter.Fsm.ReceivedEvents);
+        State.spinResult = new SpinResult { freeSpins = 10 };
+        check.Event("AGAIN");
+        Assert.True(freeScreen.activeSelf);
+        State.spinResult.freeSpins = 0;
+        check.Event("AGAIN");
+        Assert.Equal("InGame - FreeSpinResult", HutongGames.PlayMaker.Fsm.EventData.StringData);
+        Shared.Done = 0;
+        State.isAutoSpin = true;
+        check.Event("AGAIN");
+        Assert.Contains("SPIN", spinner.Fsm.ReceivedEvents);
+        State.userInfo.chips = 10;
+        spinner.Fsm.ReceivedEvents.Clear();
+        check.Event("AGAIN");
+        Assert.Equal(("Bạn không có đủ sao để quay. Hãy nạp thêm sao để chơi game.", "Done"), (Box.Text, check.ActiveStateName));
+        Assert.DoesNotContain("SPIN", spinner.Fsm.ReceivedEvents);
+
+        State.userInfo.chips = 50000;
+        var check12 = Repeat(new IngameCheckSpinResult12 { spinTarget = new FsmEventTarget { target = FsmEventTarget.EventTarget.FSMComponent, fsmComponent = spinner }, spinEvent = Ev("SPIN12") });
+        Assert.Contains("SPIN12", spinner.Fsm.ReceivedEvents);
+        State.spinResult.bonusGameInfo = new BonusGameInfo("", 5, new ArrayList { 4 });
+        check12.Event("AGAIN");
+        Assert.Equal("12 BonusGame - Gold Digging", HutongGames.PlayMaker.Fsm.EventData.StringData);
+    }
+
+    [Fact]
+    public void FreeSpinScreensCountAndClose()
+    {
+        State.spinResult.freeSpins = 10;
+        State.isAutoSpin = true;
+        var won = Label("Won");
+        var get = RunAction(new IngameGetFreespin { freeSpinText = won, waitTime = 0.5f, autoCloseEvent = Ev("CLOSE") });
+        Assert.Equal("10", won.GetComponent<UILabel>().text);
+        Assert.Contains("CLOSE", get.ReceivedEvents);
+
+        State.userInfo.freeSpins = 7;
+        var remain = Label("Remain");
+        RunAction(new IngameFreespinsRemain { remainingText = remain });
+        Assert.Equal("Bạn còn [A70C00]7[-] lượt quay miễn phí", remain.GetComponent<UILabel>().text);
+
+        Shared.Done = 10;
+        Shared.Earned = 12345;
+        var summary = new IngameUpdateFreespinResult { freeCountText = Label("Count"), freeEarnedText = Label("Earned"), autoCloseEvent = Ev("CLOSE") };
+        Assert.Contains("CLOSE", RunAction(summary).ReceivedEvents);
+        Assert.Equal(("10", "12.345"), (summary.freeCountText.Value.GetComponent<UILabel>().text, summary.freeEarnedText.Value.GetComponent<UILabel>().text));
+
+        Assert.Contains("GO", RunAction(new IngameCloseFreespinResult { continueTarget = new FsmEventTarget(), continueEvent = Ev("GO") }).ReceivedEvents);
+        Assert.Equal((0, 0), (Shared.Done, Shared.Earned));
+    }
+
+    [Fact]
+    public void JackpotsLevelAndLoginGate()
+    {
+        State.roomId = 11;
+        State.roomInfo[11].jackpot = 5000;
+        var jackpot = Counter("Jackpot");
+        RunAction(new IngameUpdateJackpotInfo { jackpot = new FsmOwnerDefault() }, jackpot.gameObject);
+        Assert.Equal(5000L, jackpot.value);
+        State.roomInfo[2] = new RoomInfo(1000, 7000, "Demo", 90000);
+        var name = Obj("Name");
+        name.SetActive(false);
+        var info2 = new IngameUpdateJackpotInfo2 { jackpot = new FsmOwnerDefault(), roomId = 2, objName = name, anim = Obj("Anim").AddComponent<Animator>(), lbName = Widget<UILabel>("Winner") };
+        RunAction(info2, Counter("Jackpot2").gameObject);
+        Assert.Equal(("Chúc mừng [b]Demo[/b]\nthắng hũ [b]90.000[/b]", "showJackpot"), (info2.lbName.text, info2.anim.state));
+        State.roomInfo[12] = new RoomInfo(0, 3000, "", 0);
+        var info12 = new IngameUpdateJackpotInfo12 { objJackpot = Obj("Pot"), jackpotLabel = Counter("Jackpot12"), roomId = 12, objName = Obj("Name12"), anim = Obj("Anim12").AddComponent<Animator>(), lbName = Widget<UILabel>("Winner12"), lbJackpotWin = Widget<UILabel>("Won12") };
+        info12.objJackpot.SetActive(false);
+        RunAction(info12);
+        Assert.Equal((3000L, "hideJackpot", true), (info12.jackpotLabel.value, info12.anim.state, info12.objJackpot.activeSelf));
+
+        State.roomId = 2;
+        State.userInfo.level = 5;
+        State.userInfo.currentPoint = 50;
+        State.userInfo.requiredPoint = 200;
+        State.userInfo.reward = "100000";
+        var level = new IngameUpdateLevel { levelObject = Obj("Level"), levelText = Label("LevelText"), levelProgress = Widget<UISprite>("Bar").gameObject, maxProgressValue = 223 };
+        var levelFsm = Repeat(level);
+        Assert.Equal(("Cấp 5", 55, "InGame - LevelUp"), (level.levelText.Value.GetComponent<UILabel>().text, level.levelProgress.Value.GetComponent<UISprite>().width, HutongGames.PlayMaker.Fsm.EventData.StringData));
+        Assert.Contains("MACHINE / Create Screen", levelFsm.ReceivedEvents);
+        State.roomId = 0;
+        levelFsm.Event("AGAIN");
+        Assert.False(level.levelObject.Value.activeSelf);
+
+        var callback = Fsm("Callback");
+        callback.Fsm.AddState("Wait");
+        State.isLoggedIn = false;
+        var gate = Repeat(new IngameCheckLogin { callbackFsm = callback.gameObject, loggedInEvent = Ev("IN") });
+        Assert.Equal("Bạn chưa đăng nhập vào game. Đăng nhập bây giờ?", Box.Text);
+        Assert.DoesNotContain("IN", gate.ReceivedEvents);
+        State.isLoggedIn = true;
+        gate.Event("AGAIN");
+        Assert.Contains("IN", gate.ReceivedEvents);
+        RunAction(new IngameRequestLogin());
+        Assert.Equal(1, PlayerPrefs.GetInt("settings/autoLogin"));
+        Assert.Equal("Done", RunAction(new IngameBackToLobby()).ActiveStateName);
+    }
+
+    [Fact]
+    public void PayTablePicturesAndSpinHistory()
+    {
+        NewPlayer();
+        var rooms = Enumerable.Range(1, 11).Select(GameState.ConvertRoomIdToWS);
+        PlayerPrefs.SetString("payTableUrl", "{" + string.Join(",", rooms.Select(r => $"\"{r}\":\"http://www.slots-portal.example/Content/images/paytable-{r}.png\"")) + "}");
+        var table = new WWWBonusTable { errorString = new FsmString(), progress = new FsmFloat(), isDone = Ev("DONE"), isError = Ev("ERROR") };
+        Assert.Contains("DONE", RunAction(table).ReceivedEvents);
+        Assert.All(State.BonusTextures, t => Assert.NotNull(t));
+        Assert.EndsWith("/Content/images/paytable-301.png", WWW.requested.Last());
+
+        var background = Widget<UITexture>("PayTable");
+        State.roomId = 2;
+        Assert.Contains("SHOWN", RunAction(new PaytableInitScreen { Background = background, isDone = Ev("SHOWN"), isFail = Ev("FAIL") }).ReceivedEvents);
+        Assert.Same(State.BonusTextures[1], background.mainTexture);
+        State.roomId = 0;
+        RunAction(new PaytableInitScreen3Q { Background = background, isDone = Ev("SHOWN"), isFail = Ev("FAIL") });
+        Assert.Same(State.BonusTextures[5], background.mainTexture);
+        State.roomId = 8;
+        RunAction(new TDK.PlayMaker.PaytableInitScreenTDK { Background = background, isDone = Ev("SHOWN"), isFail = Ev("FAIL") });
+        Assert.Same(State.BonusTextures[7], background.mainTexture);
+        State.roomId = 11;
+        State.BonusTextures[10] = null;
+        Assert.Contains("FAIL", RunAction(new PaytableInitScreen12 { Background = background, isDone = Ev("SHOWN"), isFail = Ev("FAIL") }).ReceivedEvents);
+        Assert.DoesNotContain("FAILED", RunAction(new WSGetPayTable { finishEvent = Ev("FAILED") }).ReceivedEvents);
+        Assert.Contains("/Content/payTableConfig.xml?", WWW.requested.Last());
+
+        Join(1);
+        for (int i = 0; i < 12; i++) Spin();
+        var rows = Enumerable.Range(0, 10).Select(i =>
+        {
+            var row = Label("Row " + i);
+            foreach (var cell in new[] { "2 Phong", "3 SaoDat", "4 KetQua", "5 GiaiThuong" }) Label(cell, row);
+            return (FsmGameObject)row;
+        }).ToArray();
+        RunAction(new SpinhistoryInitScreen { rowTexts = rows });
+        var history = new WSGetSpinHistory { rowTexts = rows, pageText = Label("Page"), errorFsm = ErrorFsm() };
+        var pages = Repeat(history);
+        string Cell(int row, string name) => rows[row].Value.transform.Find(name).GetComponent<UILabel>().text;
+        Assert.Equal(("1", "Nông dân", "2000"), (history.pageText.Value.GetComponent<UILabel>().text, Cell(9, "2 Phong"), Cell(9, "3 SaoDat")));
+        HutongGames.PlayMaker.Fsm.EventData.IntData = 1;
+        pages.Event("AGAIN");
+        Player.Run(3);
+        Assert.Equal(("2", "Nông dân", ""), (history.pageText.Value.GetComponent<UILabel>().text, Cell(1, "2 Phong"), Cell(2, "2 Phong")));
+
+        State.userInfo.token = "expired";
+        pages.Event("AGAIN");
+        Player.Run(3);
+        Assert.Equal("Phiên đăng nhập không hợp lệ, bạn hãy đăng nhập lại", Box.Text);
     }
 }

@@ -230,6 +230,10 @@ public class SlotTests : Host
             Assert.Equal((local, account.Chips, before + State.spinResult.winChips), (State.roomId, State.userInfo.chips, account.Chips));
         }
         Assert.Equal((15, Server.State.SlotJackpots[303]), (State.spinResult.pays.Length, State.roomInfo[13].jackpot));
+        State.userInfo.freeSpins = 3;
+        free.SetActive(false);
+        RunAction(new IngameStartSpin12 { moneyLabel = money, spinButton = Button("Spin12"), DoubleDownText = Obj("DDText12"), DoubleDownButton = Button("DD12"), betLines = Button("Lines12"), autoSpin = Button("Auto12"), freeSpinCount = free, doubleDownAnimator = start.doubleDownAnimator });
+        Assert.Equal(("QUAY MIỄN PHÍ: 2", true, 1), (free.transform.Find("Offset - freespin count/FreeCount Label").GetComponent<UILabel>().text, free.activeSelf, Shared.Done));
 
         // Auto-spin on: stop sprites, first spin sent; then too few chips: only the notice.
         var auto = Button("AutoSpin");
@@ -318,6 +322,27 @@ public class SlotTests : Host
             Assert.Equal(10, digs);
         }
         Assert.True(jackpot && freeSpins && bonus);
+
+        // The 15-line room: its three jackpots are idJackpot 0-2, and its bonus rows start the bonus round.
+        var jackpots = new HashSet<int>();
+        lines = new ArrayList(Enumerable.Range(1, 15).ToArray());
+        for (int i = 0; i < 300000 && jackpots.Count < 3; i++)
+        {
+            SpinFree.GetInstance().Spin12(100, lines, State);
+            var sr = State.spinResult;
+            var hits = new List<int>();
+            foreach (var line in sr.payLines ?? new List<PayLine>())
+            {
+                var row = PRIZE_MAP.PRIZE_MAPS_THAPNHI[sr.pays[line.line - 1]];
+                Assert.Equal(SpinFree.LINES_THAPNHI[line.line - 1].Take(row[1]), line.matched.Cast<int>());
+                if (row[2] >= 1 && row[2] <= 3) hits.Add(row[2] - 1);
+                if (row[2] >= 4) Assert.NotNull(sr.bonusGameInfo);
+            }
+            Assert.Equal(hits.Count > 0, sr.isWinJackpot);
+            if (sr.isWinJackpot) Assert.Equal(hits.Last(), sr.idJackpot);
+            jackpots.UnionWith(hits);
+        }
+        Assert.Equal(3, jackpots.Count);
     }
 
     [Fact]

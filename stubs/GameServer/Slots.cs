@@ -1,9 +1,10 @@
 // Stand-in for the game's servers (not the real server's rules): the slot rooms on the four slot services
 // (SKVTCService rooms 1-3, TQSService 101-103, TDKService 201-204, TNSService 301 with the jackpots 301-303).
-// JoinSlots/LeaveSlots keep the player's room, lines (all at first) and free spins; SpinMobileCp2/SpinMJ draw the reels, and
-// now and then a paying line of a random type (0 chips, 1 jackpot, 2 bonus game, 3 free spins), at random with
-// no pay table of its own; the stake (bet x lines, nothing on a free spin) and the win go through State.Change.
-// GetSpinHistory pages the player's spins on that service, 10 a page, newest first.
+// JoinSlots/LeaveSlots keep the player's room, lines (all at first) and free spins. SpinMobileCp2/SpinMJ draw the
+// reels, and now and then a paying line of a random type (0 chips, 1 jackpot, 2 bonus game, 3 free spins), at
+// random with no pay table of its own; a bonus round waits in State.Bonuses for AutoBonusGame. The stake (bet x
+// lines, nothing on a free spin) and the win go through State.Change. GetSpinHistory pages the player's spins on
+// that service, 10 a page, newest first.
 using System.Text.Json;
 
 namespace GameServer;
@@ -13,7 +14,6 @@ public class SlotPlayer
     public int Room;
     public readonly Dictionary<string, int[]> BetLines = new(StringComparer.OrdinalIgnoreCase);
     public int FreeSpins;
-    public List<object> Bonus;
     public readonly List<Dictionary<string, object>> Spins = new();
 }
 
@@ -117,14 +117,14 @@ public static class Slots
                 }
                 else if (type == 2 && bonus == null)
                 {
-                    var data = new List<object>();
+                    var data = new List<int>();
                     for (int i = 0; i < 10; i++)
                     {
                         if (rnd.Next(5) == 0) data.Add(1);
                         if (rnd.Next(2) == 0) data.Add(4); else { data.Add(2); data.Add(5 * rnd.Next(2, 5)); }
                     }
                     bonus = new() { ["gameId"] = c.Svc.Replace("Service.svc", ""), ["times"] = 1, ["data"] = data };
-                    p.Bonus = data;
+                    st.Bonuses[a.Name] = new PendingBonus(bet, 1, data);
                 }
                 else if (type == 3) freeSpins += rnd.Next(5, 11);
                 win += lineWin;

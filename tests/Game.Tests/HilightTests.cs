@@ -1,4 +1,5 @@
 using System.Collections;
+using static HutongGames.PlayMaker.Fsm;
 using HutongGames.PlayMaker;
 using UnityEngine;
 using Vectrosity;
@@ -10,6 +11,67 @@ public class HilightTests : Host
 {
     /// <summary>Reads the highlight lines that the actions share.</summary>
     class Lines : IngameHilightBase { public static List<VectorLine> All => hilightLines; }
+
+    /// <summary>Reels "1".."5" of "Slot 0".."Slot 3" (icon, bg-hilight); returns the 15 shown cells (row × 5 + reel),
+    /// each with a cell FSM that takes "SLOT / Hilight" and "SLOT / Stop Hilight".</summary>
+    static GameObject[] Reels(GameObject reels, Func<FsmStateAction> hilight, Func<FsmStateAction> stop)
+    {
+        var cells = new GameObject[15];
+        for (int reel = 1; reel <= 5; reel++)
+        {
+            var column = Obj(reel.ToString(), reels);
+            for (int row = 0; row <= 3; row++)
+            {
+                var slot = Widget<UISprite>("Slot " + row, column).gameObject;
+                Widget<UISprite>("icon", slot);
+                var bg = Widget<UISprite>("bg-hilight", slot).gameObject;
+                bg.AddComponent<UISpriteAnimation>();
+                bg.AddComponent<IconFrame>();
+                slot.AddComponent<Animation>();
+                if (row == 0) continue;
+                var fsm = Fsm(owner: slot).Fsm;
+                fsm.AddState("Idle");
+                fsm.AddState("Stop", stop());
+                fsm.AddGlobalTransition("SLOT / Stop Hilight", "Stop");
+                if (hilight != null) fsm.AddState("Hilight", hilight());
+                if (hilight != null) fsm.AddGlobalTransition("SLOT / Hilight", "Hilight");
+                cells[(row - 1) * 5 + reel - 1] = slot;
+            }
+        }
+        return cells;
+    }
+
+    /// <summary>The highlight screen's "Line 1".."Line n" cell groups (hidden) and the win labels.</summary>
+    static GameObject[] LineScreen(GameObject screen, int n, out GameObject[] wins)
+    {
+        wins = Enumerable.Range(1, n).Select(i => Widget<UILabel>("Label", Obj("Win " + i)).transform.parent.gameObject).ToArray();
+        return Enumerable.Range(1, n).Select(i => { var g = Obj("Line " + i, screen); g.SetActive(false); return g; }).ToArray();
+    }
+
+    static FsmTexture Texture(out RenderTexture rt) => new FsmTexture { Value = rt = new RenderTexture() };
+
+    [Fact]
+    public void WithoutWinningLinesTheCycleSkips()
+    {
+        var screen = Obj("Hilight");
+        var groups = LineScreen(screen, 20, out var wins);
+        var fsm = Fsm(owner: screen).Fsm;
+        fsm.AddState("Reset", new IngameResetHilight()).AddTransition(FINISHED, "Init");
+        fsm.AddState("Init", new IngameInitHilight { lineMaterial = new FsmMaterial(), renderTexture = Texture(out _), lineColors = new Color[20] })
+            .AddTransition(FINISHED, "All");
+        fsm.AddState("All", new IngameHilightAll { hilight = true, successEvent = Ev("LIT"), lineWins = wins })
+            .AddTransition(FINISHED, "Clear");
+        fsm.AddState("Clear", new IngameClearHilight()).AddTransition(FINISHED, "Done");
+        fsm.AddState("Done");
+        State.spinResult.payLines = null;
+        groups[0].SetActive(true);
+        Player.Run(1);
+
+        Assert.Equal("Done", fsm.ActiveStateName);
+        Assert.DoesNotContain("LIT", fsm.ReceivedEvents);
+        Assert.True(groups[0].activeSelf);
+        Assert.All(Lines.All, l => Assert.Equal(2, l.drawCount));
+    }
 
     static PlayMakerFSM EffectsFsm(GameObject owner, FsmStateAction play)
     {

@@ -12,6 +12,8 @@ public class HilightTests : Host
     /// <summary>Reads the highlight lines that the actions share.</summary>
     class Lines : IngameHilightBase { public static List<VectorLine> All => hilightLines; }
 
+    class Draw : IngameDrawHilight { public List<VectorLine> Lines => lines; }
+
     /// <summary>Reels "1".."5" of "Slot 0".."Slot 3" (icon, bg-hilight); returns the 15 shown cells (row × 5 + reel),
     /// each with a cell FSM that takes "SLOT / Hilight" and "SLOT / Stop Hilight".</summary>
     static GameObject[] Reels(GameObject reels, Func<FsmStateAction> hilight, Func<FsmStateAction> stop)
@@ -25,6 +27,7 @@ public class HilightTests : Host
                 var slot = Widget<UISprite>("Slot " + row, column).gameObject;
                 Widget<UISprite>("icon", slot);
                 var bg = Widget<UISprite>("bg-hilight", slot).gameObject;
+                bg.SetActive(false);
                 bg.AddComponent<UISpriteAnimation>();
                 bg.AddComponent<IconFrame>();
                 slot.AddComponent<Animation>();
@@ -44,9 +47,17 @@ public class HilightTests : Host
     /// <summary>The highlight screen's "Line 1".."Line n" cell groups (hidden) and the win labels.</summary>
     static GameObject[] LineScreen(GameObject screen, int n, out GameObject[] wins)
     {
-        wins = Enumerable.Range(1, n).Select(i => Widget<UILabel>("Label", Obj("Win " + i)).transform.parent.gameObject).ToArray();
-        return Enumerable.Range(1, n).Select(i => { var g = Obj("Line " + i, screen); g.SetActive(false); return g; }).ToArray();
+        wins = Enumerable.Range(1, n).Select(i => Hidden(Widget<UILabel>("Label", Obj("Win " + i)).transform.parent.gameObject)).ToArray();
+        return Enumerable.Range(1, n).Select(i => Hidden(Obj("Line " + i, screen))).ToArray();
     }
+
+    static GameObject Hidden(GameObject go)
+    {
+        go.SetActive(false);
+        return go;
+    }
+
+    static int[] Lit(IEnumerable<bool> shown) => shown.Select((on, i) => on ? i : -1).Where(i => i >= 0).ToArray();
 
     static FsmTexture Texture(out RenderTexture rt) => new FsmTexture { Value = rt = new RenderTexture() };
 

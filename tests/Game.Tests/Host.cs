@@ -12,6 +12,8 @@ public abstract class Host
 {
     public static readonly Server Server = StartServer();
 
+    static Host() { }
+
     static Server StartServer()
     {
         var server = Server.StartOnFreePort();

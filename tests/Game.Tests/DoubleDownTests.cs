@@ -199,4 +199,86 @@ public class DoubleDownTests : Host
         RunAction(new SLKGetRotationValueWhenStop { BetValue = "Pig", IsWin = false, _rotation = rotation });
         Assert.Contains(rotation.Value.z, new[] { 60f, 70f, 80f });
     }
+
+    static Account Tester()
+    {
+        var a = Server.State.Find("tester") ?? Server.State.Create("tester", "123456", null, null, "Tester", true);
+        Server.State.Change(a, 100_000, "Nạp thử");
+        return a;
+    }
+
+    // Row * 5 + column: apples pay line 1, sevens give line 2 a free spin, bonus symbols on line 3 start the peach bonus.
+    static readonly string[] Board =
+    {
+        "seven", "seven", "seven", "crown", "bell",
+        "apple", "apple", "apple", "star", "bell",
+        "bonus", "bonus", "bonus", "clover", "crown",
+    };
+
+    static string Spin(string[] board)
+    {
+        Server.State.AwsNextBoard = board;
+        return First(new AWSSpin { successEvent = Ev("SPUN"), errorFsm = new FsmGameObject(), timeOut = new FsmFloat() });
+    }
+
+    FsmStateAction AwsPlay() => new AWSDoubleDown { Choice = "Pig", WinChip = winChip, Round = round, ZRotation = z, winEvent = Win, loseEvent = Lose, failEvent = Fail };
+
+    [Fact]
+    public void AwsSpinDecodesTheBoardLinesAndBonus()
+    {
+        var tester = Tester();
+        long before = tester.Chips;
+        Assert.Equal("SPUN", Spin(Board));
+        Assert.Equal(before - 1000 + 250, tester.Chips);
+        Assert.Equal((250, 250L, 1), (State.spinResult.winChips, State.lastWinChip, State.roundDoubleDown));
+        Assert.Equal(250, Server.State.DoubleDowns[State.spinResult.ddId].Stake);
+        Assert.Equal(new[] { "1", "3", "3" }, ((System.Collections.ArrayList)State.spinResult.slots[0]).Cast<string>());
+        Assert.Equal(new[] { 9, 8, 7 }, State.spinResult.payLines[0].matched.Cast<int>());
+        Assert.Equal(new[] { PRIZE_MAP.GetPrizeIndexTDK(6, 3), PRIZE_MAP.GetPrizeIndexTDK(2, 3), PRIZE_MAP.GetPrizeIndexTDK(7, 3), -1 }, State.spinResult.pays[..4]);
+        Assert.Equal(new[] { "250", "Quay miễn phí", "Hái Đào", "" }, State.spinResult.payHilines[..4]);
+        Assert.Equal((1, 1), (State.spinResult.freeSpins, State.userInfo.freeSpins));
+        var picks = JsonDocument.Parse(Server.State.AwsSpins.Last()).RootElement.GetProperty("daovang").EnumerateArray().Select(p => p.EnumerateObject().Single()).ToList();
+        Assert.Equal(picks.SelectMany(p => p.Name == "gold" ? new[] { 4 } : p.Name == "key" ? new[] { 1 } : new[] { 2, int.Parse(p.Name[6..]) }), State.spinResult.bonusGameInfo.data.Cast<int>());
+        Assert.Equal(picks.Where(p => p.Name != "key").Sum(p => p.Value.GetInt32()), State.spinResult.preditBonusWinChips);
+        Assert.Equal(picks.Where(p => p.Name == "gold").Select(p => p.Value.GetInt32() / 50).FirstOrDefault(), State.spinResult.bonusGameInfo.multiplier);
+        Assert.Equal(250, LastEvent("playerSpin").values["winChips"]);
+    }
+
+    [Fact]
+    public void AwsDoubleDownDoublesOrClearsTheSpinsWin()
+    {
+        State.enableAWS = true;
+        Assert.Equal("AWS", First(new AWSCheckEnable { IsTrue = Ev("AWS"), IsFalse = Ev("WS") }));
+        var tester = Tester();
+        Spin(Board);
+        long before = tester.Chips, chips = State.userInfo.chips;
+        string ev = First(AwsPlay());
+        bool win = Server.State.DoubleDowns[State.spinResult.ddId].Side == 0;
+        Assert.Equal(win ? "WIN" : "LOSE", ev);
+        Assert.Equal(before + (win ? 250 : -250), tester.Chips);
+        Assert.Equal(chips, State.userInfo.chips);
+        Assert.Equal((win ? 500L : 0L, win ? "500" : "0"), (State.lastWinChip, winChip.Value));
+        Assert.Equal((1, 2), (round.Value, State.roundDoubleDown));
+        Assert.InRange(z.Value, win ? 20 : 200, win ? 149 : 349);
+        Assert.Equal(win ? 500L : 0L, LastEvent("playerBetDoubleDown").values["win"]);
+        win = Offline(AwsPlay);
+        Assert.InRange(z.Value, win ? 20 : 200, win ? 149 : 349);
+    }
+
+    [Fact]
+    public void AwsRefusalsAreHandled()
+    {
+        Tester();
+        State.roomId = 7;
+        State.userInfo.accountName = "tester";
+        State.spinResult.ddId = "x";
+        Assert.Equal("FAIL", First(AwsPlay()));
+        Assert.Equal("Lượt gấp đôi không tồn tại", Box.Text);
+        var e = LastEvent("error");
+        Assert.Equal(new object[] { 0, DeltaDNAManager.ErrorAction.DOUBLEDOWN }, new[] { e.values["code"], e.values["action"] });
+
+        Server.State.Accounts.Remove("tester");
+        Assert.Equal(HutongGames.PlayMaker.Fsm.FINISHED, Spin(Board));
+        Assert.Null(State.spinResult.slots);
+    }
 }

@@ -243,7 +243,7 @@ public class EngineScriptTests : Host
         Player.Run(1);
         Assert.Equal("LaunchGmail:example@gmail.com|Demo Email|This is message body.", AndroidAppLauncher.LastLaunch);
 
-        // /dev/201 is not served yet: the request reaches the stand-in server, which answers 404.
+        // The request reaches the stand-in server; /dev/201 answers its body (bets as a string) with a refusal.
         var log = new StringWriter();
         var stdout = Console.Out;
         Console.SetOut(log);
@@ -253,7 +253,7 @@ public class EngineScriptTests : Host
             Player.Run(1);
         }
         finally { Console.SetOut(stdout); }
-        Assert.Contains("Status Code: 404", log.ToString());
+        Assert.Contains("Status Code: 200", log.ToString());
     }
 
     [Fact]

@@ -26,8 +26,7 @@ public partial class State
         new { image = Lobby.Site + "/Content/images/event1.png", web = Lobby.Site + "/event/1", title = "Đua top tuần" },
     });
     public readonly List<Install> Installs = new();
-    // The slot rooms' jackpots and last winners, by the server's slot id.
-    public readonly Dictionary<int, long> Jackpots = new() { [101] = 5_000_000, [102] = 10_000_000, [103] = 20_000_000, [201] = 5_000_000, [202] = 10_000_000, [203] = 20_000_000, [204] = 50_000_000, [301] = 100_000_000 };
+    // The last jackpot winner of each slot room, by the server's slot id.
     public readonly Dictionary<int, JackpotWinner> JackpotWinners = new() { [102] = new JackpotWinner("Demo 2", 9_500_000) };
     public readonly Dictionary<string, UserLevel> Levels = new(StringComparer.OrdinalIgnoreCase);
     public readonly Dictionary<string, List<InboxMessage>> Inbox = new(StringComparer.OrdinalIgnoreCase)
@@ -103,11 +102,12 @@ public static class Lobby
         return Reply.Ok();
     }
 
+    // The slot rooms' jackpots (Slots.cs); 302 and 303, the 15-line room's other two, come with its spins.
     [Service("GetGameInfo")]
     public static object GetGameInfo(Call c)
     {
         lock (c.State)
-            return Reply.Ok(("slotsInfo", c.State.Jackpots.Select(j => new
+            return Reply.Ok(("slotsInfo", c.State.SlotJackpots.Where(j => j.Key <= 301).Select(j => new
             {
                 slotsId = j.Key, jackpot = j.Value,
                 winner = c.State.JackpotWinners.TryGetValue(j.Key, out var w) ? new { name = w.Name, win = w.Win } : null,

@@ -159,8 +159,8 @@ public class LobbyTests : Host
         fsm.AddState("Info", new WSGetGameInfo { successTarget = new FsmEventTarget(), successEvent = Ev("GOT") }).AddTransition("GOT", "Show");
         fsm.AddState("Show", new LobbyUpdateJackpotText { roomId = 11 });
         Player.Run(100);
-        Assert.Equal(GameState.FormatLong(Server.State.Jackpots[301]), room.GetComponent<UILabel>().text);
-        Assert.Equal(Server.State.Jackpots[101], State.roomInfo[4].jackpot);
+        Assert.Equal(GameState.FormatLong(Server.State.SlotJackpots[301]), room.GetComponent<UILabel>().text);
+        Assert.Equal(Server.State.SlotJackpots[101], State.roomInfo[4].jackpot);
         Assert.Equal(("Demo 2", 9_500_000), (State.roomInfo[5].nameWinjackpot, State.roomInfo[5].chipWinjackpot));
         Assert.Equal("", State.roomInfo[4].nameWinjackpot);
     }

@@ -9,10 +9,6 @@ public class DiceTests : Host
 {
     static readonly Color Red = new(1, 0, 0), Green = new(0, 1, 0), Grey = new(.5f, .5f, .5f);
 
-    // The frames' blocking requests and the in-process server share the thread pool; on two cores its slow
-    // growth stalls a poll for up to a second, longer than the short stages of a round.
-    static DiceTests() => ThreadPool.SetMinThreads(16, 16);
-
     static DiceRound Round => Server.State.DiceNow();
 
     // Ends the server round's current stage now.

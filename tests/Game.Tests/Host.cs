@@ -16,6 +16,9 @@ public abstract class Host
 
     static Server StartServer()
     {
+        // The frames' blocking requests and the in-process server share the thread pool; on two cores its
+        // slow growth would stall a request for up to a second.
+        ThreadPool.SetMinThreads(16, 16);
         var server = Server.StartOnFreePort();
         Environment.SetEnvironmentVariable("GAME_SERVER", server.Url);
         return server;

@@ -55,14 +55,6 @@ public class GameState
 	}
 
 	/// <summary>
-	/// Starts the game's state afresh (a new game session).
-	/// </summary>
-	public static void Reset()
-	{
-		instance = null;
-	}
-
-	/// <summary>
 	/// Chip amounts with the thousands grouped by ".", e.g. 50000000 gives "50.000.000".
 	/// </summary>
 	public static string FormatLong(long value)

@@ -28,7 +28,7 @@ public abstract class Host
     {
         Player.Clear();
         PlayerPrefs.DeleteAll();
-        GameState.Reset();
+        typeof(GameState).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         MainCreateScreen.screenStack.Clear();
     }
 

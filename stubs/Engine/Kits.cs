@@ -130,8 +130,6 @@ namespace UnityEngine.Experimental.Networking
 	/// http://127.0.0.1:8998), keeping the URL's path and query.</summary>
 	public class UnityWebRequest
 	{
-		static readonly HttpClient Client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
-
 		public string url, method;
 		public UploadHandler uploadHandler;
 		public DownloadHandler downloadHandler;
@@ -145,14 +143,10 @@ namespace UnityEngine.Experimental.Networking
 
 		public AsyncOperation Send()
 		{
-			string server = Environment.GetEnvironmentVariable("GAME_SERVER");
-			if (string.IsNullOrEmpty(server)) server = "http://127.0.0.1:8998";
-			Uri uri;
-			string pathAndQuery = Uri.TryCreate(url, UriKind.Absolute, out uri) ? uri.PathAndQuery : "/" + (url ?? "").TrimStart('/');
 			responseCode = 0;
 			try
 			{
-				var msg = new HttpRequestMessage(new HttpMethod(method ?? "GET"), server.TrimEnd('/') + pathAndQuery);
+				var msg = new HttpRequestMessage(new HttpMethod(method ?? "GET"), WWW.Local(url));
 				if (uploadHandler != null && uploadHandler.data != null) msg.Content = new ByteArrayContent(uploadHandler.data);
 				foreach (var h in headers)
 					if (!msg.Headers.TryAddWithoutValidation(h.Key, h.Value) && msg.Content != null)
@@ -160,7 +154,7 @@ namespace UnityEngine.Experimental.Networking
 						msg.Content.Headers.Remove(h.Key);
 						msg.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
 					}
-				using (var response = Client.Send(msg))
+				using (var response = WWW.client.Send(msg))
 				{
 					responseCode = (long)response.StatusCode;
 					if (downloadHandler != null)

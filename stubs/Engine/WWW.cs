@@ -18,7 +18,7 @@ namespace UnityEngine
 
     public class WWW : IDisposable
     {
-        static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+        internal static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         public static readonly List<string> requested = new List<string>();
         public string url { get; private set; }
         public string error { get; private set; }

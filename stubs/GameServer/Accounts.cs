@@ -5,6 +5,8 @@
 using System.Security.Cryptography;
 using System.Text;
 
+using static GameServer.Sessions;
+
 namespace GameServer;
 
 public static class Accounts
@@ -14,15 +16,6 @@ public static class Accounts
     const int CardValue = 100_000;
 
     static object Fail(int code, string message) => Reply.Fail(code, message);
-
-    static object WithSession(Call c, string token, Func<Account, object> f)
-    {
-        lock (c.State)
-        {
-            var a = c.State.FindBySession(token);
-            return a == null ? Fail(-1, "Phiên đăng nhập không hợp lệ, bạn hãy đăng nhập lại") : f(a);
-        }
-    }
 
     static object WithPassword(Call c, string name, string password, Func<Account, object> f)
     {

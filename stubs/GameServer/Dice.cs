@@ -4,6 +4,8 @@
 // round; BAL refunds the larger side's excess, newest bets first; PAY draws the dice at random and pays the
 // matched stake twice over to the winning side. DICE_MAINTENANCE=1 (or State.DiceMaintenance) answers
 // TaiXiuGameInfo with remaining -1. Times are sent as "/Date(ms+zone)/".
+using static GameServer.Sessions;
+
 namespace GameServer;
 
 public class DiceBet
@@ -105,15 +107,6 @@ public static class Dice
     public static double[] Seconds = (Environment.GetEnvironmentVariable("DICE_STAGES") ?? "60,5,18,7").Split(',').Select(double.Parse).ToArray();
     public const int BriefCount = 15;
     static readonly string[] stages = { "BET", "BAL", "PAY", "FIN" };
-
-    static object WithSession(Call c, string token, Func<Account, object> f)
-    {
-        lock (c.State)
-        {
-            var a = c.State.FindBySession(token);
-            return a == null ? Reply.Fail(-1, "Phiên đăng nhập không hợp lệ, bạn hãy đăng nhập lại") : f(a);
-        }
-    }
 
     static string Time(DateTime t) => $"/Date({new DateTimeOffset(t).ToUnixTimeMilliseconds()}{t:zzz})/".Replace(":", "");
 

@@ -6,6 +6,8 @@
 // from the left pays lineValue x 5/20/100 (bonus: the peach bonus with 5 picks, seven: free spins).
 using System.Text.Json;
 
+using static GameServer.Sessions;
+
 namespace GameServer;
 
 public class DoubleDownRound { public string Id, Name; public long Stake; public int Round, Side = -1; }
@@ -59,15 +61,6 @@ public static class DoubleDown
         r.Stake = win ? r.Stake * 2 : 0;
         r.Round++;
         return null;
-    }
-
-    static object WithSession(Call c, string token, Func<Account, object> f)
-    {
-        lock (c.State)
-        {
-            var a = c.State.FindBySession(token);
-            return a == null ? Reply.Fail(-1, "Phiên đăng nhập không hợp lệ, bạn hãy đăng nhập lại") : f(a);
-        }
     }
 
     // DoubleDownStart/{token}/{gameId}/{winChips}: the win of the last spin (already paid) becomes the stake.

@@ -4,6 +4,8 @@
 // and the leaderboard.
 using System.Text.Json;
 
+using static GameServer.Sessions;
+
 namespace GameServer;
 
 public class UserLevel { public int Value = 1, Lines; public string Reward = ""; public int Require => Value * 1000; }
@@ -52,15 +54,6 @@ public partial class State
 public static class Lobby
 {
     internal const string Site = "http://www.gameservice.example:8998";
-
-    static object WithSession(Call c, string token, Func<Account, object> f)
-    {
-        lock (c.State)
-        {
-            var a = c.State.FindBySession(token);
-            return a == null ? Reply.Fail(-1, "Phiên đăng nhập không hợp lệ, bạn hãy đăng nhập lại") : f(a);
-        }
-    }
 
     static string F(long v) => v.ToString("#,0", System.Globalization.CultureInfo.InvariantCulture).Replace(",", ".");
 

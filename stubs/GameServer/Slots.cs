@@ -44,11 +44,7 @@ public static class Slots
 {
     static object WithSession(Call c, string token, Func<Account, SlotPlayer, object> f)
     {
-        lock (c.State)
-        {
-            var a = c.State.FindBySession(token);
-            return a == null ? Reply.Fail(-1, "Phiên đăng nhập không hợp lệ, bạn hãy đăng nhập lại") : f(a, c.State.SlotPlayer(a));
-        }
+        return Sessions.WithSession(c, token, a => f(a, c.State.SlotPlayer(a)));
     }
 
     [Service("JoinSlots")]

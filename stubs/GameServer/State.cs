@@ -106,3 +106,16 @@ public partial class State
 
     public int NextRequestId() { lock (this) return ++nextRequest; }
 }
+
+public static class Sessions
+{
+    /// <summary>Runs f for the account of the session, under the state's lock; a bad session is refused.</summary>
+    public static object WithSession(Call c, string token, Func<Account, object> f)
+    {
+        lock (c.State)
+        {
+            var a = c.State.FindBySession(token);
+            return a == null ? Reply.Fail(-1, "Phiên đăng nhập không hợp lệ, bạn hãy đăng nhập lại") : f(a);
+        }
+    }
+}

@@ -17,13 +17,6 @@ public class AccountTests : Host
 
     static string Unique() => "u" + Guid.NewGuid().ToString("N")[..10];
 
-    static Account NewUser(long chips = 1_000_000)
-    {
-        var a = Server.State.Create(Unique(), "123456", "me@example.com", "0901234567", "Người chơi", true);
-        a.Acc1Chips = chips;
-        return a;
-    }
-
     static GameObject In(string value = "")
     {
         var input = Widget<UIInput>("Input");
@@ -95,7 +88,7 @@ public class AccountTests : Host
     [Fact]
     public void LoginV1ThenLogout()
     {
-        var user = NewUser();
+        var user = NewAccount();
         PlayerPrefs.SetString("username", user.Name);
         PlayerPrefs.SetString("password", "123456");
         GameObject name = In(), pass = In(), err = Err();
@@ -123,7 +116,7 @@ public class AccountTests : Host
     [Fact]
     public void LoginV2VerifiesByOtpAndUpdatesTheProfile()
     {
-        var user = NewUser();
+        var user = NewAccount();
         user.OtpLogin = true;
         GameObject name = In(user.Name), pass = In("123456"), err = Err();
         SDKWSLogin2 Login2() => new SDKWSLogin2 { accountNameInput = name, passwordInput = pass, errorLabel = err, successEvent = Ev("OK"), successVerifyEvent = Ev("VERIFY"), failEvent = Ev("FAIL") };
@@ -180,7 +173,7 @@ public class AccountTests : Host
     [Fact]
     public void ForgottenPasswordIsResetByOtpAndChanged()
     {
-        var user = NewUser();
+        var user = NewAccount();
         var err = Err();
         var fsm = RunAction(new SDKWSForgotPassword { accountNameInput = In(user.Name), errorLabel = err, successEvent = Ev("OK") });
         Assert.Contains("OK", fsm.ReceivedEvents);
@@ -203,7 +196,7 @@ public class AccountTests : Host
     [Fact]
     public void AccountScreenAndBalances()
     {
-        var user = NewUser(1_500_000);
+        var user = NewAccount(1_500_000);
         user.Acc2Chips = 2_500;
         LogIn(user.Name);
         State.userInfo.email = user.Email;
@@ -227,7 +220,7 @@ public class AccountTests : Host
     [Fact]
     public void CardChargingCreditsTheCard()
     {
-        var user = NewUser();
+        var user = NewAccount();
         LogIn(user.Name);
         PlayerPrefs.SetString("cardCRates", "10.000 = 10.000,,50.000 = 50.000");
         GameObject charging = Obj("Charging"), rates = Obj("Rates");
@@ -256,7 +249,7 @@ public class AccountTests : Host
     [Fact]
     public void SmsChargingBankInfoAndLogos()
     {
-        var user = NewUser();
+        var user = NewAccount();
         LogIn(user.Name);
         string me = user.Name.ToLower();
         PlayerPrefs.SetString("smsCRates", "1.000,500");
@@ -294,7 +287,7 @@ public class AccountTests : Host
     [Fact]
     public void CardAwardsAreRequestedAndShown()
     {
-        var user = NewUser();
+        var user = NewAccount();
         LogIn(user.Name);
         var box = Box();
         PlayerPrefs.SetString("awardCRates", GameServer.State.RatesText(Server.State.AwardCardRates));
@@ -332,7 +325,7 @@ public class AccountTests : Host
     [Fact]
     public void BankAwardIsRequested()
     {
-        var user = NewUser(5_000_000);
+        var user = NewAccount(5_000_000);
         LogIn(user.Name);
         var box = Box();
         PlayerPrefs.SetString("awardBRates", GameServer.State.RatesText(Server.State.AwardBankRates));
@@ -365,8 +358,8 @@ public class AccountTests : Host
     [Fact]
     public void StarsAreSentToAnotherPlayer()
     {
-        var user = NewUser();
-        var to = NewUser(0);
+        var user = NewAccount();
+        var to = NewAccount(0);
         LogIn(user.Name);
         var box = Box();
         var caller = Fsm("Caller");
@@ -406,7 +399,7 @@ public class AccountTests : Host
     [Fact]
     public void GiftCodesCreditStars()
     {
-        var user = NewUser();
+        var user = NewAccount();
         LogIn(user.Name);
         var fsm = RunAction(new SDKWSGift { codeInput = In(" " + NewGiftCode(100_000) + " "), errorLabel = Err(), successEvent = Ev("OK"), failEvent = Ev("FAIL") });
         Assert.Contains("OK", fsm.ReceivedEvents);
@@ -425,7 +418,7 @@ public class AccountTests : Host
     [Fact]
     public void InAppPurchaseIsCreditedOnlyWhenPaid()
     {
-        var user = NewUser();
+        var user = NewAccount();
         LogIn(user.Name);
         var shop = Fsm("Shop").Fsm;
         var iap = Obj("IAP").AddComponent<IAPManager>();
@@ -456,7 +449,7 @@ public class AccountTests : Host
     [Fact]
     public void StarsAreExchangedForCoins()
     {
-        var user = NewUser(1_234_567);
+        var user = NewAccount(1_234_567);
         user.Coins = 3;
         LogIn(user.Name);
         State.roomId = 4;
@@ -488,7 +481,7 @@ public class AccountTests : Host
     [Fact]
     public void TradeHistoryListsTheServersEntries()
     {
-        var user = NewUser();
+        var user = NewAccount();
         LogIn(user.Name);
         Server.State.Change(user, -2_500, "Chuyển Sao");
         var gift = Server.State.Change(user, 10_000, "Quà tặng");
@@ -544,7 +537,7 @@ public class AccountTests : Host
     [Fact]
     public void ServerRefusalsAreShown()
     {
-        var user = NewUser(10_000);
+        var user = NewAccount(10_000);
         var err = Err();
         var fsm = RunAction(new SDKWSLogin { accountNameInput = In(user.Name), passwordInput = In("sai"), errorLabel = err, successEvent = Ev("OK"), failEvent = Ev("FAIL") });
         Assert.Equal(("Mật khẩu không đúng", true), (Text(err), err.activeSelf));

@@ -60,6 +60,14 @@ public abstract class Host
 
     protected static FsmEvent Ev(string name) => new FsmEvent(name);
 
+    /// <summary>A new account of the server, with its own name and the given chips.</summary>
+    protected static Account NewAccount(long chips = 1_000_000)
+    {
+        var account = Server.State.Create("u" + Guid.NewGuid().ToString("N")[..10], "123456", "me@example.com", "0901234567", "Người chơi", true);
+        account.Acc1Chips = chips;
+        return account;
+    }
+
     /// <summary>Logs the demo account in on the server and in the game's state, as the login screens do.</summary>
     protected static Account LogIn(string name = "demo")
     {

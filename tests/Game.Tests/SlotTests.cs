@@ -30,12 +30,7 @@ public class SlotTests : Host
         return fsm;
     }
 
-    static Account NewPlayer(long chips = 1_000_000)
-    {
-        var account = Server.State.Create("slots" + Guid.NewGuid().ToString("N")[..8], "123456", null, null, "Slots", true);
-        account.Acc1Chips = chips;
-        return LogIn(account.Name);
-    }
+    static Account NewPlayer(long chips = 1_000_000) => LogIn(NewAccount(chips).Name);
 
     static GameObject Label(string name, GameObject parent = null) => Widget<UILabel>(name, parent).gameObject;
 

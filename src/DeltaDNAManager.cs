@@ -18,7 +18,6 @@ public static class DeltaDNAManager
 	}
 
 	public static readonly List<AnalyticsEvent> events = new List<AnalyticsEvent>();
-	public static string userId;
 
 	private static void Record(string name, params object[] pairs)
 	{
@@ -34,7 +33,6 @@ public static class DeltaDNAManager
 
 	public static void StartAnalytic(string userId, string token)
 	{
-		DeltaDNAManager.userId = userId;
 		Record("startAnalytic", "userId", userId);
 	}
 

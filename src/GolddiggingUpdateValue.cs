@@ -15,10 +15,11 @@ public class GolddiggingUpdateValue : GolddiggingActionBase
 	public override void OnEnter()
 	{
 		base.OnEnter();
-		valueText.TweenValue(valueText.value * gameState.spinResult.bonusGameInfo.multiplier);
+		long value = valueText.value;
+		valueText.TweenValue(value * gameState.spinResult.bonusGameInfo.multiplier);
 		// A "K" label holds thousands. For example, 20K with multiplier 3 adds 60000 chips.
 		int num = ((!valueText.surfix.Equals("K")) ? 1 : 1000);
-		gameState.userInfo.chips += valueText.value * gameState.spinResult.bonusGameInfo.multiplier * num;
+		gameState.userInfo.chips += value * gameState.spinResult.bonusGameInfo.multiplier * num;
 		base.Fsm.Event(updateMoneyTarget, updateMoneyEvent);
 		Finish();
 	}

@@ -8,11 +8,8 @@ using UnityEngine;
 /// </summary>
 public class InfiniteListPopulator : MonoBehaviour
 {
-	public ArrayList items = new ArrayList();
-
 	public void Init(ArrayList items)
 	{
-		this.items = items;
 		foreach (Transform row in transform) {
 			Destroy(row.gameObject);
 		}

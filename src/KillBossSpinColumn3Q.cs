@@ -99,6 +99,8 @@ public class KillBossSpinColumn3Q : KillBossActionBase
 [ActionCategory("KillBoss3Q_Actions")]
 public class KillBossSpinInit3Q : KillBossActionBase
 {
+    public FsmGameObject[] hearts;
+
     /// <summary>
     /// Builds one "a*b*c" face string per spin from the bonus data, in the same order in which
     /// KillBossShowResult3Q reads the data.
@@ -110,7 +112,12 @@ public class KillBossSpinInit3Q : KillBossActionBase
         // spinId starts at -1 because KillBossUpdateSpinId3Q raises it before each spin, so the
         // first spin uses entry 0.
         spinId      = -1;
-        dataIdx = 0; remainingTimes = 10; currentHp = liveObjs.Count; totalWinChip = 0;
+        dataIdx = 0;
+        remainingTimes = 10;
+        liveObjs = new List<GameObject>();
+        foreach (var heart in hearts) liveObjs.Add(heart.Value);
+        currentHp = liveObjs.Count;
+        totalWinChip = 0;
         spriteSlots = new List<string>(); // Storing data for effect spin
 
 

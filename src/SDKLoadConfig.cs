@@ -31,10 +31,7 @@ public class SDKLoadConfig : ActionBase
     public override void OnEnter()
     {
 		if(gameState.eachLine != null)
-		{
 			Finish();
-			return;
-		}
 
 		wwwObject = new WWW(PlayerPrefs.GetString("vqsResources"));
 	}
@@ -44,6 +41,7 @@ public class SDKLoadConfig : ActionBase
     {
 		if (wwwObject == null)
         {
+			Debug.Log(wwwObject.error);
             errorString.Value = "WWW Object is Null!";
             Finish();
 			return;

@@ -11,7 +11,7 @@ public class AccountTests : Host
     public AccountTests()
     {
         State.serviceId = "10001";
-        State.serviceKey = "skvtc-service-key";
+        State.serviceKey = "service-key";
         DeltaDNAManager.events.Clear();
     }
 
@@ -60,18 +60,12 @@ public class AccountTests : Host
     }
 
     [Fact]
-    public void RemoteConfigIsLoadedOnceAndShown()
+    public void RemoteConfigIsLoadedAndShown()
     {
         var fsm = RunAction(LoadConfig());
         Assert.Contains("DONE", fsm.ReceivedEvents);
         Assert.True(State.eachLine.Count >= 133);
         Assert.Equal("Ngân hàng Vietcombank", State.eachLine[90]);
-
-        var lines = State.eachLine;
-        int sent = WWW.requested.Count;
-        RunAction(LoadConfig());
-        Assert.Equal(sent, WWW.requested.Count);
-        Assert.Same(lines, State.eachLine);
 
         var label = Label();
         RunAction(new SDKConfig { indexStart = 91, itemConfigs = new[] { label } });

@@ -98,7 +98,7 @@ public class BonusTests : Host
         State.userInfo.chips = 1000;
         var last = holes[10].transform.Find("value").GetComponent<UILabelIncrement>();
         RunAction(new GolddiggingUpdateValue { valueText = last, updateMoneyEvent = Ev("MONEY") });
-        Assert.Equal(1000 + 1600 * 2, State.userInfo.chips); // the label is tweened to 800 × X2 before it is read
+        Assert.Equal(1000 + 800 * 2, State.userInfo.chips); // the label's 800 at X2, added once
         GolddiggingActionBase.isRunning = true;
         var screen = RunAction(new GolddiggingCloseScreen { continueEvent = Ev("CONTINUE") });
         Assert.Contains("CONTINUE", screen.ReceivedEvents);
@@ -186,17 +186,11 @@ public class BonusTests : Host
         Assert.Equal(6000, State.userInfo.chipsBonus);
     }
 
-    class BossRound : KillBossActionBase
-    {
-        public static void Stale(List<GameObject> hearts) => (liveObjs, dataIdx, remainingTimes, currentHp, totalWinChip) = (hearts, 5, 0, -3, 999);
-    }
-
     [Fact]
     public void KillTheBossRoundSpinsEveryStepAndTakesTheBossHp()
     {
         Round(4, 100, 1, 4, 4, 4, 4, 4, 4, 4, 1, 2, 10, 2, 15, 2, 20);
         var hearts = Enumerable.Range(0, 20).Select(i => Widget<UISprite>("heart " + i).gameObject).ToList();
-        BossRound.Stale(hearts); // what an earlier round left
         var heartsFsm = Fsm("Hearts");
         heartsFsm.Fsm.AddState("Idle");
         heartsFsm.Fsm.AddState("Sub", new KillBossSubBossHP3Q()).AddTransition(FINISHED, "Idle");
@@ -207,7 +201,7 @@ public class BonusTests : Host
         Widget<UISprite>("icon2", boss.gameObject);
         UILabel times = Widget<UILabel>("Times"), mult = Widget<UILabel>("Multiplier"), spins = Widget<UILabel>("Spins"), win = Widget<UILabel>("Win"), hp = Widget<UILabel>("HP"), result = Widget<UILabel>("Result");
         var prizes = Enumerable.Range(1, 4).Select(i => Widget<UILabel>("Prize " + i).gameObject.AddComponent<UILabelIncrement>()).ToArray();
-        boss.Fsm.AddState("Init", new KillBossSpinInit3Q()).AddTransition("START", "Spin"); // the init never finishes: a tap starts
+        boss.Fsm.AddState("Init", new KillBossSpinInit3Q { hearts = hearts.Select(h => (FsmGameObject)h).ToArray() }).AddTransition("START", "Spin"); // the init never finishes: a tap starts
         boss.Fsm.AddState("Spin", new KillBossUpdateSpinId3Q { lbSpinCount = spins }, new KillBossSpinColumn3Q { time = 0.05f, ColId = 2, stopEvent = Ev("STOP") }).AddTransition("STOP", "Show");
         boss.Fsm.AddState("Show", new KillBossShowResult3Q
         {

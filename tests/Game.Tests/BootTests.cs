@@ -12,7 +12,7 @@ public class BootTests : Host
         var root = Obj("Main");
         RunAction(new MainInit { screenNames = new FsmString[] { "Lobby", "Ingame", "Intro" } }, root);
 
-        Assert.Equal(new[] { "10001", "skvtc-service-key", "cp01", "fb-app-0001" },
+        Assert.Equal(new[] { "10001", "service-key", "cp01", "fb-app-0001" },
             new[] { State.serviceId, State.serviceKey, State.cpId, State.facebookId });
         Assert.Equal(AndroidDevice.androidId, State.deviceUid);
         Assert.Equal(AndroidDevice.imei, State.imei);

@@ -268,8 +268,6 @@ public class IOSInAppPurchaseManager : ISN_Singleton<IOSInAppPurchaseManager>
 
 	public readonly List<string> ProductIds = new List<string>();
 	public List<IOSProductTemplate> Products = new List<IOSProductTemplate>();
-	/// <summary>Product ids passed to BuyProduct, in order.</summary>
-	public readonly List<string> BuyRequests = new List<string>();
 
 	public void AddProductId(string productId)
 	{
@@ -286,7 +284,6 @@ public class IOSInAppPurchaseManager : ISN_Singleton<IOSInAppPurchaseManager>
 
 	public void BuyProduct(string productId)
 	{
-		BuyRequests.Add(productId);
 		OnTransactionComplete?.Invoke(new IOSStoreKitResult(productId, InAppPurchaseState.Failed,
 			new ISN_Error(NotPaidCode, "Not paid: no payment is made in this build")));
 	}

@@ -2,6 +2,8 @@
 // game login and the balance/exchange calls (any .svc). The remote text config (PlayerPrefs vqsResources) is
 // Data/config.txt, served at /Content/config.txt; its image lines point at /Content/images/*.png (blank images).
 // OTPs are drawn at random, printed and kept in Account.Otp; GET /sms/otp/{account} issues one (the SMS "VQS OTP").
+// Payments are billing: a card or an in-app transaction pays only if a test's own call put it in State.Cards or
+// State.PaidPurchases.
 using System.Security.Cryptography;
 using System.Text;
 
@@ -11,9 +13,7 @@ namespace GameServer;
 
 public static class Accounts
 {
-    static readonly string[] cards = { "vinaphone", "mobifone", "viettel", "vcoin", "gate", "bit" };
     static readonly Dictionary<string, int> packCoins = new() { ["vn.seltarex.vqmm.pack1"] = 20, ["vn.seltarex.vqmm.pack2"] = 50, ["vn.seltarex.vqmm.pack3"] = 100, ["vn.seltarex.vqmm.pack4"] = 200 };
-    const int CardValue = 100_000;
 
     static object Fail(int code, string message) => Reply.Fail(code, message);
 
@@ -178,14 +178,12 @@ public static class Accounts
     public static object CardCharging(Call c) => WithSession(c, c.Arg(1), a =>
     {
         string card = c.Arg(2), pin = c.Arg(3), serial = c.Arg(4);
-        if (!cards.Contains(card) || !IsDigits(pin) || !IsDigits(serial)) return Fail(-8, "Thẻ không hợp lệ");
+        if (!c.State.Cards.TryGetValue($"{card}/{pin}/{serial}", out int value)) return Fail(-8, "Thẻ không hợp lệ");
         if (!c.State.UsedCards.Add(card + "/" + pin)) return Fail(-9, "Thẻ đã được sử dụng");
-        int coin = CardValue / 1000;
-        c.State.Change(a, coin * 1000L, $"Nạp thẻ {card} {CardValue}");
-        return Reply.Ok(("value", CardValue), ("coin", coin));
+        int coin = value / 1000;
+        c.State.Change(a, coin * 1000L, $"Nạp thẻ {card} {value}");
+        return Reply.Ok(("value", value), ("coin", coin));
     });
-
-    static bool IsDigits(string s) => !string.IsNullOrEmpty(s) && s.All(char.IsAsciiDigit);
 
     static object Award(Call c, Account a, Dictionary<int, long> rates, List<Request> list, string provider, string money, string details)
     {
@@ -264,6 +262,7 @@ public static class Accounts
         string data = $"serviceId={c.Arg(0)}&sessionId={c.Arg(1)}&package={c.Arg(2)}&transRef={c.Arg(3)}&secret=YOUR_IAP_SECRET";
         if (Convert.ToHexStringLower(MD5.HashData(Encoding.ASCII.GetBytes(data))) != c.Arg(4)) return Fail(-8, "Chữ ký không hợp lệ");
         if (!packCoins.TryGetValue(c.Arg(2) ?? "", out int coin)) return Fail(-8, "Gói không hợp lệ");
+        if (!c.State.PaidPurchases.Contains(c.Arg(3))) return Fail(-8, "Giao dịch chưa được thanh toán");
         if (!c.State.UsedPurchases.Add(c.Arg(3))) return Fail(-9, "Giao dịch đã được xử lý");
         c.State.Change(a, coin * 1000L, "Mua gói " + c.Arg(2));
         return Reply.Ok(("coin", coin));

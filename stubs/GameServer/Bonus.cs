@@ -3,7 +3,7 @@
 // State.Bonuses[account name]; the win is reckoned as the game does it on the device (1 raises the multiplier,
 // 4 pays 4 × bet, 2 then 10/15/20 pays that many × bet, each times the multiplier). The AWS POST /dev/201/bonus
 // credits the amount the game sends ({"userId","gameId","amount"}) to the account userId.
-using System.Text.Json;
+using static GameServer.Sessions;
 
 namespace GameServer;
 
@@ -34,31 +34,19 @@ public static class Bonus
     }
 
     [Service("AutoBonusGame")]
-    public static object AutoBonusGame(Call c)
+    public static object AutoBonusGame(Call c) => WithSession(c, c.Arg(0), a =>
     {
-        lock (c.State)
-        {
-            var a = c.State.FindBySession(c.Arg(0));
-            if (a == null) return Reply.Fail(-1, "Phiên đăng nhập không hợp lệ, bạn hãy đăng nhập lại");
-            if (!c.State.Bonuses.Remove(a.Name, out var b)) return Reply.Fail(-2, "Bạn không có lượt chơi thưởng");
-            long win = Win(b);
-            c.State.Change(a, win, "Thưởng trò chơi phụ");
-            return Reply.Ok(("winChips", win), ("chips", a.Chips));
-        }
-    }
+        if (!c.State.Bonuses.Remove(a.Name, out var b)) return Reply.Fail(-2, "Bạn không có lượt chơi thưởng");
+        long win = Win(b);
+        c.State.Change(a, win, "Thưởng trò chơi phụ");
+        return Reply.Ok(("winChips", win), ("chips", a.Chips));
+    });
 
     [Service("/dev/201/bonus")]
-    public static object AwsBonus(Call c)
+    public static object AwsBonus(Call c) => DoubleDown.Aws(c, (body, a) =>
     {
-        var body = JsonDocument.Parse(string.IsNullOrEmpty(c.Body) ? "{}" : c.Body).RootElement;
-        string Text(string name) => body.TryGetProperty(name, out var v) ? v.ToString() : null;
-        lock (c.State)
-        {
-            var a = c.State.Find(Text("userId"));
-            if (a == null) return new Dictionary<string, object> { ["message"] = "User not found" };
-            if (!long.TryParse(Text("amount"), out long amount) || amount < 0) return new Dictionary<string, object> { ["message"] = "Invalid amount" };
-            c.State.Change(a, amount, "Thưởng trò chơi phụ " + Text("gameId"));
-            return new Dictionary<string, object> { ["userId"] = a.Name, ["amount"] = amount, ["balance"] = a.Chips };
-        }
-    }
+        if (!long.TryParse(DoubleDown.Text(body, "amount"), out long amount) || amount < 0) return DoubleDown.Message("Invalid amount");
+        c.State.Change(a, amount, "Thưởng trò chơi phụ " + DoubleDown.Text(body, "gameId"));
+        return new Dictionary<string, object> { ["userId"] = a.Name, ["amount"] = amount, ["balance"] = a.Chips };
+    });
 }

@@ -3,7 +3,8 @@
 // (POST /dev/201, /dev/201/dd, JSON bodies; an AWS refusal is {"message": …}).
 // The double-down window is open in minutes 0-14 of each hour. A round doubles or clears its stake, at
 // most 4 times; the side is drawn at random. The AWS spin draws 15 symbols; a line of 3-5 equal symbols
-// from the left pays lineValue x 5/20/100 (bonus: the peach bonus with 5 picks, seven: free spins).
+// from the left pays lineValue x 5/20/100 (bonus: the peach bonus with 10 picks besides the keys, seven:
+// free spins).
 using System.Text.Json;
 
 using static GameServer.Sessions;
@@ -77,7 +78,7 @@ public static class DoubleDown
         return error != null ? Reply.Fail(-2, error) : Reply.Ok(("chips", a.Chips), ("win", r.Stake), ("round", r.Round));
     });
 
-    static object Aws(Call c, Func<JsonElement, Account, object> f)
+    internal static object Aws(Call c, Func<JsonElement, Account, object> f)
     {
         JsonElement body;
         try { body = JsonDocument.Parse(c.Body).RootElement; } catch (JsonException) { return Message("Yêu cầu không hợp lệ"); }
@@ -88,9 +89,9 @@ public static class DoubleDown
         }
     }
 
-    static string Text(JsonElement body, string key) => body.TryGetProperty(key, out var v) ? v.ToString() : null;
+    internal static string Text(JsonElement body, string key) => body.TryGetProperty(key, out var v) ? v.ToString() : null;
 
-    static Dictionary<string, object> Message(string m) => new() { ["message"] = m };
+    internal static Dictionary<string, object> Message(string m) => new() { ["message"] = m };
 
     // {"userId","gameId","ddId","amount"}: the stake is the server's own.
     [Service("/dev/201/dd")]
@@ -127,8 +128,11 @@ public static class DoubleDown
             spin[i.ToString()] = new Dictionary<string, object> { ["payout_index"] = cells[..n], ["payout"] = payout, ["payout_amount"] = amount };
         }
         if (bonus)
-            spin["daovang"] = Enumerable.Range(0, 5).Select(_ => picks[Random.Shared.Next(picks.Length)])
-                .Select(p => new Dictionary<string, object> { [p] = p == "key" ? 1 : p == "gold" ? 4 * lineValue : int.Parse(p[6..]) * lineValue }).ToList();
+        {
+            var daovang = new List<string>();
+            while (daovang.Count(p => p != "key") < 10) daovang.Add(picks[Random.Shared.Next(picks.Length)]);
+            spin["daovang"] = daovang.Select(p => new Dictionary<string, object> { [p] = p == "key" ? 1 : p == "gold" ? 4 * lineValue : int.Parse(p[6..]) * lineValue }).ToList();
+        }
         spin["total_return"] = total;
         c.State.Change(a, total - lineValue * bets.Count, "Quay AWS");
         string json = JsonSerializer.Serialize(spin);

@@ -74,7 +74,7 @@ public static class Lobby
             ["versionLink"] = Site + "/download",
             ["startUpAds"] = s.StartUpAds,
             ["agentList"] = JsonSerializer.Serialize(new[] { new { name = "Đại lý 1", username = "demo2", phone = "0900000002", addr = "Hà Nội", guaranty = "10.000.000" } }),
-            ["payTableUrl"] = JsonSerializer.Serialize(new[] { 1, 2, 3 }.ToDictionary(i => i.ToString(), i => $"{Site}/Content/images/paytable{i}.png")),
+            ["payTableUrl"] = JsonSerializer.Serialize(new[] { 1, 2, 3, 101, 102, 103, 201, 202, 203, 204, 301 }.ToDictionary(i => i.ToString(), i => $"{Site}/Content/images/paytable{i}.png")),
             ["enableIAP"] = s.EnableIAP ? "1" : "0",
             ["lobbyContact"] = "1900 0000",
             ["lobbyEvents"] = s.LobbyEvents,

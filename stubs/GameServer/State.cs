@@ -45,6 +45,10 @@ public partial class State
     public readonly List<Transfer> Transfers = new();
     public readonly List<Request> CardRequests = new(), BankRequests = new();
     public readonly HashSet<string> UsedCards = new(), UsedPurchases = new();
+    // Nothing is paid unless a test's own call put it here: a card ("kind/pin/serial" = its value), a completed
+    // in-app transaction.
+    public readonly Dictionary<string, int> Cards = new();
+    public readonly HashSet<string> PaidPurchases = new();
     // Award rates, money (VNĐ) = stars deposited; GetSettings sends them as awardCardRates / awardBankRates (RatesText).
     public readonly Dictionary<int, long> AwardCardRates = new() { [10000] = 12000, [20000] = 24000, [50000] = 60000, [100000] = 120000, [200000] = 240000, [500000] = 600000 };
     public readonly Dictionary<int, long> AwardBankRates = new() { [500000] = 600000, [1000000] = 1200000, [2000000] = 2400000, [5000000] = 6000000 };

@@ -229,10 +229,16 @@ public class AccountTests : Host
         RunAction(new SDKChargingInitCardInput { serialInput = serial, pinInput = pin, errorLabel = err, selectedCard = card });
         Assert.Equal(("viettel", "", "Mật mã thẻ"), (card.Value, Value(pin), pin.GetComponent<UIInput>().defaultText));
 
-        Enter(serial, System.Random.Shared.NextInt64(1_000_000_000_000).ToString());
-        Enter(pin, System.Random.Shared.NextInt64(1_000_000_000_000).ToString());
+        string serialNo = System.Random.Shared.NextInt64(1_000_000_000_000).ToString(), pinNo = System.Random.Shared.NextInt64(1_000_000_000_000).ToString();
+        Enter(serial, serialNo);
+        Enter(pin, pinNo);
         var green = new Color(0, 1, 0);
-        var fsm = RunAction(new SDKWSChargeCard { selectedCard = card, serialInput = serial, pinInput = pin, errorLabel = err, errorColor = new Color(1, 0, 0), successColor = green, successEvent = Ev("OK"), failEvent = Ev("FAIL") });
+        SDKWSChargeCard Charge() => new SDKWSChargeCard { selectedCard = card, serialInput = serial, pinInput = pin, errorLabel = err, errorColor = new Color(1, 0, 0), successColor = green, successEvent = Ev("OK"), failEvent = Ev("FAIL") };
+        var fsm = RunAction(Charge());
+        Assert.Equal((true, "Thẻ không hợp lệ", 1_000_000L), (fsm.ReceivedEvents.Contains("FAIL"), Text(err), user.Chips)); // no card is paid unless a test put it on the server
+
+        Server.State.Cards[$"viettel/{pinNo}/{serialNo}"] = 100_000;
+        fsm = RunAction(Charge());
         Assert.Contains("OK", fsm.ReceivedEvents);
         Assert.Equal(("Bạn đã nạp thẻ thành công!", green), (Text(err), err.GetComponent<UILabel>().color));
         Assert.Equal(1_100_000, user.Chips);
@@ -427,13 +433,14 @@ public class AccountTests : Host
         Assert.Equal("IAP / Purchased", shop.ReceivedEvents.Last());
         string bought = Data.StringData;
         Assert.StartsWith(IAPManager.Pack2 + "*", bought);
-        var fsm = RunAction(new SDKWSPurchase { packNameAndTransId = bought, successEvent = Ev("OK"), failEvent = Ev("FAIL") });
+        var fsm = RunAction(new SDKWSPurchase { packNameAndTransId = IAPManager.Pack2 + "*forged-1", successEvent = Ev("OK"), failEvent = Ev("FAIL") });
+        Assert.Contains("FAIL", fsm.ReceivedEvents);
+        Assert.Equal((1_000_000L, 1_000_000L), (user.Chips, State.userInfo.chips));
+
+        Server.State.PaidPurchases.Add(bought.Split('*')[1]); // the store's record of the completed purchase
+        fsm = RunAction(new SDKWSPurchase { packNameAndTransId = bought, successEvent = Ev("OK"), failEvent = Ev("FAIL") });
         Assert.Contains("OK", fsm.ReceivedEvents);
         Assert.Equal((1_050_000L, 1_050_000L, 50_000L), (user.Chips, State.userInfo.chips, State.userInfo.acc1Chips));
-
-        fsm = RunAction(new SDKWSPurchase { packNameAndTransId = bought, successEvent = Ev("OK"), failEvent = Ev("FAIL") });
-        Assert.Contains("FAIL", fsm.ReceivedEvents);
-        Assert.Equal((1_050_000L, 1_050_000L), (user.Chips, State.userInfo.chips));
 
         var items = new[] { Obj("Pack1"), Obj("Pack2") };
         RunAction(new HideIAPAndroid { itemToHide = items.Select(o => (FsmGameObject)o).ToArray() });

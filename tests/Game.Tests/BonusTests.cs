@@ -266,7 +266,7 @@ public class BonusTests : Host
         var error = Fsm("Error");
         var fsm = RunAction(AwsPay(Widget<UILabel>("Value"), error.gameObject));
         var e = DeltaDNAManager.events.Last();
-        Assert.Equal(new object[] { "error", 201, 0, "User not found", DeltaDNAManager.ErrorAction.BONUSGAME }, new[] { e.name, e.values["roomId"], e.values["code"], e.values["message"], e.values["action"] });
+        Assert.Equal(new object[] { "error", 201, 0, "Người chơi không tồn tại", DeltaDNAManager.ErrorAction.BONUSGAME }, new[] { e.name, e.values["roomId"], e.values["code"], e.values["message"], e.values["action"] });
         Assert.Contains("MESSAGEBOX / Show", error.Fsm.ReceivedEvents);
         Assert.DoesNotContain("PAID", fsm.ReceivedEvents);
         Assert.Equal(chips, State.userInfo.chips);

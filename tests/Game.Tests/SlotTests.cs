@@ -523,12 +523,11 @@ public class SlotTests : Host
     public void PayTablePicturesAndSpinHistory()
     {
         NewPlayer();
-        var rooms = Enumerable.Range(1, 11).Select(GameState.ConvertRoomIdToWS);
-        PlayerPrefs.SetString("payTableUrl", "{" + string.Join(",", rooms.Select(r => $"\"{r}\":\"http://www.slots-portal.example/Content/images/paytable-{r}.png\"")) + "}");
+        RunAction(new WSGetSettings { finishEvent = Ev("DONE"), callbackFsm = Fsm("Caller").gameObject });
         var table = new WWWBonusTable { errorString = new FsmString(), progress = new FsmFloat(), isDone = Ev("DONE"), isError = Ev("ERROR") };
         Assert.Contains("DONE", RunAction(table).ReceivedEvents);
         Assert.All(State.BonusTextures, t => Assert.NotNull(t));
-        Assert.EndsWith("/Content/images/paytable-301.png", WWW.requested.Last());
+        Assert.EndsWith("/Content/images/paytable301.png", WWW.requested.Last());
 
         var background = Widget<UITexture>("PayTable");
         State.roomId = 2;

@@ -7,7 +7,7 @@ using Procurios.Public;
 
 public class SDKWSBase : ActionBase
 {
-    public const string ws = "http://www.gameservice.example:8998/GameService/GameService.svc/";
+    public const string ws = "https://www.gameservice.example:8998/GameService/GameService.svc/";
 	
 	protected String service = null;
 	protected WWW web = null;

@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class SDKWSGiftCode : SDKWSBase
 {
-	public const string wsGiftCode = "http://203.0.113.10:30000/GiftCode_Service.svc/";
+	public const string wsGiftCode = "https://203.0.113.10:30000/GiftCode_Service.svc/";
     [RequiredField]
     public UILabel Info;
     [RequiredField]

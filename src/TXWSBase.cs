@@ -4,7 +4,7 @@ using HutongGames.PlayMaker;
 
 public abstract class TXWSBase : TXActionBase {
 	
-	public const string ws = "http://www.gamehall.example:8998/TaiXiuService.svc/";
+	public const string ws = "https://www.gamehall.example:8998/TaiXiuService.svc/";
 	
 	protected string service;
 	

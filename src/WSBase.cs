@@ -4,10 +4,10 @@ using System.Collections;
 using UnityEngine;
 
 public abstract class WSBase : ActionBase {
-    public const string wsVQS = "http://www.gameservice.example:8998/SKVTCService.svc/";
-    public const string wsTQS = "http://gameservice.example:8998/TQSService.svc/";
-    public const string wsTDK = "http://gameservice.example:8998/TDKService.svc/";
-    public const string wsTNS = "http://gameservice.example:8998/TNSService.svc/";
+    public const string wsVQS = "https://www.gameservice.example:8998/SKVTCService.svc/";
+    public const string wsTQS = "https://gameservice.example:8998/TQSService.svc/";
+    public const string wsTDK = "https://gameservice.example:8998/TDKService.svc/";
+    public const string wsTNS = "https://gameservice.example:8998/TNSService.svc/";
     public enum WSType {
         VQS,
         TQ,

@@ -92,6 +92,7 @@ public class AccountTests : Host
 
         var fsm = RunAction(new SDKWSLogin { accountNameInput = name, passwordInput = pass, errorLabel = err, successEvent = Ev("OK"), failEvent = Ev("FAIL") });
         Assert.Contains("OK", fsm.ReceivedEvents);
+        Assert.StartsWith("https://", WWW.requested.Last());
         string token = State.userInfo.token;
         Assert.Equal(user.Name, Server.State.Sessions[token].Name);
         Assert.Equal((user.UserId, user.Name), (State.userInfo.accountId, PlayerPrefs.GetString("username")));

@@ -248,6 +248,7 @@ public class DiceTests : Host
 
         var bet = Scene(new TXWSBet { successEvent = Ev("BET") });
         Assert.Contains("BET", RunAction(bet).ReceivedEvents);
+        Assert.StartsWith("https://", WWW.requested.Last());
         Assert.Equal((chips - stake, chips - stake), (demo.Chips, State.userInfo.chips));
         Assert.Equal((1, stake, 0, false), (TXActionBase.taixiuBet.times, TXActionBase.taixiuBet.chip, TXActionBase.taixiuBet.lastChip, TXActionBase.taixiuBet.isBetting));
         Assert.Equal("Bạn vừa đặt cược " + GameState.FormatLong(stake) + " Sao", bet.lbLog.text);

@@ -12,5 +12,6 @@ public class LobbyUpdateInboxCount : ActionBase {
 		base.OnEnter();
 		inboxIndicatorObj.SetActive(WSCheckNewUserMessages.newMessages > 0);
 		inboxIndicatorObj.GetComponentInChildren<UILabel>().text = (WSCheckNewUserMessages.newMessages >= 100 ? "99*" : WSCheckNewUserMessages.newMessages.ToString());
+		Finish();
 	}
 }

@@ -72,8 +72,13 @@ public class WSGetUserMessages : WSBase
 						UnityEngine.Object itemPrefab = messageItemPrefab.Value;
 			
 						Transform tableTf = messageTable.Value.transform;
-						// Items are added to whatever is already in the table. Entering again adds
-						// another set of rows.
+						// The rows of the last load are taken out first, so entering again shows each
+						// message once.
+						while (tableTf.childCount > 0) {
+								Transform old = tableTf.GetChild (0);
+								old.parent = null;
+								Object.Destroy (old.gameObject);
+						}
 						for (int i=0; i< temp.Count; i++) {
 								GameObject item = (GameObject)Object.Instantiate (itemPrefab);
 								Transform tf = item.transform;
@@ -86,8 +91,8 @@ public class WSGetUserMessages : WSBase
 				
 								IDictionary data = temp [i] as IDictionary;
 								tf.FindChild ("Title").GetComponent<UILabel> ().text = data ["title"].ToString ();
-								// The "hh" format is a 12-hour clock with no AM/PM marker.
-								tf.FindChild ("Date").GetComponent<UILabel> ().text = System.DateTime.Parse (data ["created"].ToString ()).ToString ("dd-MM-yyyy hh:mm");
+								// "HH" is the 24-hour clock, so an afternoon time reads as such.
+								tf.FindChild ("Date").GetComponent<UILabel> ().text = System.DateTime.Parse (data ["created"].ToString ()).ToString ("dd-MM-yyyy HH:mm");
 								tf.FindChild ("Message").GetComponent<UILabel> ().text = data ["content"].ToString ();
 						}
 			

@@ -88,6 +88,12 @@ public class LobbyTests : Host
         Assert.Equal((0, "http://www.gameservice.example:8998/event"), (PlayerPrefs.GetInt("haveEvent"), PlayerPrefs.GetString("urlAdsLink")));
         Assert.Equal(requests, WWW.requested.Count);
         Assert.Contains("ERROR", run.ReceivedEvents);
+
+        // A failed download is tried again on the next start, not read from the old Ads.png.
+        PlayerPrefs.SetString("startUpAds", "{\"pic\":\"http://www.gameservice.example:8998/missing\",\"link\":\"\"}");
+        Assert.Contains("ERROR", RunAction(Ad()).ReceivedEvents);
+        RunAction(Ad());
+        Assert.Equal("http://www.gameservice.example:8998/missing", WWW.requested.Last());
     }
 
     [Fact]
@@ -120,6 +126,13 @@ public class LobbyTests : Host
         State.enableIAP = false;
         Assert.Contains("DONE", RunAction(Banners()).ReceivedEvents);
         Assert.Equal("Vương Quốc May Mắn", Text(2, "Label - title"));
+
+        // A failed banner download is tried again, not read from the old Event0.png.
+        State.enableIAP = true;
+        PlayerPrefs.SetString("lobbyEvents", "[{\"image\":\"http://www.gameservice.example:8998/missing\",\"web\":\"\",\"title\":\"\"}]");
+        Assert.Contains("ERROR", RunAction(Banners()).ReceivedEvents);
+        RunAction(Banners());
+        Assert.Equal("http://www.gameservice.example:8998/missing", WWW.requested.Last());
     }
 
     static UILabelIncrement Counter(string name, GameObject parent = null)
@@ -258,6 +271,7 @@ public class LobbyTests : Host
         Assert.Equal(2, WSCheckNewUserMessages.newMessages);
         Assert.DoesNotContain("NEW", check.ReceivedEvents);
         Assert.Equal("Update", badges.ActiveStateName);
+        Assert.Equal("FINISHED", badges.ReceivedEvents.Last());
         Assert.True(indicator.gameObject.activeSelf && badge.activeSelf);
         Assert.Equal(("2", "2"), (settingsCount.text, badgeText.text));
     }
@@ -278,6 +292,8 @@ public class LobbyTests : Host
 
         var account = NewPlayer("reader", new InboxMessage("Chào mừng", new DateTime(2016, 5, 1, 9, 30, 0), "Chào bạn!"));
         Assert.Contains("OK", Read().ReceivedEvents);
+        Assert.Contains("OK", Read().ReceivedEvents);
+        Assert.Equal(1, table.transform.childCount);
         var row = table.transform.GetChild(0);
         Assert.Equal(("Chào mừng", "01-05-2016 09:30", "Chào bạn!"),
             (row.Find("Title").GetComponent<UILabel>().text, row.Find("Date").GetComponent<UILabel>().text, row.Find("Message").GetComponent<UILabel>().text));
@@ -468,6 +484,12 @@ public class LobbyTests : Host
         finally { AndroidDevice.installedApps.Remove("vn.seltarex.vqmmplus"); }
         Assert.Equal($"android.intent.action.VIEW vqmmplusapp://?token={u.token}&screen=Charging&username=demo&phone=&accessid={u.accessId}&displayname=&userid={account.UserId}"
             + $"&email=&chips={u.chips}&coins=0&acc1chips=0&acc2chips=0 vn.seltarex.vqmmplus", AndroidDevice.started.Last());
+
+        u.displayName = "Hà & Hải #1";
+        AndroidDevice.installedApps.Add("vn.seltarex.vqmmplus");
+        try { RunAction(new ApplicationOpenApp { sOpen = ScreenOpen.Charging }); }
+        finally { AndroidDevice.installedApps.Remove("vn.seltarex.vqmmplus"); }
+        Assert.Contains("&displayname=H%C3%A0%20%26%20H%E1%BA%A3i%20%231&userid=", AndroidDevice.started.Last());
 
         int started = AndroidDevice.started.Count;
         RunAction(new ApplicationOpenApp { sOpen = ScreenOpen.Home });

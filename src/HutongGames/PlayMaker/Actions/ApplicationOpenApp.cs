@@ -17,7 +17,7 @@ public class ApplicationOpenApp : ActionBase {
 	/// </summary>
 	public override void OnEnter() {
 		if(IsPackageInstalled("vn.seltarex.vqmmplus")) {
-			OpenUrlInPackage("vqmmplusapp://?token="+gameState.userInfo.token+"&screen="+sOpen.ToString()+"&username="+gameState.userInfo.accountName+"&phone="+gameState.userInfo.phone+"&accessid="+gameState.userInfo.accessId+"&displayname="+gameState.userInfo.displayName+"&userid="+gameState.userInfo.accountId+"&email="+gameState.userInfo.email+"&chips="+gameState.userInfo.chips+"&coins="+gameState.userInfo.coins+"&acc1chips="+gameState.userInfo.acc1Chips+"&acc2chips="+gameState.userInfo.acc2Chips, packageName);
+			OpenUrlInPackage("vqmmplusapp://?token="+Uri.EscapeDataString(gameState.userInfo.token ?? "")+"&screen="+sOpen.ToString()+"&username="+Uri.EscapeDataString(gameState.userInfo.accountName ?? "")+"&phone="+Uri.EscapeDataString(gameState.userInfo.phone ?? "")+"&accessid="+Uri.EscapeDataString(gameState.userInfo.accessId ?? "")+"&displayname="+Uri.EscapeDataString(gameState.userInfo.displayName ?? "")+"&userid="+gameState.userInfo.accountId+"&email="+Uri.EscapeDataString(gameState.userInfo.email ?? "")+"&chips="+gameState.userInfo.chips+"&coins="+gameState.userInfo.coins+"&acc1chips="+gameState.userInfo.acc1Chips+"&acc2chips="+gameState.userInfo.acc2Chips, packageName);
 		} else {
 			AndroidAppLauncher.LaunchApp("vn.seltarex.vqmmplus", true);
 		}

@@ -63,7 +63,6 @@ namespace HutongGames.PlayMaker.Actions
 				if (PlayerPrefs.GetString ("startUpAds").Equals (PlayerPrefs.GetString ("urlAdsLocal"))) {
 					isLocal = true;
 				} else {
-					PlayerPrefs.SetString ("urlAdsLocal", PlayerPrefs.GetString ("startUpAds"));
 					isLocal = false;
 				}
 			}
@@ -118,6 +117,8 @@ namespace HutongGames.PlayMaker.Actions
 					// Ads.png name that is read back later.
 					byte[] bytes = wwwObject.texture.EncodeToPNG ();
 					File.WriteAllBytes (Application.persistentDataPath + "/Ads.png", bytes);
+					// Marked as cached only once Ads.png is saved, so a failed download is tried again.
+					PlayerPrefs.SetString ("urlAdsLocal", PlayerPrefs.GetString ("startUpAds"));
 					PlayerPrefs.SetInt ("haveEvent", 1);
 					Fsm.Event (isDone);
 					Finish ();
@@ -233,7 +234,6 @@ namespace HutongGames.PlayMaker.Actions
 					if (PlayerPrefs.GetString ("lobbyEvents").Equals (PlayerPrefs.GetString ("lobbyEventsLocal"))) {
 						isLocal = true;
 					} else {
-						PlayerPrefs.SetString ("lobbyEventsLocal", PlayerPrefs.GetString ("lobbyEvents"));
 						isLocal = false;
 					}
 				}
@@ -292,6 +292,9 @@ namespace HutongGames.PlayMaker.Actions
 						wwwObject = new WWW (id["image"].ToString());
 					}
 					else{
+						// Marked as cached only once every banner is saved, so a failed download is
+						// tried again.
+						PlayerPrefs.SetString ("lobbyEventsLocal", PlayerPrefs.GetString ("lobbyEvents"));
 						tableEvent.Reposition ();
 						Fsm.Event (isDone);
 						Finish ();

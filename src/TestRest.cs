@@ -26,6 +26,7 @@ public class TestRest : MonoBehaviour {
         yield return request.Send();
 
         Debug.Log("Status Code: " + request.responseCode);
+        request.Dispose();
     }
 	
     // Update is called once per frame

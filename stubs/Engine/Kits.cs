@@ -128,7 +128,7 @@ namespace UnityEngine.Experimental.Networking
 
 	/// <summary>Send makes the request at once (synchronously) to the GAME_SERVER address (default
 	/// http://127.0.0.1:8998), keeping the URL's path and query.</summary>
-	public class UnityWebRequest
+	public class UnityWebRequest : IDisposable
 	{
 		public string url, method;
 		public UploadHandler uploadHandler;
@@ -140,6 +140,8 @@ namespace UnityEngine.Experimental.Networking
 		public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
 
 		public void SetRequestHeader(string name, string value) { headers.Add(new KeyValuePair<string, string>(name, value)); }
+
+		public void Dispose() { }
 
 		public AsyncOperation Send()
 		{

@@ -14,6 +14,11 @@ public class GameState
 	private static GameState instance;
 
 	public UserInfo userInfo = new UserInfo();
+	/// <summary>
+	/// The login password, kept in memory for this session only (not in PlayerPrefs), for the OTP
+	/// verify and profile steps after login (SDKWSLoginVerify, SDKWSLoginUpdateUserInfo).
+	/// </summary>
+	public string password = string.Empty;
 	public SpinResult spinResult = new SpinResult();
 	public RoomInfo[] roomInfo = new RoomInfo[14];
 	public int roomId = -1;

@@ -30,7 +30,7 @@ public class SDKLoginInitScreen : FsmStateAction
 		base.OnEnter();
 		
 		accountNameInput.Value.GetComponent< UIInput >().value = PlayerPrefs.GetString( "username", string.Empty );
-		passwordInput.Value.GetComponent< UIInput >().value = PlayerPrefs.GetString( "password", string.Empty );
+		passwordInput.Value.GetComponent< UIInput >().value = GameState.GetInstance().password;
 		
 		errorLabel.Value.SetActive( false );
 		Finish();

@@ -15,6 +15,7 @@ public class SDKWSBase : ActionBase
 	public static void Logout(string serviceId, string sessionId)
 	{
 		PlayerPrefs.SetString("password", string.Empty);
+		GameState.GetInstance().password = string.Empty;
 		WWW w = new WWW(SDKWSBase.ws + "Logout/" + serviceId + "/" + sessionId);
 	}
 	

@@ -94,7 +94,7 @@ public class SDKWSLogin2 : SDKWSBase {
 		gameState.userInfo.phone = result["phone"].ToString();
 		int flag = int.Parse(result["flag"].ToString());
 		PlayerPrefs.SetString ("username", gameState.userInfo.accountName);
-		PlayerPrefs.SetString ("password", this.password);
+		gameState.password = this.password;
 		if (flag == 10) {
 			Fsm.Event(successVerifyEvent);
 		}else if (flag == 11) {

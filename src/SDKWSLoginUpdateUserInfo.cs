@@ -44,7 +44,7 @@ public class SDKWSLoginUpdateUserInfo : SDKWSBase
             service = "UpdateUserInfo2";
             WWWForm loginForm = new WWWForm();
             loginForm.AddField("accountName", gameState.userInfo.accountName);
-            loginForm.AddField("password", PlayerPrefs.GetString("password"));
+            loginForm.AddField("password", gameState.password);
             loginForm.AddField("displayName", displayName);
             loginForm.AddField("phone", phone);
             web = new WWW(ws + service, loginForm);

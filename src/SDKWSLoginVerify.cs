@@ -40,7 +40,7 @@ public class SDKWSLoginVerify : SDKWSBase
             loginForm.AddField("serviceId", gameState.serviceId);
             loginForm.AddField("secretKey", gameState.serviceKey);
             loginForm.AddField("accountName", gameState.userInfo.accountName);
-            loginForm.AddField("password", PlayerPrefs.GetString("password"));
+            loginForm.AddField("password", gameState.password);
             loginForm.AddField("otpCode",otp);
             web = new WWW(ws + service, loginForm);
             Debug.Log("Call: http://game.example:8998/GameService/SlotService.svc/" + service);

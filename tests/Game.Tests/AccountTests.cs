@@ -84,7 +84,7 @@ public class AccountTests : Host
     {
         var user = NewAccount();
         PlayerPrefs.SetString("username", user.Name);
-        PlayerPrefs.SetString("password", "123456");
+        State.password = "123456";
         GameObject name = In(), pass = In(), err = Err();
         RunAction(new SDKLoginInitScreen { accountNameInput = name, passwordInput = pass, errorLabel = err });
         Assert.Equal(new[] { user.Name, "123456", "Tên tài khoản" }, new[] { Value(name), Value(pass), name.GetComponent<UIInput>().defaultText });
@@ -104,7 +104,7 @@ public class AccountTests : Host
         Assert.Equal((true, user.DisplayName, 1_000_000L, 7L), (State.isLoggedIn, State.userInfo.displayName, State.userInfo.chips, State.userInfo.coins));
 
         SDKWSBase.Logout(State.serviceId, token);
-        Assert.Equal("", PlayerPrefs.GetString("password"));
+        Assert.Equal(("", ""), (State.password, PlayerPrefs.GetString("password")));
         Assert.False(Server.State.Sessions.ContainsKey(token));
     }
 
@@ -117,7 +117,7 @@ public class AccountTests : Host
         SDKWSLogin2 Login2() => new SDKWSLogin2 { accountNameInput = name, passwordInput = pass, errorLabel = err, successEvent = Ev("OK"), successVerifyEvent = Ev("VERIFY"), failEvent = Ev("FAIL") };
         var fsm = RunAction(Login2());
         Assert.Contains("VERIFY", fsm.ReceivedEvents);
-        Assert.Equal(("123456", (string)null), (PlayerPrefs.GetString("password"), State.userInfo.token));
+        Assert.Equal(("123456", (string)null), (State.password, State.userInfo.token));
 
         fsm = RunAction(new SDKWSLoginVerify { otpInput = In(user.Otp), errorLabel = err, successEvent = Ev("OK"), failEvent = Ev("FAIL") });
         Assert.Contains("OK", fsm.ReceivedEvents);
@@ -132,6 +132,7 @@ public class AccountTests : Host
         fsm = RunAction(Login2());
         Assert.Contains("OK", fsm.ReceivedEvents);
         Assert.Equal("Tên Mới", State.userInfo.displayName);
+        Assert.False(PlayerPrefs.HasKey("password")); // the password stays in memory only
     }
 
     [Fact]

@@ -23,7 +23,7 @@ public class SDKChargingCardInit : FsmStateAction
 		
 		string[] cardRates = PlayerPrefs.GetString("cardCRates").Split(',');
 
-        for (int i = 0; i < cardRates.Length; i++)
+        for (int i = 0; i < cardRates.Length && i < rateLabels.Length; i++)
         {
             if (cardRates[i].Equals(string.Empty))
             {

@@ -218,7 +218,7 @@ public class AccountTests : Host
     {
         var user = NewAccount();
         LogIn(user.Name);
-        PlayerPrefs.SetString("cardCRates", "10.000 = 10.000,,50.000 = 50.000");
+        PlayerPrefs.SetString("cardCRates", "10.000 = 10.000,,50.000 = 50.000,100.000 = 100.000"); // one rate more than the labels
         GameObject charging = Obj("Charging"), rates = Obj("Rates");
         var rateLabels = new FsmGameObject[] { Label().gameObject, Label().gameObject, Label().gameObject };
         RunAction(new SDKChargingCardInit { chargingScreen = charging, rateScreen = rates, rateLabels = rateLabels }, maxFrames: 1);

@@ -40,11 +40,15 @@ public class SDKAwardResetSendStar : FsmStateAction
 		
 		accountInput.Value.GetComponent< UIInput >().value = string.Empty;
 		numberInput.Value.GetComponent< UIInput >().value = string.Empty;
+		passwordInput.Value.GetComponent< UIInput >().value = string.Empty;
         descriptionInput.Value.GetComponent< UIInput >().value = string.Empty;
 		errorLabel.Value.GetComponent< UILabel >().text = string.Empty;
 		errorLabel.Value.SetActive( false );
-		errorLabel2.Value.GetComponent< UILabel >().text = string.Empty;
-		errorLabel2.Value.SetActive( false );
+		if( errorLabel2.Value != null )
+		{
+			errorLabel2.Value.GetComponent< UILabel >().text = string.Empty;
+			errorLabel2.Value.SetActive( false );
+		}
 		
 		accountLabel.text = string.Empty;
 		numberLabel.text = string.Empty;

@@ -52,6 +52,7 @@ public class SDKLoadConfig : ActionBase
 		if(!string.IsNullOrEmpty(wwwObject.error))
         {
             Debug.Log(wwwObject.error);
+            wwwObject.Dispose();
             Finish();
 			Fsm.Event(isError);
 			return;
@@ -62,6 +63,7 @@ public class SDKLoadConfig : ActionBase
 		if (progress.Value.Equals(1f))
         {
 			string raw = wwwObject.text;
+			wwwObject.Dispose();
 			
 			gameState.eachLine = new List<string>();
 			gameState.eachLine.AddRange(raw.Split("\n"[0]));

@@ -17,6 +17,9 @@ public class SDKWSAwardRequestCard : SDKWSBase
 	[RequiredField]
 	public FsmEvent failEvent;
 
+	// The provider of this request, for the sale logged on its reply.
+	private string requestedProvider;
+
 	public override void OnEnter()
 	{
 		try
@@ -28,6 +31,7 @@ public class SDKWSAwardRequestCard : SDKWSBase
 				errorLabel.Value.SetActive(true);
 				throw new UnityException();
 			}
+			requestedProvider = provider;
 			int money = Fsm.EventData.IntData;
 			if (money == 0)
 			{
@@ -80,7 +84,7 @@ public class SDKWSAwardRequestCard : SDKWSBase
 		
 		long chips = gameState.userInfo.chips - long.Parse(result["deposit"].ToString());
 		
-		string provider = Fsm.EventData.StringData.Trim();
+		string provider = requestedProvider;
         switch (provider)
         {
         case "vinaphone":

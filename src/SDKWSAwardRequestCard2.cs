@@ -20,6 +20,9 @@ public class SDKWSAwardRequestCard2 : SDKWSBase
 	[RequiredField]
 	public FsmEvent failEvent;
 
+	// The provider of this request, for the sale logged on its reply.
+	private string requestedProvider;
+
 	public override void OnEnter()
 	{
 		try
@@ -46,6 +49,7 @@ public class SDKWSAwardRequestCard2 : SDKWSBase
 				errorLabel.Value.SetActive(true);
 				throw new UnityException();
 			}
+			requestedProvider = provider;
 			int money = Fsm.EventData.IntData;
 			if (money == 0)
 			{
@@ -99,7 +103,7 @@ public class SDKWSAwardRequestCard2 : SDKWSBase
 		
 		long chips = gameState.userInfo.chips - long.Parse(result["deposit"].ToString());
 		
-		string provider = Fsm.EventData.StringData.Trim();
+		string provider = requestedProvider;
         switch (provider)
         {
         case "vinaphone":

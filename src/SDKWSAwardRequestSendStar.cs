@@ -54,12 +54,12 @@ public class SDKWSAwardRequestSendStar : SDKWSBase
 			form.AddField("password2", password);
 			form.AddField("amount", number);
 			
-			web = new WWW(ws + service, form);
-			
 			accountLabel.text = account;
 			
 			realStar.text = GameState.FormatLong(long.Parse(number));
 			descriptionLabel.text = description;
+			
+			web = new WWW(ws + service, form);
 		}
 		catch (Exception)
 		{

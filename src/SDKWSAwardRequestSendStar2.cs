@@ -50,12 +50,12 @@ public class SDKWSAwardRequestSendStar2 : SDKWSBase
 			form.AddField("toUser", account);
 			form.AddField("amount", number);
 			
-			web = new WWW(ws + service, form);
-			
 			accountLabel.text = account;
 			
 			realStar.text = GameState.FormatLong(long.Parse(number));
 			descriptionLabel.text = description;
+			
+			web = new WWW(ws + service, form);
 		}
 		catch (Exception)
 		{

@@ -94,6 +94,7 @@ public class SDKWSGiftCode : SDKWSBase
 
     protected override void ProcessEmptyResult()
     {
+        Fsm.Event(failEvent);
     }
 
     protected override void ProcessSuccessResult(IDictionary result)  

@@ -330,7 +330,8 @@ public class TXWSChartGameHistory : TXWSBase
     /// Places one player's xiu bet on the xiu line. The x position uses 13.4 px per second, so 10 s
     /// matches one 134 px column. The y position is interpolated between the two cumulative totals
     /// around that moment. For example, a bet at 25 s sits at x = 335, halfway between slots 1 and
-    /// 2.
+    /// 2. The six slots cover the 60 s of betting; a bet in its last second can count as 60 s (whole
+    /// seconds), and from 60 s on the point sits at the last slot's total.
     /// </summary>
     private void instanceXiuPoint(float timeBet, int betValue, string betName, string time, int betRefund)
     {
@@ -383,13 +384,13 @@ public class TXWSChartGameHistory : TXWSBase
         else if (timeBet < 70)
         {
             preChips = chipsSmall[5];
-            nextChips = chipsSmall[6];
+            nextChips = chipsSmall[5];
             pointY = (nextChips - preChips) / 10 * (timeBet - 60) + preChips; ;
         }
         else if (timeBet < 75)
         {
-            preChips = chipsSmall[6];
-            nextChips = chipsSmall[7];
+            preChips = chipsSmall[5];
+            nextChips = chipsSmall[5];
             pointY = (nextChips - preChips) / 5 * (timeBet - 70) + preChips; ;
         }
 
@@ -460,13 +461,13 @@ public class TXWSChartGameHistory : TXWSBase
         else if (timeBet < 70)
         {
             preChips = chipsBig[5];
-            nextChips = chipsBig[6];
+            nextChips = chipsBig[5];
             pointY = (nextChips - preChips) / 10 * (timeBet - 60) + preChips; ;
         }
         else if (timeBet < 75)
         {
-            preChips = chipsBig[6];
-            nextChips = chipsBig[7];
+            preChips = chipsBig[5];
+            nextChips = chipsBig[5];
             pointY = (nextChips - preChips) / 5 * (timeBet - 70) + preChips; ;
         }
 

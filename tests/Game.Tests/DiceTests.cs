@@ -426,7 +426,8 @@ public class DiceTests : Host
             foreach (var l in new[] { "Name", "Bet", "Time" }) Widget<UILabel>("Label - " + l, offset);
             return p;
         }
-        var chart = Scene(new TXWSChartGameHistory { taiLinePrefab = Prefab("TaiLine"), xiuLinePrefab = Prefab("XiuLine"), taiPointPrefab = Prefab("TaiPoint"), xiuPointPrefab = Prefab("XiuPoint"), successEvent = Ev("OK"), taiColor = Red, xiuColor = Green });
+        TXWSChartGameHistory Chart() => Scene(new TXWSChartGameHistory { taiLinePrefab = Prefab("TaiLine"), xiuLinePrefab = Prefab("XiuLine"), taiPointPrefab = Prefab("TaiPoint"), xiuPointPrefab = Prefab("XiuPoint"), successEvent = Ev("OK"), taiColor = Red, xiuColor = Green });
+        var chart = Chart();
         Assert.Contains("OK", RunAction(chart).ReceivedEvents);
         Assert.Equal(("12 (3-4-5)", Red), (chart.lbResult.text, chart.lbResult.color));
         Assert.Equal(("Tổng đặt: 5.000", "Tổng hoàn: 1.000", "3.000", "2.000"), (chart.lbTotalBet.text, chart.lbTotalRefund.text, chart.lbTotalBetTai.text, chart.lbTotalBetXiu.text));
@@ -435,6 +436,18 @@ public class DiceTests : Host
         Assert.Equal(13, chart.objParent.childCount);
         Assert.Equal(("Đặt 3.000", "Demo"), (Text(point.gameObject, "offset/Label - Bet"), Text(point.gameObject, "offset/Label - Name")));
         Assert.Equal(67f, point.localPosition.x, 2);
+
+        // A bet at the very end of betting counts 60 s (whole seconds) from the start: its point sits at the side's total.
+        foreach (var tai in new[] { false, true })
+        {
+            var r = Server.State.DiceRounds[tai ? 2 : 1];
+            r.Bets.Add(new DiceBet { Player = Find("demo"), Tai = tai, Amount = 1000, At = r.Start.AddSeconds(60) });
+            TXActionBase.taixiuResultHistory.sessionId = r.Id;
+            Assert.Contains("OK", RunAction(chart = Chart()).ReceivedEvents);
+            var p = chart.objParent.Find(tai ? "TaiPoint(Clone)" : "XiuPoint(Clone)").localPosition;
+            Assert.Equal(804f, p.x, 2);
+            Assert.Equal(200f, p.y, 2);
+        }
 
         TXActionBase.taixiuResultHistory.sessionId = 1;
         Assert.DoesNotContain("OK", RunAction(Scene(new TXWSChartGameHistory { successEvent = Ev("OK") })).ReceivedEvents);

@@ -87,8 +87,8 @@ public class TXWSGameInfo : TXWSBase
         TXActionBase.taiXiuInfo.remaining = int.Parse(result["remaining"].ToString());
         lbTime.text = TXActionBase.taiXiuInfo.remaining.ToString();
 
-        // With no detail the dice and user counts keep last round's values, and every stage case
-        // below reads resultDetail, which would then be null.
+        // With no detail the dice and user counts keep last round's values, and the stage cases
+        // below read the cached bet totals, with no refunds.
         System.Collections.IDictionary resultDetail = result["detail"] as System.Collections.IDictionary;
         if (resultDetail != null)
         {
@@ -112,6 +112,7 @@ public class TXWSGameInfo : TXWSBase
             // reach the screen.
             betTai.text = string.Empty;
             betXiu.text = string.Empty;
+            resultDetail = new Hashtable { { "tai", TXActionBase.taixiuResult.totalBetTai }, { "xiu", TXActionBase.taixiuResult.totalBetXiu }, { "taiRefund", 0 }, { "xiuRefund", 0 } };
         }
 
         // Bet Tai Xiu

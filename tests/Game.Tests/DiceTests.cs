@@ -178,6 +178,12 @@ public class DiceTests : Host
 
         Until("BET");
         Assert.Equal("#" + (r.Id + 1), info.lbSession.text);
+
+        // A poll answered without a detail keeps the pools shown and polls on.
+        int polls = table.ReceivedEvents.Count(e => e == "NEXT");
+        typeof(TXWSGameInfo).GetMethod("ProcessSuccessResult", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, new[] { typeof(System.Collections.IDictionary) })
+            .Invoke(info, new[] { Procurios.Public.JSON.JsonDecode($"{{\"taiXiuId\":{r.Id + 1},\"remaining\":50,\"stage\":\"BET\",\"detail\":null}}") });
+        Assert.Equal((polls + 1, "0", "0"), (table.ReceivedEvents.Count(e => e == "NEXT"), info.betTai.text, info.betXiu.text));
     }
 
     [Fact]

@@ -52,11 +52,11 @@ public class TXWSLeaderboard : TXWSBase
                 {
                     Id = (i + 1).ToString(),
                     Name = userInfo1["displayName"].ToString(),
-                    Bet = GameState.FormatLong(int.Parse(userInfo1["totalBet"].ToString())),
+                    Bet = GameState.FormatLong(long.Parse(userInfo1["totalBet"].ToString())),
 
                     Id2 = (i + 2).ToString(),
                     Name2 = userInfo2["displayName"].ToString(),
-                    Bet2 = GameState.FormatLong(int.Parse(userInfo2["totalBet"].ToString())),
+                    Bet2 = GameState.FormatLong(long.Parse(userInfo2["totalBet"].ToString())),
                 };
                 items.Add(item);
             }
@@ -68,7 +68,7 @@ public class TXWSLeaderboard : TXWSBase
                 {
                     Id = (i + 1).ToString(),
                     Name = userInfo["displayName"].ToString(),
-                    Bet = GameState.FormatLong(int.Parse(userInfo["totalBet"].ToString())),
+                    Bet = GameState.FormatLong(long.Parse(userInfo["totalBet"].ToString())),
 
                     Id2 = string.Empty,
                     Name2 = string.Empty,

@@ -499,6 +499,11 @@ public class DiceTests : Host
         var fields = new[] { "Id", "Name", "Bet", "Id2", "Name2", "Bet2" };
         Assert.Equal(new[] { "1", "Demo", "3.000", "2", "Demo 2", "2.000" }, fields.Select(f => Cell(board.infiniteList, 0, f)));
         Assert.Equal(new[] { "3", "Demo 3", "500", "", "", "" }, fields.Select(f => Cell(board.infiniteList, 1, f)));
+
+        // A day's total above the 32-bit range.
+        Server.State.DiceRounds[1].Bets.Add(new DiceBet { Player = Find("demo2"), Amount = 3_000_000_000, At = DateTime.Now });
+        Assert.Contains("OK", RunAction(board = Scene(new TXWSLeaderboard { successEvent = Ev("OK") })).ReceivedEvents);
+        Assert.Equal(("Demo 2", "3.000.002.000"), (Cell(board.infiniteList, 0, "Name"), Cell(board.infiniteList, 0, "Bet")));
     }
 
     [Fact]

@@ -19,6 +19,7 @@ public abstract class TXWSBase : TXActionBase {
 	public override void OnEnter()
 	{
 		base.OnEnter();
+		if (web != null) web.Dispose();
 		web = new WWW(ws + service + "?" + UnityEngine.Random.value.ToString());
 	}
 	

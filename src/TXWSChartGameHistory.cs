@@ -202,7 +202,7 @@ public class TXWSChartGameHistory : TXWSBase
         float lastY = 0;
         for (int i = 0; i < chipsSmall.Length; i++)
         {
-            GameObject line = (GameObject)MonoBehaviour.Instantiate(taiLinePrefab);
+            GameObject line = (GameObject)MonoBehaviour.Instantiate(xiuLinePrefab);
             line.transform.SetParent(objParent, true);
             line.transform.localScale = Vector3.one;
 
@@ -253,7 +253,7 @@ public class TXWSChartGameHistory : TXWSBase
         lastY = 0;
         for (int i = 0; i < chipsBig.Length; i++)
         {
-            GameObject line = (GameObject)MonoBehaviour.Instantiate(xiuLinePrefab);
+            GameObject line = (GameObject)MonoBehaviour.Instantiate(taiLinePrefab);
             line.transform.SetParent(objParent, true);
 
             line.transform.localPosition = new Vector3(lastX, lastY);

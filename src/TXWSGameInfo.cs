@@ -227,10 +227,11 @@ public class TXWSGameInfo : TXWSBase
                         animTaiGlow.gameObject.SetActive(false);
                         animXiuGlow.gameObject.SetActive(false);
 
-                        // Shares use raw bets before refunds; if both are zero the result is NaN,
-                        // the comparison is false and the xiu balance pieces are shown.
+                        // Shares use raw bets before refunds; if both are zero each share is 0/0 and
+                        // both are set to half, as in BET, so as in any tie the xiu balance pieces show.
                         float taiPercent = (float)int.Parse(resultDetail["tai"].ToString()) / (float)(int.Parse(resultDetail["tai"].ToString()) + int.Parse(resultDetail["xiu"].ToString()));
                         float xiuPercent = (float)int.Parse(resultDetail["xiu"].ToString()) / (float)(int.Parse(resultDetail["tai"].ToString()) + int.Parse(resultDetail["xiu"].ToString()));
+                        if (float.IsNaN(taiPercent)) taiPercent = xiuPercent = 0.5f;
                         if (taiPercent > xiuPercent)
                         {
                             transBalXIUL.gameObject.SetActive(false);

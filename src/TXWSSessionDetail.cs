@@ -57,8 +57,8 @@ public class TXWSSessionDetail : TXWSBase
 		IList data = result["detail"] as IList;
 		ArrayList dataDays = new ArrayList();
 
-		int totalTai = 0;
-		int totalXiu = 0;
+		long totalTai = 0;
+		long totalXiu = 0;
 
 		foreach (object obj in data)
 		{

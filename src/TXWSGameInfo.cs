@@ -87,8 +87,8 @@ public class TXWSGameInfo : TXWSBase
         TXActionBase.taiXiuInfo.remaining = int.Parse(result["remaining"].ToString());
         lbTime.text = TXActionBase.taiXiuInfo.remaining.ToString();
 
-        // With no detail the dice and user counts keep last round's values, and every stage case
-        // below reads resultDetail, which would then be null.
+        // With no detail the dice and user counts keep last round's values, and the stage cases
+        // below read the cached bet totals, with no refunds.
         System.Collections.IDictionary resultDetail = result["detail"] as System.Collections.IDictionary;
         if (resultDetail != null)
         {
@@ -112,6 +112,7 @@ public class TXWSGameInfo : TXWSBase
             // reach the screen.
             betTai.text = string.Empty;
             betXiu.text = string.Empty;
+            resultDetail = new Hashtable { { "tai", TXActionBase.taixiuResult.totalBetTai }, { "xiu", TXActionBase.taixiuResult.totalBetXiu }, { "taiRefund", 0 }, { "xiuRefund", 0 } };
         }
 
         // Bet Tai Xiu
@@ -226,10 +227,11 @@ public class TXWSGameInfo : TXWSBase
                         animTaiGlow.gameObject.SetActive(false);
                         animXiuGlow.gameObject.SetActive(false);
 
-                        // Shares use raw bets before refunds; if both are zero the result is NaN,
-                        // the comparison is false and the xiu balance pieces are shown.
+                        // Shares use raw bets before refunds; if both are zero each share is 0/0 and
+                        // both are set to half, as in BET, so as in any tie the xiu balance pieces show.
                         float taiPercent = (float)int.Parse(resultDetail["tai"].ToString()) / (float)(int.Parse(resultDetail["tai"].ToString()) + int.Parse(resultDetail["xiu"].ToString()));
                         float xiuPercent = (float)int.Parse(resultDetail["xiu"].ToString()) / (float)(int.Parse(resultDetail["tai"].ToString()) + int.Parse(resultDetail["xiu"].ToString()));
+                        if (float.IsNaN(taiPercent)) taiPercent = xiuPercent = 0.5f;
                         if (taiPercent > xiuPercent)
                         {
                             transBalXIUL.gameObject.SetActive(false);

@@ -87,12 +87,12 @@ public static class DeltaDNAManager
 		Record("error", "roomId", roomId, "message", error, "action", action);
 	}
 
-	public static void TXPlayerBet(int taixiuId, int bet, string accountName, int chips, string option)
+	public static void TXPlayerBet(int taixiuId, int bet, string accountName, long chips, string option)
 	{
 		Record("txPlayerBet", "taixiuId", taixiuId, "bet", bet, "accountName", accountName, "chips", chips, "option", option);
 	}
 
-	public static void TXPlayerReceiveResult(int taixiuId, int winChip, string accountName, int chips, string selection)
+	public static void TXPlayerReceiveResult(int taixiuId, int winChip, string accountName, long chips, string selection)
 	{
 		Record("txPlayerReceiveResult", "taixiuId", taixiuId, "winChip", winChip, "accountName", accountName, "chips", chips, "selection", selection);
 	}

@@ -97,7 +97,7 @@ public class TXWSBet : TXWSBase {
 			betOption = "XIU";
 		}
 
-        DeltaDNAManager.TXPlayerBet(taiXiuInfo.taixiuId, taixiuBet.lastChip, gameState.userInfo.accountName, (int)gameState.userInfo.chips, betOption);
+        DeltaDNAManager.TXPlayerBet(taiXiuInfo.taixiuId, taixiuBet.lastChip, gameState.userInfo.accountName, gameState.userInfo.chips, betOption);
         
 		taixiuBet.lastChip = 0;
 

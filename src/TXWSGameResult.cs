@@ -53,7 +53,7 @@ public class TXWSGameResult : TXWSBase
 
         // The long chip balance is cast to int for the analytics call and wraps if it exceeds int
         // range.
-        DeltaDNAManager.TXPlayerReceiveResult(TXActionBase.taiXiuInfo.taixiuId, TXActionBase.taixiuResult.winChip, gameState.userInfo.accountName, (int)gameState.userInfo.chips, selection);
+        DeltaDNAManager.TXPlayerReceiveResult(TXActionBase.taiXiuInfo.taixiuId, TXActionBase.taixiuResult.winChip, gameState.userInfo.accountName, gameState.userInfo.chips, selection);
 
         Fsm.Event(successTarget, successEvent);
     }

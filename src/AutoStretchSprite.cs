@@ -42,12 +42,12 @@ public class AutoStretchSprite : MonoBehaviour
             if (worldScreenWidth / width > worldScreenHeight / height)
             {
                 scale.x = worldScreenWidth / width;
-                scale.y = scale.x * ratio.y;
+                scale.y = scale.x;
             }
             else
             {
                 scale.y = worldScreenHeight / height;
-                scale.x = scale.y * ratio.x;
+                scale.x = scale.y;
             }
         }
         else

@@ -7,8 +7,9 @@ public class BetlinesInitScreen : BetlinesActionBase {
 	public override void OnEnter() {
 		base.OnEnter();
 		
-		// Created once with 20 slots. Later calls only set flags and never clear them.
-		if (choosedLines == null) {
+		// Created with 20 slots, or again when another screen left an array of another size. Later
+		// calls only set flags and never clear them.
+		if (choosedLines == null || choosedLines.Length != 20) {
 			choosedLines = new bool[20];
 		}
 		

@@ -38,6 +38,7 @@ public class IngameCheckSpinResult : ActionBase {
                 if (gameState.userInfo.chips < bet) {
                     MessageBox.ShowNotification("Bạn không có đủ sao để quay. Hãy nạp thêm sao để chơi game.");
                     // Auto-spin halts here when chips no longer cover the next paid spin.
+                    gameState.isAutoSpin = false;
                     Finish();
                 } else {
                     Fsm.Event(spinTarget, spinEvent);

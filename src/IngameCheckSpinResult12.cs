@@ -38,6 +38,7 @@ public class IngameCheckSpinResult12 : ActionBase
                 if (gameState.userInfo.chips < gameState.roomInfo[gameState.roomId].bet * gameState.betLines.Count)
                 {
                     MessageBox.ShowNotification("Bạn không có đủ sao để quay. Hãy nạp thêm sao để chơi game.");
+                    gameState.isAutoSpin = false;
                     base.Finish();
                 }
                 else

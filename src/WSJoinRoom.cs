@@ -17,8 +17,8 @@ public class WSJoinRoom : WSBase
 	public override void OnEnter()
 	{
 		if (roomId.Value != 0) {
-			// Room 11 is given the same local free-play defaults as room 0: 100,000,000 chips, bet
-			// 10,000, jackpot 50,000,000 and all 15 lines.
+			// Room 11 is given the same local free-play defaults as room 0, with no server join:
+			// 100,000,000 chips, bet 10,000, jackpot 50,000,000 and all 15 lines.
 			if (roomId.Value == 11) {
 				gameState.userInfo.chips = 100000000;
 				PlayerPrefs.SetInt("free/chips",100000000);
@@ -35,6 +35,8 @@ public class WSJoinRoom : WSBase
 				gameState.userInfo.freeSpins = 0;
 				PlayerPrefs.SetInt("free/freeSpins", 0);
 				base.Fsm.Event (successEvent);
+				base.Finish();
+				return;
 			}
 			service = "JoinSlots/" + gameState.userInfo.token + "/" + roomId.Value;
 			base.OnEnter ();

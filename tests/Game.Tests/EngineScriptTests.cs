@@ -115,6 +115,12 @@ public class EngineScriptTests : Host
             Assert.Equal(new[] { true, false, true, false, false }, hd.shown);
             Assert.Equal(10f * 1024 / 768 / 2, ipad.stretch.y, 3);
             Assert.Equal(10f * 1920 / 1080 / 2, hd.stretch.y, 3);
+            // A sprite that is not square keeps its aspect: one scale on both axes.
+            var wide = Widget<SpriteRenderer>("Wide");
+            wide.sprite = new Sprite { bounds = new Bounds(Vector3.zero, new Vector3(4, 2, 0)) };
+            wide.gameObject.AddComponent<AutoStretchSprite>();
+            Player.Run(1);
+            Assert.Equal((5f, 5f), (wide.transform.localScale.x, wide.transform.localScale.y));
         }
         finally
         {

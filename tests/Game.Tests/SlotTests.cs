@@ -125,6 +125,11 @@ public class SlotTests : Host
         Join(7);
         Assert.Equal(("Phòng không tồn tại", -1), (Box.Text, State.roomId));
 
+        // Room 11 is set up on the device alone: joined once, no request to the server.
+        int sent = WWW.requested.Count;
+        Assert.Single(Join(11).ReceivedEvents, "JOINED");
+        Assert.Equal((sent, 11, 100000000L), (WWW.requested.Count, State.roomId, State.userInfo.chips));
+
         // Room 0, on the device: local defaults, coins, no charging, room 2's background.
         Join(0);
         Assert.Equal((0, 100000000L, 10000, 15), (State.roomId, State.userInfo.chips, State.roomInfo[0].bet, State.betLines.Count));
@@ -179,6 +184,13 @@ public class SlotTests : Host
         RunAction(new BetlinesInitScreen12 { successTarget = new FsmEventTarget(), successEvent = Ev("DONE") });
         Assert.Equal(15, BetlinesActionBase.choosedLines.Length);
         Assert.True(BetlinesActionBase.choosedLines[14]);
+        // Each screen makes the array its own size when the other screen's is left over.
+        State.betLines = new ArrayList { 20 };
+        RunAction(new BetlinesInitScreen { successTarget = new FsmEventTarget(), successEvent = Ev("DONE") });
+        Assert.True(BetlinesActionBase.choosedLines[19]);
+        State.betLines = new ArrayList { 15 };
+        RunAction(new BetlinesInitScreen12 { successTarget = new FsmEventTarget(), successEvent = Ev("DONE") });
+        Assert.Equal(15, BetlinesActionBase.choosedLines.Length);
     }
 
     [Fact]
@@ -438,13 +450,19 @@ public class SlotTests : Host
         check.Event("AGAIN");
         Assert.Equal(("Bạn không có đủ sao để quay. Hãy nạp thêm sao để chơi game.", "Done"), (Box.Text, check.ActiveStateName));
         Assert.DoesNotContain("SPIN", spinner.Fsm.ReceivedEvents);
+        Assert.False(State.isAutoSpin);
 
         State.userInfo.chips = 50000;
+        State.isAutoSpin = true;
         var check12 = Repeat(new IngameCheckSpinResult12 { spinTarget = new FsmEventTarget { target = FsmEventTarget.EventTarget.FSMComponent, fsmComponent = spinner }, spinEvent = Ev("SPIN12") });
         Assert.Contains("SPIN12", spinner.Fsm.ReceivedEvents);
         State.spinResult.bonusGameInfo = new BonusGameInfo("", 5, new ArrayList { 4 });
         check12.Event("AGAIN");
         Assert.Equal("12 BonusGame - Gold Digging", HutongGames.PlayMaker.Fsm.EventData.StringData);
+        State.spinResult.bonusGameInfo = null;
+        State.userInfo.chips = 10;
+        check12.Event("AGAIN");
+        Assert.False(State.isAutoSpin);
     }
 
     [Fact]

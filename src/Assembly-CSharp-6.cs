@@ -349,6 +349,7 @@ public class WSSpin : WSBase
 				parameters.AddField ("deviceId", gameState.deviceUid);
 				parameters.AddField ("imei", gameState.imei);
 			}
+			if (web != null) web.Dispose();
 			// No default case: an unknown wsType leaves web unset and only the timeout ends the
 			// action.
 			switch (this.wsType) {

@@ -91,7 +91,7 @@ public class IngamePlayEffect12 : ActionBase
 		else if (gameState.spinResult.bonusGameInfo != null) 
 		{
 			anim = o.GetComponent<Animation>()[winAnimation.Value];
-			c = winClip.Value as AudioClip;
+			c = bonusGameClip.Value as AudioClip;
 		}		
 		else if(gameState.spinResult.winChips == 0)
 		{

@@ -20,8 +20,7 @@ public class IngameStopHilight : FsmStateAction
         }
 
         bgHilight.SetActive(false);
-        // Euler of Vector3.up is a 1 degree turn around Y, not zero rotation.
-        icon.localRotation = Quaternion.Euler(Vector3.up);
+        icon.localRotation = Quaternion.Euler(Vector3.zero);
         icon.localScale = defaultScale.Value;
 
         Finish();

@@ -17,9 +17,10 @@ public class UISpriteFillIncrement : MonoBehaviour
     void Start()
     {
         sprite = gameObject.GetComponent<UISprite>();
-        // This captures the sprite's starting fill. A tween started later passes its own from
-        // value.
+        // This captures the sprite's starting fill, which is also where the first TweenValue(to)
+        // starts. A tween started later with two values passes its own from value.
         fromValue = sprite.fillAmount;
+        toValue = fromValue;
     }
 
     void Update()
@@ -85,6 +86,7 @@ public class UISpriteFillIncrement : MonoBehaviour
 	{
         fromValue = value;
         toValue = value;
+        canRun = false;
 
         if (sprite == null)
         {

@@ -25,6 +25,7 @@ public abstract class WSBase : ActionBase {
     }
     public override void OnEnter() {
         base.OnEnter();
+        if (web != null) web.Dispose();
         switch (wsType)
         {
             case WSType.VQS:

@@ -160,7 +160,7 @@ public class HilightTests : Host
         fsm.Event("CLEAR");
         Assert.Empty(Lit(groups.Select(g => g.activeSelf)));
         Assert.False(cells[6].transform.Find("bg-hilight").gameObject.activeSelf);
-        Assert.Equal((Quaternion.Euler(Vector3.up), Vector3.one * 0.95f), (icon.localRotation, icon.localScale));
+        Assert.Equal((Quaternion.Euler(Vector3.zero), Vector3.one * 0.95f), (icon.localRotation, icon.localScale));
 
         var draw = new Draw { lineMaterials = Enumerable.Range(0, 20).Select(_ => new FsmMaterial { Value = material }).ToArray(), renderTexture = Texture(out var rt2) };
         RunAction(draw, screen);

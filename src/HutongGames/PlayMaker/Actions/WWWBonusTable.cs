@@ -51,6 +51,7 @@ namespace HutongGames.PlayMaker.Actions
 		
 		public override void OnEnter()
 		{
+			index = 1;
 			isLocal = (PlayerPrefs.GetInt("urlLocal") != 0);
 			protocol = "file://";
 			// This forces remote mode, so the urlLocal preference and the local-file branch below

@@ -56,13 +56,16 @@ public class AWSSpin : AWSActionBase
 					string.Empty
                 };
          service = "201";
-        gameState.userInfo.accountName = "tester";
-        gameState.roomId = 7;
         var wsRoomId = GameState.ConvertRoomIdToWS(gameState.roomId);
 
-        gameState.betLinesText = "[0,1,2,3,4,5,6,7,8,9,10,11,12,13,14,15,16,17,18,19]";
-        gameState.roomInfo[gameState.roomId].bet = 50;
-       var result = "{ \"userId\":\"" + gameState.userInfo.accountName + "\",\"gameId\":\"" + wsRoomId + "\",\"bets\":" + gameState.betLinesText + ",\"lineValue\":\"" + gameState.roomInfo[gameState.roomId].bet + "\" }";
+        // The AWS game numbers its lines from 0, the player's bet lines from 1.
+        var bets = "[" + (int.Parse(gameState.betLines[0].ToString()) - 1);
+        for (int i = 1; i < gameState.betLines.Count; i++)
+        {
+            bets += "," + (int.Parse(gameState.betLines[i].ToString()) - 1);
+        }
+        bets += "]";
+       var result = "{ \"userId\":\"" + gameState.userInfo.accountName + "\",\"gameId\":\"" + wsRoomId + "\",\"bets\":" + bets + ",\"lineValue\":\"" + gameState.roomInfo[gameState.roomId].bet + "\" }";
        var encoding = new System.Text.UTF8Encoding();
         rawData = encoding.GetBytes(result);
 
@@ -73,11 +76,13 @@ public class AWSSpin : AWSActionBase
     protected override void ProcessErrorResult(int code, string message)
     {
         UnityEngine.Debug.Log("Error: " + message);
+        MessageBox.ShowNotification(message, errorFsm.Value.GetComponent<PlayMakerFSM>().Fsm);
     }
 
     protected override void ProcessIOError(string error)
     {
         UnityEngine.Debug.Log("Error IO: " + error);
+        MessageBox.ShowNotification(error, errorFsm.Value.GetComponent<PlayMakerFSM>().Fsm);
     }
 
     protected override void ProcessSuccessResult(IDictionary resultJson)

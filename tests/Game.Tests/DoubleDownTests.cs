@@ -14,7 +14,7 @@ public class DoubleDownTests : Host
     readonly FsmFloat z = new FsmFloat();
     static readonly FsmEvent Win = Ev("WIN"), Lose = Ev("LOSE"), Fail = Ev("FAIL");
 
-    class Box : MessageBoxBase { public static string Text => messageContent; }
+    class Box : MessageBoxBase { public static string Text => messageContent; public static Fsm Callback => callbackFsm; }
 
     static string First(FsmStateAction action, GameObject owner = null) => RunAction(action, owner).ReceivedEvents.First(e => !e.StartsWith("MESSAGEBOX"));
 
@@ -200,10 +200,13 @@ public class DoubleDownTests : Host
         Assert.Contains(rotation.Value.z, new[] { 60f, 70f, 80f });
     }
 
-    static Account Tester()
+    // A player of their own account in room 7 at bet 50, on the lines chosen (all 20 by default).
+    static Account AwsPlayer(int room = 7, int bet = 50, params int[] lines)
     {
-        var a = Server.State.Find("tester") ?? Server.State.Create("tester", "123456", null, null, "Tester", true);
-        Server.State.Change(a, 100_000, "Nạp thử");
+        var a = LogIn(NewAccount(100_000).Name);
+        State.roomId = room;
+        State.roomInfo[room].bet = bet;
+        State.betLines = new System.Collections.ArrayList(lines.Length > 0 ? lines : Enumerable.Range(1, 20).ToArray());
         return a;
     }
 
@@ -215,10 +218,10 @@ public class DoubleDownTests : Host
         "bonus", "bonus", "bonus", "clover", "crown",
     };
 
-    static string Spin(string[] board)
+    static string Spin(string[] board, GameObject error = null)
     {
         Server.State.AwsNextBoard = board;
-        return First(new AWSSpin { successEvent = Ev("SPUN"), errorFsm = new FsmGameObject(), timeOut = new FsmFloat() });
+        return First(new AWSSpin { successEvent = Ev("SPUN"), errorFsm = error ?? Obj("Error"), timeOut = new FsmFloat() });
     }
 
     FsmStateAction AwsPlay() => new AWSDoubleDown { Choice = "Pig", WinChip = winChip, Round = round, ZRotation = z, winEvent = Win, loseEvent = Lose, failEvent = Fail };
@@ -226,10 +229,10 @@ public class DoubleDownTests : Host
     [Fact]
     public void AwsSpinDecodesTheBoardLinesAndBonus()
     {
-        var tester = Tester();
-        long before = tester.Chips;
+        var player = AwsPlayer();
+        long before = player.Chips;
         Assert.Equal("SPUN", Spin(Board));
-        Assert.Equal(before - 1000 + 250, tester.Chips);
+        Assert.Equal(before - 1000 + 250, player.Chips);
         Assert.Equal((250, 250L, 1), (State.spinResult.winChips, State.lastWinChip, State.roundDoubleDown));
         Assert.Equal(250, Server.State.DoubleDowns[State.spinResult.ddId].Stake);
         Assert.Equal(new[] { "1", "3", "3" }, ((System.Collections.ArrayList)State.spinResult.slots[0]).Cast<string>());
@@ -245,17 +248,28 @@ public class DoubleDownTests : Host
     }
 
     [Fact]
+    public void AwsSpinPlaysForThePlayerInTheirRoomOnTheirLinesAndBet()
+    {
+        var player = AwsPlayer(8, 500, 1, 3);
+        long before = player.Chips;
+        Assert.Equal("SPUN", Spin(Board));
+        Assert.Equal(before - 2 * 500 + 5 * 500, player.Chips);
+        Assert.Equal(new[] { "2.500", "", "Hái Đào" }, State.spinResult.payHilines[..3]);
+        Assert.Equal((8, 500), (State.roomId, State.roomInfo[8].bet));
+    }
+
+    [Fact]
     public void AwsDoubleDownDoublesOrClearsTheSpinsWin()
     {
         State.enableAWS = true;
         Assert.Equal("AWS", First(new AWSCheckEnable { IsTrue = Ev("AWS"), IsFalse = Ev("WS") }));
-        var tester = Tester();
+        var player = AwsPlayer();
         Spin(Board);
-        long before = tester.Chips, chips = State.userInfo.chips;
+        long before = player.Chips, chips = State.userInfo.chips;
         string ev = First(AwsPlay());
         bool win = Server.State.DoubleDowns[State.spinResult.ddId].Side == 0;
         Assert.Equal(win ? "WIN" : "LOSE", ev);
-        Assert.Equal(before + (win ? 250 : -250), tester.Chips);
+        Assert.Equal(before + (win ? 250 : -250), player.Chips);
         Assert.Equal(chips, State.userInfo.chips);
         Assert.Equal((win ? 500L : 0L, win ? "500" : "0"), (State.lastWinChip, winChip.Value));
         Assert.Equal((1, 2), (round.Value, State.roundDoubleDown));
@@ -268,17 +282,17 @@ public class DoubleDownTests : Host
     [Fact]
     public void AwsRefusalsAreHandled()
     {
-        Tester();
-        State.roomId = 7;
-        State.userInfo.accountName = "tester";
+        AwsPlayer();
         State.spinResult.ddId = "x";
         Assert.Equal("FAIL", First(AwsPlay()));
         Assert.Equal("Lượt gấp đôi không tồn tại", Box.Text);
         var e = LastEvent("error");
         Assert.Equal(new object[] { 0, DeltaDNAManager.ErrorAction.DOUBLEDOWN }, new[] { e.values["code"], e.values["action"] });
 
-        Server.State.Accounts.Remove("tester");
-        Assert.Equal(HutongGames.PlayMaker.Fsm.FINISHED, Spin(Board));
+        State.userInfo.accountName = "nobody";
+        var error = Fsm("Error");
+        Assert.Equal(HutongGames.PlayMaker.Fsm.FINISHED, Spin(Board, error.gameObject));
         Assert.Null(State.spinResult.slots);
+        Assert.Equal(("Người chơi không tồn tại", error.Fsm), (Box.Text, Box.Callback));
     }
 }

@@ -60,7 +60,7 @@ public class GolddiggingShowHole : GolddiggingActionBase
 
 	/// <summary>
 	/// Each OnEnter runs one stage and sets the next, so the owning FSM re-enters this action to
-	/// advance. Order: 5 → 0 → (1 → 2 | 3) → 4.
+	/// advance. Order: 5 → 0 → (1 → 2 | 3) → 4, then 5 again for the next dig.
 	/// </summary>
 	protected int stage = 5;
 
@@ -77,6 +77,8 @@ public class GolddiggingShowHole : GolddiggingActionBase
 			_dataIdx = dataIdx;
 			_remainingTimes = remainingTimes;
 			_multiplier = gameState.spinResult.bonusGameInfo.multiplier;
+			toValue = 0;
+			digValue = 0;
 			if (itemId == 1)
 			{
 				_multiplier++;
@@ -142,8 +144,7 @@ public class GolddiggingShowHole : GolddiggingActionBase
 		case 4:
 			multiplierText.text = "X" + gameState.spinResult.bonusGameInfo.multiplier;
 			valueText.TweenValue(toValue);
-			// The key path never calls SetValueText, so digValue keeps its earlier value, which is
-			// zero on a new instance.
+			// The key path never calls SetValueText, so digValue stays at the zero set in stage 5.
 			gameState.userInfo.chipsBonus += digValue;
 			UnityEngine.PlayerPrefs.SetInt("free/chips", (int)gameState.userInfo.chipsBonus);
 			base.Fsm.Event(updateMoneyTarget, updateMoneyEvent);
@@ -153,6 +154,7 @@ public class GolddiggingShowHole : GolddiggingActionBase
 			{
 				base.Fsm.Event(resultEvent);
 			}
+			stage = 5;
 			break;
 		}
 		Finish();
@@ -176,6 +178,7 @@ public class GolddiggingShowHole : GolddiggingActionBase
 		{
 			int num2 = itemId * bet;
 			toValue = num2 * _multiplier;
+			valueText.surfix = string.Empty;
 			valueText.SetValue(num2);
 		}
 		digValue = itemId * bet * _multiplier;

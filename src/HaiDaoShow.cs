@@ -61,6 +61,8 @@ public class HaiDaoShow : HaiDaoActionBase {
       _dataIdx = dataIdx;
       _remainingTimes = remainingTimes;
       _multiplier = gameState.spinResult.bonusGameInfo.multiplier;
+      toValue = 0;
+      digValue = 0;
       if (itemId == ITEM_KEY) {
         _multiplier++;
       } else {
@@ -136,6 +138,7 @@ public class HaiDaoShow : HaiDaoActionBase {
       // Only non-key items lower _remainingTimes, so the round ends on the last dig, never on a
       // key.
       if (_remainingTimes == 0) {
+        stage = STAGE_CALL_WS;
         Fsm.Event(resultEvent);
       } else {
         stage = STAGE_CALL_WS;
@@ -148,6 +151,7 @@ public class HaiDaoShow : HaiDaoActionBase {
       totalDigged += digValue;
 
       if (_remainingTimes == 0) {
+        stage = STAGE_CALL_WS;
         Fsm.Event(resultEvent);
       } else {
         stage = STAGE_CALL_WS;
@@ -174,6 +178,7 @@ public class HaiDaoShow : HaiDaoActionBase {
     } else {
       int assetValue = itemId * bet;
       toValue = assetValue * _multiplier;
+      valueText.surfix = string.Empty;
       valueText.SetValue(assetValue);
     }
     // digValue is computed at full precision, so the chips credited can exceed the rounded K

@@ -106,6 +106,22 @@ public class BonusTests : Host
         Assert.Null(State.spinResult.bonusGameInfo);
     }
 
+    static PlayMakerFSM Peach(int i)
+    {
+        var peach = Obj("Peach " + i);
+        peach.AddComponent<BoxCollider>();
+        var fsm = Fsm(owner: peach);
+        fsm.Fsm.AddState("Idle").AddTransition("CLICK", "Check");
+        fsm.Fsm.AddState("Check", new HaiDaoCheck { digEvent = Ev("DIG") }).AddTransition("DIG", "Show").AddTransition(FINISHED, "Idle");
+        fsm.Fsm.AddState("Show", new HaiDaoShow
+        {
+            valueText = Widget<UILabel>("value", peach).gameObject.AddComponent<UILabelIncrement>(), webserviceEvent = Ev("WS"), digEffectEvent = Ev("EFFECT"),
+            valueEffectEvent = Ev("VALUE"), resultEvent = Ev("RESULT"), backToInitEvent = Ev("BACK"), updateMoneyEvent = Ev("MONEY"),
+        }).AddTransition("WS", "Show").AddTransition("EFFECT", "Show").AddTransition("VALUE", "Show").AddTransition("RESULT", "End").AddTransition("BACK", "Idle");
+        fsm.Fsm.AddState("End");
+        return fsm;
+    }
+
     [Fact]
     public void PeachPickingRoundPaysEveryPickAndTakesNoExtraPick()
     {
@@ -118,21 +134,7 @@ public class BonusTests : Host
         Assert.Equal(("10", "X1"), (times.text, mult.text));
         Assert.Equal((false, -198f, Color.white, Color.black), (text.gameObject.activeSelf, text.transform.localPosition.y, text.color, text.effectColor));
 
-        var peaches = Enumerable.Range(0, 12).Select(i =>
-        {
-            var peach = Obj("Peach " + i);
-            peach.AddComponent<BoxCollider>();
-            var fsm = Fsm(owner: peach);
-            fsm.Fsm.AddState("Idle").AddTransition("CLICK", "Check");
-            fsm.Fsm.AddState("Check", new HaiDaoCheck { digEvent = Ev("DIG") }).AddTransition("DIG", "Show").AddTransition(FINISHED, "Idle");
-            fsm.Fsm.AddState("Show", new HaiDaoShow
-            {
-                valueText = Widget<UILabel>("value", peach).gameObject.AddComponent<UILabelIncrement>(), webserviceEvent = Ev("WS"), digEffectEvent = Ev("EFFECT"),
-                valueEffectEvent = Ev("VALUE"), resultEvent = Ev("RESULT"), backToInitEvent = Ev("BACK"), updateMoneyEvent = Ev("MONEY"),
-            }).AddTransition("WS", "Show").AddTransition("EFFECT", "Show").AddTransition("VALUE", "Show").AddTransition("RESULT", "End").AddTransition("BACK", "Idle");
-            fsm.Fsm.AddState("End");
-            return fsm;
-        }).ToArray();
+        var peaches = Enumerable.Range(0, 12).Select(Peach).ToArray();
         Player.Run(1);
         foreach (var p in peaches.Take(11)) p.Fsm.Event("CLICK");
 
@@ -145,6 +147,36 @@ public class BonusTests : Host
 
         peaches[11].Fsm.Event("CLICK");
         Assert.True(peaches[11].Fsm.ActiveStateName == "Idle" && peaches[11].GetComponent<BoxCollider>().enabled);
+    }
+
+    // A hole, or the peach that ended a round, picked again (the scene makes it pickable) in the next round, which opens with a key.
+    [Fact]
+    public void APickInTheNextRoundStartsAfresh()
+    {
+        GameObject times = Widget<UILabel>("Times").gameObject, mult = Widget<UILabel>("Multiplier").gameObject;
+        var hole = Hole(0, Widget<UISprite>("Anim").gameObject, Obj("Board")).Fsm;
+        var peaches = Enumerable.Range(0, 10).Select(Peach).ToArray();
+        Player.Run(1);
+        Round(1, 100, 1, 4);
+        RunAction(new GolddiggingInitScreen { times = times, multiplier = mult });
+        hole.Event("CLICK");
+        Player.RunUntil(() => hole.ActiveStateName == "Wait", 200);
+        Round(1, 100, 1, 1, 4);
+        RunAction(new GolddiggingInitScreen { times = times, multiplier = mult });
+        hole.AddGlobalTransition("AGAIN", "Idle").Event("AGAIN");
+        hole.Event("CLICK");
+        Player.RunUntil(() => hole.ActiveStateName == "Wait", 200);
+        Assert.Equal((2, 400), (State.spinResult.bonusGameInfo.multiplier, State.userInfo.chipsBonus));
+
+        Round(1, 100, 1, Enumerable.Repeat(4, 10).ToArray());
+        RunAction(new HaiDaoInitScreen { times = times, multiplier = mult });
+        foreach (var p in peaches) p.Fsm.Event("CLICK");
+        var last = peaches[9].Fsm;
+        Round(1, 100, 1, 1, 4);
+        RunAction(new HaiDaoInitScreen { times = times, multiplier = mult });
+        last.AddGlobalTransition("AGAIN", "Idle").Event("AGAIN");
+        last.Event("CLICK");
+        Assert.Equal((2, 4400, "Idle"), (State.spinResult.bonusGameInfo.multiplier, State.userInfo.chipsBonus, last.ActiveStateName));
     }
 
     [Fact]

@@ -35,6 +35,7 @@ public abstract class AWSActionBase : ActionBase
 		headers.Add("authorizationToken", "abc");
 		// Subclasses must set service and rawData before calling base.OnEnter, since the request
 		// is built here from their current values.
+		if (web != null) web.Dispose();
 		web = new WWW(ws + service, rawData, headers);
 	}
 	

@@ -193,14 +193,12 @@ public class WSPlayBonusGameAuto : WSBase
 
 	protected override void ProcessSuccessResult(IDictionary result)
 	{
-		// The guard covers only the label; the next line still parses winChips and throws when it
-		// is absent.
+		// A reply without winChips shows and adds nothing.
 		if (result.Contains("winChips"))
 		{
 			valueText.text = GameState.FormatLong(Int64.Parse(result["winChips"].ToString()));
+			gameState.userInfo.chips += Int64.Parse(result["winChips"].ToString());
 		}
-
-		gameState.userInfo.chips += Int64.Parse(result["winChips"].ToString());
 
 		Fsm.Event(updateMoneyTarget, updateMoneyEvent);
 		Fsm.Event(successEvent);

@@ -27,7 +27,7 @@ public class GolddiggingInitLuckyboard : FsmStateAction
 	protected void ResetAlpha(UIWidget widget)
 	{
 		Color color = widget.color;
-		color.a = 255f;
+		color.a = 1f;
 		widget.color = color;
 	}
 }

@@ -31,7 +31,7 @@ public class SLKCheckAutoSpinIdle : ActionBase
     {
         timer = timer + Time.deltaTime;
 
-        lbTime.text = (Mathf.RoundToInt(15 - timer)).ToString();
+        lbTime.text = (Mathf.RoundToInt(timeWait.Value - timer)).ToString();
 
         if (timer >= timeWait.Value)
         {

@@ -159,9 +159,7 @@ public class WSDoubleDownPlay12 : WSBase
 				Round.Value = int.Parse(result["round"].ToString());
 				gameState.roundDoubleDown = Round.Value;
 				
-				// int.Parse here throws if the win exceeds the int range, even though it is stored
-				// as long.
-				if(int.Parse (WinChip.Value) > 0)
+				if(long.Parse (WinChip.Value) > 0)
 				{
 					if(Choice.Value == "Pig")
 					{

@@ -135,9 +135,7 @@ public class WSDoubleDownPlay3Q : WSBase
                 Round.Value = int.Parse(result["round"].ToString());
                 gameState.roundDoubleDown = Round.Value;
 
-                // int.Parse throws on a win larger than the int range, even though it was parsed
-                // as long just above.
-                if (int.Parse(WinChip.Value) > 0)
+                if (long.Parse(WinChip.Value) > 0)
                 {
                     if (Choice.Value == "Pig")
                         GetGirlColor(isPig: true);

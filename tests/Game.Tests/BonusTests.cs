@@ -279,7 +279,7 @@ public class BonusTests : Host
         UILabel lbMult = Widget<UILabel>("Mult"), lbTime = Widget<UILabel>("Time"), value = Widget<UILabel>("Value");
         var error = Fsm("Error").gameObject;
         var fsm = AutoPay(AwsPay(value, error), lbTime, lbMult);
-        Assert.Equal(("Bắt đầu với điểm tích lũy X3", "15"), (lbMult.text, lbTime.text));
+        Assert.Equal(("Bắt đầu với điểm tích lũy X3", "0"), (lbMult.text, lbTime.text));
         Assert.Equal(("5.000", chips + 5000, chips + 5000), (value.text, State.userInfo.chips, Server.State.Find("demo").Chips));
         Assert.Contains("MONEY", fsm.ReceivedEvents);
 

@@ -111,7 +111,7 @@ public class WSDoubleDownPlayTDK : WSBase {
       gameState.roundDoubleDown = Round.Value;
 
       // Any positive win counts as a win, and zero counts as a loss.
-      if (int.Parse(WinChip.Value) > 0) {
+      if (long.Parse(WinChip.Value) > 0) {
         if (Choice.Value == "Pig") {
           CalculateZRotation(true);
         } else {

@@ -36,7 +36,7 @@ public partial class State
     {
         ["demo"] = new Account { Name = "demo", Password = "123456", Password2 = "123456", DisplayName = "Demo", Email = "demo@example.com", Phone = "0900000001", UserId = 1001, Acc1Chips = 1_000_000 },
         ["demo2"] = new Account { Name = "demo2", Password = "123456", Password2 = "123456", DisplayName = "Demo 2", Email = "demo2@example.com", Phone = "0900000002", UserId = 1002, Acc1Chips = 500_000 },
-        // The AWS spin plays as "tester" (AWSSpin sets that account name).
+        // TestRest's AWS spin plays as "tester".
         ["tester"] = new Account { Name = "tester", Password = "123456", Password2 = "123456", DisplayName = "Tester", UserId = 1000, Acc1Chips = 1_000_000 },
     };
     public readonly Dictionary<string, Session> Sessions = new();
